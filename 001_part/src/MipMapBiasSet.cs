@@ -1,0 +1,14 @@
+[global::System.Serializable]
+public partial class MipMapBiasSet : global::UnityEngine.MonoBehaviour {
+    public MipMapBiasSet() {
+        bias = 0.5f;
+    }
+    public virtual void Start() {
+        this.renderer.material.mainTexture.mipMapBias = bias;
+        this.renderer.material.GetTexture("_BumpMap").mipMapBias = bias;
+    }
+    public virtual void Update() {
+    }
+    public virtual void Main() {
+    }
+}

@@ -1,0 +1,21 @@
+public enum Action
+{
+    Nothing,
+    Wait,
+    Move,
+    Melee,
+    FrostNova,
+    Meteor,
+    CollossalMagicBlade,
+    RushKnockBack,
+    EnergyBeam,
+    Leap,
+    Regenerate,
+    MirrorImage,
+    MeteorStorm,
+    DelayedExplosions,
+    Toss,
+    Hook,
+    KnockBackMeleeAttack,
+    Ressurect
+}

@@ -1,0 +1,5 @@
+public enum ActivationCondition
+{
+    Distance = 0,
+    LineOfSight
+}

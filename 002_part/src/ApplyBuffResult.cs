@@ -1,0 +1,5 @@
+public enum ApplyBuffResult
+{
+    ApplyAndNew = 0,
+    DontApply
+}

@@ -1,0 +1,6 @@
+public enum AssetBundleType
+{
+    Nothing = 0,
+    Level,
+    Item
+}

@@ -1,0 +1,8 @@
+public enum AttackSound
+{
+	Nothing,
+	Ranged,
+	Slash,
+	ClawSlash,
+	Jackal
+}

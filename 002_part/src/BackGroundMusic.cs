@@ -1,0 +1,7 @@
+public enum BackGroundMusic
+{
+    StartMenu,
+    InGame,
+    BossLeadInJackal,
+    BossFightJackal
+}

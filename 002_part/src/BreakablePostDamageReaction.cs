@@ -1,0 +1,6 @@
+public enum BreakablePostDamageReaction
+{
+    Nothing,
+    KnockBack,
+    KnockBackThenFadeout
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+using JsonFx.Json;
+
+public class ButtonPlayGameServices : MonoBehaviour 
+{
+	[SerializeField] private GuiActivateDeactivate guiActivateDeactivate;
+
+	void OnEnable()
+	{
+		if (!PlayGameServices.isSignedIn())
+		{	
+			NGUITools.SetActive(this.gameObject, false);
+		}
+	}
+
+
+	void OnClick()
+	{
+		guiActivateDeactivate.PlayGameServicesClicked();
+		
+	}
+ 
+	
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using JsonFx.Json;
+
+public class ButtonPostScoreAchievementOK: MonoBehaviour 
+{
+	[SerializeField] private LevelCompleteGUIController _levelCompleteGUIController;
+	
+	void OnClick()
+	{ 
+		_levelCompleteGUIController.ButtonPostScoreAchievementOKClicked();
+	}
+}

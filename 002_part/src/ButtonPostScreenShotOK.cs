@@ -1,0 +1,12 @@
+using UnityEngine;
+using JsonFx.Json;
+
+public class ButtonPostScreenShotOK: MonoBehaviour 
+{
+	[SerializeField] private PauseMenuController _pauseMenuController;
+	
+	void OnClick()
+	{
+		_pauseMenuController.ButtonPostScreenShotOKClicked();
+	}
+}

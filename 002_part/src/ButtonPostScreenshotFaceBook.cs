@@ -1,0 +1,23 @@
+using UnityEngine;
+using JsonFx.Json;
+
+public class ButtonPostScreenshotFaceBook: MonoBehaviour 
+{
+	[SerializeField] private PauseMenuController _pauseMenuController;
+	private SNSHandler _snsHandler;
+		
+
+	void OnClick()
+	{
+		if (_snsHandler == null)
+		{
+			_snsHandler = SNSHandler.Instance;
+		}
+		if (_snsHandler != null)
+		{
+			_snsHandler.PostScreenShotFaceBook();
+		}
+		
+		_pauseMenuController.ButtonPostScreenShotOKClicked();
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using JsonFx.Json;
+
+public class ButtonPostScreenshotTwitter: MonoBehaviour 
+{
+	[SerializeField] private PauseMenuController _pauseMenuController;
+	private SNSHandler _snsHandler;
+	
+	void OnClick()
+	{
+		if (_snsHandler == null)
+		{
+			_snsHandler = SNSHandler.Instance;
+		}
+		if (_snsHandler != null)
+		{
+			_snsHandler.PostScreenShotTwitter();
+		}
+		
+		_pauseMenuController.ButtonPostScreenShotOKClicked();
+	}
+}

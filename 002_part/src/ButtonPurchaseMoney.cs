@@ -1,0 +1,13 @@
+using UnityEngine;
+using JsonFx.Json;
+
+public class ButtonPurchaseMoney: MonoBehaviour 
+{
+	[SerializeField] private OnDeathGUIController _onDeathGUIController;
+
+	
+	void OnClick()
+	{
+		_onDeathGUIController.PurchaseMoneyClicked();
+	}
+}

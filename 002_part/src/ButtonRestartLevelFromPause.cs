@@ -1,0 +1,12 @@
+using UnityEngine;
+using JsonFx.Json;
+
+public class ButtonRestartLevelFromPause: MonoBehaviour 
+{
+	[SerializeField] private PauseMenuController _pauseMenuController;
+
+	void OnClick()
+	{
+		_pauseMenuController.RestartLevelClicked();
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ButtonRestorePurchases : MonoBehaviour {
+
+	void OnClick()
+	{
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using JsonFx.Json;
+
+public class ButtonRiskLoot: MonoBehaviour 
+{
+	[SerializeField] private LevelCompleteGUIController _levelCompleteGUIController;
+	
+	void OnClick()
+	{
+		_levelCompleteGUIController.ButtonRiskLootClicked();
+	}
+	
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using JsonFx.Json;
+
+public class ButtonSaveTesting: MonoBehaviour 
+{
+	private SaveLoadHandler _saveLoadHandler;
+	
+	void OnClick()
+	{
+		if (_saveLoadHandler == null)
+		{
+			_saveLoadHandler = SaveLoadHandler.Instance;
+		}
+		_saveLoadHandler.Save();
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using JsonFx.Json;
+
+public class ButtonSetItem: MonoBehaviour 
+{
+	[SerializeField] private ItemSlot _itemSlot;
+	[SerializeField] private DetailedItemDisplay _detailedItemDisplay;
+		
+	void OnClick()
+	{ 
+		_detailedItemDisplay.ButtonSetItemClicked(_itemSlot);
+	}
+}

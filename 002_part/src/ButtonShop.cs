@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ButtonShop: MonoBehaviour 
+{
+	[SerializeField] private GuiActivateDeactivate _guiActivateDeactivate;
+		
+	void OnClick()
+	{
+		_guiActivateDeactivate.ShopButtonClicked();
+	}
+}

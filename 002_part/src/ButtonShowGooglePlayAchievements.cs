@@ -1,0 +1,13 @@
+using UnityEngine;
+using JsonFx.Json;
+
+public class ButtonShowGooglePlayAchievements: MonoBehaviour 
+{ 
+		
+	void OnClick()
+	{
+		
+		PlayGameServices.showAchievements();
+		
+	}
+}

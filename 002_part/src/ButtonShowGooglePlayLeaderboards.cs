@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ButtonShowGooglePlayLeaderboards: MonoBehaviour 
+{ 
+		
+	void OnClick()
+	{
+		
+		PlayGameServices.showLeaderboards();
+		
+	}
+}

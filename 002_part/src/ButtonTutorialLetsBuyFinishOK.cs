@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ButtonTutorialLetsBuyFinishOK : MonoBehaviour 
+{
+	[SerializeField] private GuiActivateDeactivate _guiActivateDeactivate;
+	
+	void OnClick()
+	{ 
+		_guiActivateDeactivate.EndLetsBuyTutorial();
+	}
+}

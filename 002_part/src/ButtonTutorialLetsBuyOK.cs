@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ButtonTutorialLetsBuyOK : MonoBehaviour 
+{
+	[SerializeField] private GuiActivateDeactivate _guiActivateDeactivate;
+	
+	void OnClick()
+	{ 
+		_guiActivateDeactivate.TutorialLetsBuyOKClicked();
+	}
+}

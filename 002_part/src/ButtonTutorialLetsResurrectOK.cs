@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ButtonTutorialLetsResurrectOK : MonoBehaviour 
+{
+	[SerializeField] private OnDeathGUIController _onDeathGUIController;
+
+	void OnClick() 
+	{
+		_onDeathGUIController.TutorialBuyResurrectLetsResurrectOKClicked();
+	}
+}

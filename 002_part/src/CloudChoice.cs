@@ -1,0 +1,6 @@
+public enum CloudChoice
+{
+    NotYetMade,
+    Yes,
+    No
+}

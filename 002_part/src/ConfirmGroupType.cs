@@ -1,0 +1,7 @@
+public enum ConfirmGroupType
+{
+    Nothing,
+    ExitLevel,
+    RestartLevel,
+    RiskLoot
+}

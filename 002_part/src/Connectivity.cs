@@ -1,0 +1,6 @@
+public enum Connectivity
+{
+    FullyOperational,
+    FullNetLocalCheckList,
+    NoNetNoCheckList
+}

@@ -1,0 +1,15 @@
+public enum CooldownType
+{
+    Meteor,
+    FrostNova,
+    Teleport,
+    Hook,
+    Throw,
+    MirrorImage,
+    CollossalMagicBlade,
+    TeleportEvade,
+	FireWall,
+	MeteorStorm,
+	SideStep,
+	Leap
+}

@@ -1,0 +1,6 @@
+public enum CorrectlyClickedTutorial
+{
+    TapMove = 0,
+    TapFireBall,
+    Teleport
+}

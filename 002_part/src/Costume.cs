@@ -1,0 +1,8 @@
+public enum Costume
+{
+	Nothing,
+	Normal,
+	Reaper,
+	Juggernaut,
+	Dragon
+}

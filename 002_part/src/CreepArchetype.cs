@@ -1,0 +1,6 @@
+public enum CreepArchetype
+{
+    Standard,
+    Tank,
+    GlassCannon
+}

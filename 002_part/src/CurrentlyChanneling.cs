@@ -1,0 +1,9 @@
+public enum CurrentlyChanneling
+{
+    Nothing,
+    Ressurection,
+    Fireball,
+    Firewall,
+    Heal,
+    ToBeDetermined
+}

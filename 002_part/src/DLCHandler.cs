@@ -1,0 +1,5 @@
+using UnityEngine;
+using Ionic.Zip;
+
+public class DLCHandler : MonoBehaviour {
+}

@@ -1,0 +1,8 @@
+public enum DamageType
+{
+    normal,
+    fire,
+    ice,
+    ignoreArmorNormal,
+    IgnoreDamageReductionNormal
+}

@@ -1,0 +1,5 @@
+public enum DeactivateCondition
+{
+    Never = 0,
+    Distance
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DestroyOnStart : MonoBehaviour
+{
+    private void Start()
+    {
+        Destroy(gameObject);
+    }
+}

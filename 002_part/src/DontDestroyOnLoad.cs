@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DontDestroyOnLoad : MonoBehaviour {
+
+	void Awake () 
+	{
+		DontDestroyOnLoad(this);
+	}
+}

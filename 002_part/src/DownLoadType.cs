@@ -1,0 +1,6 @@
+public enum DownLoadType
+{
+	Nothing = 0,
+	Essential,
+	DLC
+}

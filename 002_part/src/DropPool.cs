@@ -1,0 +1,8 @@
+public enum DropPool
+{
+    Nothing = 0,
+    Low,
+    Standard,
+    Premium,
+    Boss
+}

@@ -1,0 +1,7 @@
+public enum EnergyBeamNoTargetRotateMode
+{
+	Nothing,
+	ClockWise,
+	AntiClockWise,
+	BetweenPoints
+}

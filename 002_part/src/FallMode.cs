@@ -1,0 +1,5 @@
+public enum FallMode
+{
+    Preset,
+    ProjectileDependant
+}

@@ -1,0 +1,5 @@
+public enum FireWallType
+{
+    Immediate,
+    Delayed
+}

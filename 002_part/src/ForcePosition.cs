@@ -1,0 +1,6 @@
+public enum ForcePosition
+{
+    Center,
+    TopOfCollider,
+    ActualImpactPosition,
+}

@@ -1,0 +1,4 @@
+public enum GameMode
+{
+    SinglePlayer = 0
+}

@@ -1,0 +1,6 @@
+public enum GlobalOverrideLiveDespiteHeroDeath
+{
+    NoOverride = 0,
+    Live,
+    Die
+}

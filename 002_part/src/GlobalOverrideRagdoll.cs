@@ -1,0 +1,6 @@
+public enum GlobalOverrideRagdoll
+{
+    NoOverride = 0,
+    RagDoll,
+    NoRagDoll
+}

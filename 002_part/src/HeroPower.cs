@@ -1,0 +1,21 @@
+public enum HeroPower
+{
+    Nothing,
+    Resurrect,
+    Hook,
+    FireWall,
+    CollossalMagicBlade,
+    ShieldBash,
+    Leap,
+    TeleportEvade,
+    MirrorImage,
+    Regen,
+    KBImmunity,
+    FrostNova,
+    ColdSlowAura,
+    BurnAura,
+    LightningAura,
+    EnergyBeam,
+    MeteorStorm,
+    Meteor
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IAggroGroupMember
+{
+    AggroGroup AggroGroup { set; }
+    void TriggerAggro( Actor target );
+}

@@ -1,0 +1,4 @@
+public interface IArmorBuffable : IBuffable
+{
+    void ArmorBuffDebuff( float armor );
+}

@@ -1,0 +1,4 @@
+public interface IAuraSlowable : IBuffable
+{
+    void SpeedBuffDebuff( float speedFactor );
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IBreakable
+{
+    void Break();
+    Vector3 ImpactOrigin { set; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ICanFireBall : ICanCastSpells
+{
+    float FireBallCoolDown { get; }
+}

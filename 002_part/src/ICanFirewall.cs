@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ICanFirewall : ICanCastSpells
+{
+    GameObject FireWallLookAtTarget { set; }
+    SpellControlFireWall SpellControlFireWall { get ; set ; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ICanHeal : ICanCastSpells
+{
+    Vector3 Position { get; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ICanKnockBack
+{
+    void StopRush();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ICanLOS
+{
+    float EyeHeight { get; }
+    Transform Transform { get; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ICanMove
+{
+    void MoveToWaypoint( Vector3 destination );
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ICanPickupGold
+{
+    void PickUpGold( int goldAmount );
+}

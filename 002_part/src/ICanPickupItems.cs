@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ICanPickupItems
+{
+    void PickUpItem( PickedUpItem pickedUpItem );
+    int PowerLevel { get; }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using System.Collections;
+
+public interface ICanSerializeHero
+{
+    Hashtable Serialize();
+    void Deserialize( Hashtable hashtable );
+}

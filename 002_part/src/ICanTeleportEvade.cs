@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ICanTeleportEvade
+{
+    bool CheckExecuteTeleportEvade( ICanCastSpells iCanCastSpells );
+}

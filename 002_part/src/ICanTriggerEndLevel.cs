@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ICanTriggerEndLevel : ICanTriggerCheckpoints
+{
+    Team EnemyTeams { get; }
+}

@@ -1,0 +1,4 @@
+public interface IColdSlowable : IBuffable
+{
+    void SpeedBuffDebuff( float speedFactor );
+}

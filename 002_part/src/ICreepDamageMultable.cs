@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ICreepDamageMultable
+{
+    void InitializeCreepDamageMult( float multiplier );
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Tutorial_EventDestroySelf : MonoBehaviour
+{
+    [SerializeField]
+    GameObject _targetObject;
+
+    void DestroySelf()
+    {
+    }
+}
