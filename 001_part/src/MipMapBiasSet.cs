@@ -1,5 +1,6 @@
 [global::System.Serializable]
 public partial class MipMapBiasSet : global::UnityEngine.MonoBehaviour {
+    public float bias;
     public MipMapBiasSet() {
         bias = 0.5f;
     }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.UiForUnity.Default;
 
 public class EndlessModeLevelCompleteGUI : InGameItemButtonGridMaker 
 {

@@ -1,0 +1,4 @@
+public enum GameLayer
+{
+	AbandonedProp = 17
+}

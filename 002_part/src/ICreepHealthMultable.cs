@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ICreepHealthMultable
+{
+	void InitializeCreepHealthMult( float multiplier );
+}

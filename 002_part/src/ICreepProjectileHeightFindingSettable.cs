@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ICreepProjectileHeightFindingSettable
+{
+	void SetProjectilesUseHeightFindingRayCasts( bool use );
+}

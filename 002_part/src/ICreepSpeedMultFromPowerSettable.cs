@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ICreepSpeedMultFromPowerSettable
+{
+	void SetSpeedMultPerPowerLevel( float[] speedMultPerPowerLevelArr );
+	CreepArchetype CreepArchetype { get; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IDamageFactorBuffable : IBuffable
+{
+	void DamageFactorBuffDebuff( float damageFactor );
+}

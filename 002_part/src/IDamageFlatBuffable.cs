@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IDamageFlatBuffable : IBuffable
+{
+	void DamageFlatBuffDebuff( float damage );
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IDamagePerPowerLevelSettable
+{
+	void SetDamagePerPowerLevel( float[] damagePerPowerLevelArr );
+	CreepArchetype CreepArchetype { get; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IDamagePopupOnOffSettable
+{
+	bool DamagePopupOn { set; }
+}

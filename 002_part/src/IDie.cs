@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IDie
+{
+	void Die( ICanGainLosePower iCanGainLosePower );
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IFreezable : IBuffable
+{
+	void ApplyFrozenStatus( bool frozen );
+	bool HasControlOverSelf();
+}

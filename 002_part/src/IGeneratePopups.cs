@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IGeneratePopups
+{
+	Vector3 GetPopupPosition();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IHaveATeam
+{
+	Team Team { get; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IHealable : IBuffable
+{
+	void AcceptHealing( float healing );
+}

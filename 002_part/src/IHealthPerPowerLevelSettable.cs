@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IHealthPerPowerLevelSettable
+{
+	void SetHealthPerPowerLevel( float[] healthPerPowerLevelArr );
+	CreepArchetype CreepArchetype { get; }
+}

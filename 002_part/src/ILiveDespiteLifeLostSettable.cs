@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ILiveDespiteLifeLostSettable
+{
+	void SetLiveDespiteLifeLost( bool live );
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IMegaBuffable : IBuffable
+{
+	void ApplyMegaBuff( BuffMega buffMega );
+	void EndMegaBuff( BuffMega buffMega );
+}

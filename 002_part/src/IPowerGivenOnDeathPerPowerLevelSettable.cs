@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IPowerGivenOnDeathPerPowerLevelSettable
+{
+	void SetPowerGivenOnDeathPerPowerLevel( float[] powerGivenOnDeathPerPowerLevelArr );
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IPowerLevelUpdatable
+{
+	void UpdatePowerLevel( int powerLevel );
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ITotalDamageMultBuffable : IBuffable
+{
+	void TotalDamageMultBuffDebuff( float totalDamageMult );
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ITotalDamageTakenMultBuffable : IBuffable
+{
+	void TotalDamageTakenMultBuffDebuff( float totalDamageTakenMult );
+}

@@ -1,0 +1,6 @@
+public enum ImpactOnGraph
+{
+	NoImpact = 0,
+	BreakThroughTag,
+	Obstacle
+}

@@ -1,0 +1,7 @@
+public enum InGameItemDisplayMode
+{
+	Nothing = 0,
+	LevelComplete,
+	Death,
+	EndlessLevelRespite
+}

@@ -1,0 +1,7 @@
+public enum ItemNewness
+{
+	NeverOwned = 0,
+	New,
+	Seen,
+	JustSold
+}

@@ -1,0 +1,10 @@
+public enum ItemQuality
+{
+	Nothing,
+	Poor,
+	Common,
+	UnCommon,
+	Rare,
+	Epic,
+	Legendary
+}

@@ -1,0 +1,4 @@
+public enum ItemSet
+{
+	Nothing = 0
+}

@@ -1,0 +1,7 @@
+public enum ItemShopState
+{
+	Nothing,
+	Available,
+	HiddenStats,
+	Locked
+}

@@ -1,0 +1,8 @@
+public enum ItemSlot
+{
+	Weapon,
+	Shield,
+	Accessory,
+	Armor,
+	Costume
+}

@@ -1,0 +1,5 @@
+public enum NPCBehaviour
+{
+	Normal = 0,
+	HeroResPet
+}

@@ -1,0 +1,5 @@
+public enum PickupableType
+{
+	Gold,
+	Item
+}

@@ -1,0 +1,5 @@
+public enum SpellsMaxRangeSetting
+{
+	AllSameRange,
+	IndividualRanges
+}

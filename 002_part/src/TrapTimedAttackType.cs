@@ -1,0 +1,6 @@
+public enum TrapTimedAttackType
+{
+	GenericProjectile,
+	EnergyBeam,
+	Chopper
+}

@@ -1,0 +1,6 @@
+public enum TutorialLetsOK
+{
+	LetsBuy,
+	LetsEquip,
+	LetsUseBlessings
+}

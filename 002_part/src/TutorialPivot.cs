@@ -1,0 +1,7 @@
+public enum TutorialPivot
+{
+	BottomRight,
+	TopRight,
+	MidLeft,
+	MidRight
+}

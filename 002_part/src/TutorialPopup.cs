@@ -1,0 +1,20 @@
+public enum TutorialPopup
+{
+	FireBallTap,
+	FireBallHold,
+	FireWall,
+	Hook,
+	Leap,
+	CollossalMagicBlade,
+	Meteor,
+	FrostNova,
+	Ressurect,
+	ShieldBash,
+	Teleport,
+	MirrorImage,
+	TeleportEvade,
+	EnergyBeam,
+	Regen,
+	TapToMove,
+	PowerLevel
+}

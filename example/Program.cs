@@ -1,0 +1,36 @@
+// The start: plays the Unity player's part. It loads the first scene, plays frames, answers
+// Application.LoadLevel by building the scene asked for, sends OnClick to the buttons named on the
+// command line, and prints the log and the text of the active labels.
+//   dotnet run --project example -- [--no-obb] [ButtonName ...]
+using System;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		bool obb = !args.Contains("--no-obb");
+		Application.dataPath = obb ? "/sdcard/Android/obb/com.game/main.1.com.game.obb" : "/data/app/com.game.apk";
+		Scenes.Start();
+		Engine.Run(1f);
+		if (!obb)
+		{
+			Engine.Pause(true);
+			Engine.Pause(false);
+			Engine.Run(0.5f);
+		}
+		foreach (string button in args.Where(a => !a.StartsWith("--")))
+		{
+			GameObject go = GameObject.Find(button);
+			if (go == null) { Debug.LogError("No active button named " + button); return 1; }
+			Debug.Log("Click " + button);
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			Engine.Run(1f);
+		}
+		Console.WriteLine("Scene: " + Application.loadedLevelName);
+		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+			Console.WriteLine("Label " + label.name + ": " + label.text);
+		return 0;
+	}
+}

@@ -1,0 +1,207 @@
+// Stand-in for the Unity engine's rendering, sound, animation and particles, written for this project
+// from the game's calls: plain holders of values that draw and play nothing. Camera projects with a
+// plain perspective projection of Screen's size.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Texture : Object { public float mipMapBias; public int width = 1, height = 1; }
+	public class Texture2D : Texture { public Texture2D(int w, int h) { width = w; height = h; } }
+	public class Shader : Object
+	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
+	}
+	public class Material : Object
+	{
+		readonly Dictionary<string, object> _props = new Dictionary<string, object>();
+		public Shader shader;
+		public Material() { }
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { shader = source.shader; _props = new Dictionary<string, object>(source._props); name = source.name; }
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+		T Get<T>(string key, T fallback) { return _props.TryGetValue(key, out object v) && v is T t ? t : fallback; }
+		public bool HasProperty(string name) { return _props.ContainsKey(name) || name == "_Color" || name == "_MainTex"; }
+		public Color GetColor(string name) { return Get(name, Color.white); }
+		public void SetColor(string name, Color value) { _props[name] = value; }
+		public float GetFloat(string name) { return Get(name, 0f); }
+		public void SetFloat(string name, float value) { _props[name] = value; }
+		public Texture GetTexture(string name)
+		{
+			if (!_props.ContainsKey(name)) _props[name] = new Texture { name = name };
+			return (Texture)_props[name];
+		}
+		public void SetTexture(string name, Texture value) { _props[name] = value; }
+		public Vector2 GetTextureOffset(string name) { return Get(name + "_Offset", Vector2.zero); }
+		public void SetTextureOffset(string name, Vector2 offset) { _props[name + "_Offset"] = offset; }
+		public Vector2 GetTextureScale(string name) { return Get(name + "_Scale", Vector2.one); }
+		public void SetTextureScale(string name, Vector2 scale) { _props[name + "_Scale"] = scale; }
+	}
+
+	public class Renderer : Component
+	{
+		Material _material;
+		public bool enabled = true, castShadows, receiveShadows;
+		public Material sharedMaterial { get { return _material ?? (_material = new Material()); } set { _material = value; } }
+		public Material material { get { return sharedMaterial; } set { _material = value; } }
+		public Material[] materials { get { return new[] { material }; } set { _material = value.Length > 0 ? value[0] : null; } }
+		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
+		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+	}
+	public class MeshRenderer : Renderer { }
+	public class SkinnedMeshRenderer : Renderer { }
+	public class TrailRenderer : Renderer { public float time = 5f, startWidth = 1f, endWidth = 1f, minVertexDistance = 0.1f; public bool autodestruct; }
+	public class LineRenderer : Renderer { public void SetPosition(int index, Vector3 position) { } public void SetWidth(float start, float end) { } public void SetVertexCount(int count) { } }
+	public class ParticleRenderer : Renderer { public float lengthScale, velocityScale, maxParticleSize; }
+
+	public class ParticleEmitter : Component
+	{
+		public bool emit = true, enabled = true, useWorldSpace, oneShot;
+		public float minSize = 0.1f, maxSize = 0.1f, minEnergy = 3f, maxEnergy = 3f, minEmission = 50f, maxEmission = 50f, emitterVelocityScale;
+		public Vector3 worldVelocity, localVelocity, rndVelocity;
+		public int particleCount { get { return emit && enabled ? (int)maxEmission : 0; } }
+		public int EmittedCount;
+		public void Emit() { EmittedCount += (int)maxEmission; }
+		public void Emit(int count) { EmittedCount += count; }
+		public void ClearParticles() { }
+	}
+	public class ParticleAnimator : Component
+	{
+		public bool autodestruct, doesAnimateColor = true;
+		public Color[] colorAnimation = new Color[5];
+		public Vector3 force, rndForce, localRotationAxis, worldRotationAxis;
+		public float sizeGrow, damping = 1f;
+	}
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying { get; private set; }
+		public bool enableEmission = true, loop = true;
+		public float startSize = 1f, startSpeed = 5f, startLifetime = 5f, emissionRate = 10f;
+		public Color startColor = Color.white;
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+		public void Emit(int count) { }
+		public void Clear() { }
+	}
+	public class Light : Behaviour { public Color color = Color.white; public float intensity = 1f, range = 10f; }
+
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth, orthographicSize = 5f, aspect = 16f / 9f;
+		public bool orthographic;
+		public int cullingMask = -1;
+		public Color backgroundColor = Color.black;
+		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
+		public static Camera main
+		{
+			get
+			{
+				foreach (Object o in FindObjectsOfType(typeof(Camera)))
+					if (((Camera)o).tag == "MainCamera") return (Camera)o;
+				return null;
+			}
+		}
+		public static Camera[] allCameras { get { return System.Array.ConvertAll(FindObjectsOfType(typeof(Camera)), o => (Camera)o); } }
+		float Focal { get { return Screen.height * 0.5f / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 p = transform.InverseTransformPoint(position);
+			if (orthographic)
+				return new Vector3(Screen.width * 0.5f + p.x * Screen.height * 0.5f / orthographicSize, Screen.height * 0.5f + p.y * Screen.height * 0.5f / orthographicSize, p.z);
+			float z = Mathf.Abs(p.z) < 1e-6f ? 1e-6f : p.z;
+			return new Vector3(Screen.width * 0.5f + p.x / z * Focal, Screen.height * 0.5f + p.y / z * Focal, p.z);
+		}
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			float x = position.x - Screen.width * 0.5f, y = position.y - Screen.height * 0.5f;
+			if (orthographic)
+				return transform.TransformPoint(new Vector3(x * orthographicSize / (Screen.height * 0.5f), y * orthographicSize / (Screen.height * 0.5f), position.z));
+			return transform.TransformPoint(new Vector3(x * position.z / Focal, y * position.z / Focal, position.z));
+		}
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 s = WorldToScreenPoint(position);
+			return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
+		}
+		public Vector3 ViewportToWorldPoint(Vector3 position) { return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z)); }
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, 1f));
+			return new Ray(transform.position, far - transform.position);
+		}
+	}
+
+	public class AudioClip : Object { public float length; }
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f, pitch = 1f, time, minDistance = 1f, maxDistance = 500f, panLevel = 1f;
+		public bool loop, playOnAwake = true, mute, ignoreListenerVolume;
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = true; }
+		public void Play(ulong delay) { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+		public void Pause() { isPlaying = false; }
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) { }
+	}
+	public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; public static bool pause { get; set; } }
+
+	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public class AnimationClip : Object { public float length = 1f; public WrapMode wrapMode; }
+	public class AnimationState
+	{
+		public string name;
+		public AnimationClip clip;
+		public float speed = 1f, time, weight, length = 1f, normalizedTime;
+		public bool enabled;
+		public WrapMode wrapMode;
+		public int layer;
+	}
+	public class Animation : Behaviour, System.Collections.IEnumerable
+	{
+		readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
+		public AnimationClip clip;
+		public bool playAutomatically = true, animatePhysics;
+		public WrapMode wrapMode;
+		public string Playing;
+		public bool isPlaying { get { return Playing != null; } }
+		public AnimationState this[string name]
+		{
+			get
+			{
+				if (!_states.TryGetValue(name, out AnimationState s)) _states[name] = s = new AnimationState { name = name };
+				return s;
+			}
+		}
+		public bool Play() { return Play(clip != null ? clip.name : ""); }
+		public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer) { Playing = animation; this[animation].enabled = true; return true; }
+		public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) { Play(animation); }
+		public bool IsPlaying(string name) { return Playing == name; }
+		public void Stop() { Playing = null; }
+		public void Stop(string name) { if (Playing == name) Playing = null; }
+		public void AddClip(AnimationClip clip, string newName) { this[newName].clip = clip; }
+		public void Sample() { }
+		public System.Collections.IEnumerator GetEnumerator() { return _states.Values.GetEnumerator(); }
+	}
+
+	public static class RenderSettings
+	{
+		public static bool fog;
+		public static Color fogColor, ambientLight;
+		public static float fogDensity, fogStartDistance, fogEndDistance = 300f;
+	}
+	public static class Gizmos
+	{
+		public static Color color { get; set; }
+		public static void DrawWireSphere(Vector3 center, float radius) { }
+		public static void DrawSphere(Vector3 center, float radius) { }
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+		public static void DrawWireCube(Vector3 center, Vector3 size) { }
+		public static void DrawCube(Vector3 center, Vector3 size) { }
+	}
+}

@@ -1,0 +1,26 @@
+// Each test starts a fresh engine and a fresh PlayerPrefs file; tests run one at a time, as the
+// engine is one per process.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Play : IDisposable
+{
+	protected readonly string Folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	protected Play()
+	{
+		Directory.CreateDirectory(Folder);
+		PlayerPrefs.Folder = Folder;
+		Engine.Reset();
+		Engine.Levels = Scenes.BuildOrder;
+		Engine.SceneBuilder = Scenes.Build;
+		Application.OpenedURLs.Clear();
+		Handheld.MoviesPlayed.Clear();
+	}
+
+	public void Dispose() { Engine.Reset(); Directory.Delete(Folder, true); }
+}
