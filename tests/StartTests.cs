@@ -54,3 +54,36 @@ public class StartTests : Play
 		finally { Directory.SetCurrentDirectory(old); }
 	}
 }
+
+public class ObbTests : Play
+{
+	[Fact]
+	public void WithTheExpansionFileTheGameGoesOnToTheIntro()
+	{
+		Application.dataPath = "/sdcard/Android/obb/com.game/main.obb";
+		Scenes.Start();
+		Engine.Step();
+		Assert.Equal(Scenes.Intro, Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void WithoutItTheFileIsAskedForAndOnResumingTheFailureShows()
+	{
+		Application.dataPath = "/data/app/com.game.apk";
+		int asked = GooglePlayDownloader.FetchCount;
+		Scenes.Start();
+		Engine.Run(0.1f);
+		Assert.Equal(asked + 1, GooglePlayDownloader.FetchCount);
+		GameObject failed = GameObject.Find("UI Root").transform.Find("DownloadFailedGroup").gameObject;
+		Assert.False(failed.activeSelf);
+
+		Engine.Pause(true);
+		Engine.Pause(false);
+		Assert.True(failed.activeInHierarchy);
+		Assert.Equal(Scenes.Obb, Application.loadedLevelName);
+
+		Object.FindObjectOfType<ObbDownloader>().DownloadButtonClicked();
+		Assert.False(failed.activeSelf);
+		Assert.Equal(asked + 2, GooglePlayDownloader.FetchCount);
+	}
+}

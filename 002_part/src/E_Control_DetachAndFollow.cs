@@ -16,7 +16,7 @@ public class E_Control_DetachAndFollow : MonoBehaviour {
 	void Awake () 
 	{
 		_parent = transform.parent;
-		_initialOffset = _parent.position - transform.position;
+		_initialOffset = transform.position - _parent.position;
 		
 		transform.parent = null;
 		
