@@ -12,7 +12,7 @@ namespace UnityEngine
 	[Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126 }
 	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
 	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-	public enum JointMotion { Locked, Limited, Free }
+	public enum ConfigurableJointMotion { Locked, Limited, Free }
 
 	public class Collider : Component
 	{
@@ -136,7 +136,7 @@ namespace UnityEngine
 	public class SpringJoint : Joint { public float spring = 10f, damper = 0.2f, minDistance, maxDistance; }
 	public class ConfigurableJoint : Joint
 	{
-		public JointMotion xMotion, yMotion, zMotion, angularXMotion, angularYMotion, angularZMotion;
+		public ConfigurableJointMotion xMotion, yMotion, zMotion, angularXMotion, angularYMotion, angularZMotion;
 	}
 
 	public struct RaycastHit

@@ -1,0 +1,67 @@
+using UnityEngine;
+
+/*
+ *  The hero: the actor the player controls, of team A. It casts the spells, hooks, picks up what
+ *  drops and triggers checkpoints and the end of the level.
+ */
+
+public class HeroControl : Actor, ICanCastSpells, ICanFireBall, ICanFirewall, ICanHeal, ICanHook, IHookable, ICanTriggerEndLevel
+{
+	// SET
+	[SerializeField]
+	private float _fireBallCoolDown = 0.5f;
+	[SerializeField]
+	private GameObject _weaponGO;
+	[SerializeField]
+	private Transform _castingHandTrans;
+
+	private static HeroControl _instance;
+	public static HeroControl Instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = FindObjectOfType(typeof(HeroControl)) as HeroControl;
+			}
+			return _instance;
+		}
+	}
+
+	public HeroControl()
+	{
+		_team = Team.A;
+	}
+
+	void OnDisable()
+	{
+		_instance = null;
+	}
+
+	#region properties
+	public float FireBallCoolDown { get { return _fireBallCoolDown; } }
+	public GameObject FireWallLookAtTarget { get; set; }
+	public SpellControlFireWall SpellControlFireWall { get; set; }
+	public Vector3 Position { get { return transform.position; } }
+	public GameObject WeaponGO { get { return _weaponGO; } }
+	#endregion
+
+	public override Transform GetCastingHandTrans()
+	{
+		return _castingHandTrans != null ? _castingHandTrans : transform;
+	}
+
+	public Vector3 GetHookReturnPosition()
+	{
+		return GetCastPosition();
+	}
+
+	// The hooked enemy has been pulled in: the hero is free to act again.
+	public void ExecuteHookFinishAttack(IHookable iHookable)
+	{
+		if (_state == ActorState.FinishingHook)
+		{
+			AttemptState(ActorState.Idle);
+		}
+	}
+}

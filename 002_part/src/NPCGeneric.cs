@@ -1,0 +1,198 @@
+using UnityEngine;
+
+/*
+ *  A creep: its health and damage come from its power level (set by its spawn portal or in the scene),
+ *  it chases its target when aggroed, can be hooked, tossed and knocked back, and leaves a corpse.
+ */
+
+public class NPCGeneric : Actor, IPowerLevelSettable, ICreepDamageMultable, ICreepHealthMultable, ICorpseDisappearTimeSettable,
+ICanDropItemsAndGold, IHealthPerPowerLevelSettable, IDamagePerPowerLevelSettable, ICreepSpeedMultFromPowerSettable,
+ILiveDespiteLifeLostSettable, ITossable, IHookable, IAggroGroupMember, IResurrectable, ICanCastSpells
+{
+	// SET
+	[SerializeField]
+	private CreepArchetype _archetype;
+	[SerializeField]
+	private NPCBehaviour _npcBehaviour;
+	[SerializeField]
+	private bool _isBoss;
+	[SerializeField]
+	private float[] _healthPerPowerLevelArr = new float[] { 100f };
+	[SerializeField]
+	private float[] _damagePerPowerLevelArr = new float[] { 10f };
+	[SerializeField]
+	private float[] _speedMultPerPowerLevelArr = new float[] { 1f };
+	[SerializeField]
+	private float _moveSpeed = 3f;
+	[SerializeField]
+	private float _aggroRange = 20f;
+	[SerializeField]
+	private float _corpseDisappearTime = 10f;
+	[SerializeField]
+	private float _ragDollXZVelocity = 10f;
+	[SerializeField]
+	private float _ragDollYVelocity = 10f;
+
+	// INTERNAL
+	private float _creepHealthMult = 1f;
+	private float _creepDamageMult = 1f;
+	private float _dropRateGold;
+	private float _dropRateItems;
+	private float[] _tossVelocityPerPowerLevelArr;
+	private float[] _hookSpeedPerPowerLevelArr;
+	private bool _liveDespiteLifeLost;
+	private bool _ragDollOnToss;
+	private bool _defendMode;
+	private Vector3 _defendPoint;
+	private ItemHandler _itemHandler;
+
+	#region properties
+	public CreepArchetype CreepArchetype { get { return _archetype; } }
+	public NPCBehaviour NPCBehaviour { get { return _npcBehaviour; } set { _npcBehaviour = value; } }
+	public bool IsBoss { get { return _isBoss; } }
+	public float AggroRange { get { return _aggroRange; } set { _aggroRange = value; } }
+	public float TossYMult { get; set; }
+	public float TimeOfDeath { get; private set; }
+	public Actor ResurrectCaster { get; set; }
+	public EffectsController EffectsController { set { _effectsController = value; } }
+	public float CorpseDisappearTime { set { _corpseDisappearTime = value; } }
+	public bool LiveDespiteLifeLost { get { return _liveDespiteLifeLost; } }
+	public float RagDollXZVelocity { get { return _ragDollXZVelocity; } }
+	public float RagDollYVelocity { get { return _ragDollYVelocity; } }
+	public Vector3 PositionToDropItem { get { return transform.position; } }
+	public ItemHandler ItemHandler { set { _itemHandler = value; } }
+	public AggroGroup AggroGroup { private get; set; }
+	int IPowerLevelSettable.PowerLevel { set { _powerLevel = value; } }
+	#endregion
+
+	public override void Initialize()
+	{
+		_totalHealth = FromPowerLevel(_healthPerPowerLevelArr) * _creepHealthMult;
+		_totalDamage = FromPowerLevel(_damagePerPowerLevelArr) * _creepDamageMult;
+		base.Initialize();
+	}
+
+	private float FromPowerLevel(float[] perPowerLevelArr)
+	{
+		if (perPowerLevelArr == null || perPowerLevelArr.Length == 0)
+		{
+			return 0f;
+		}
+		return perPowerLevelArr[Mathf.Clamp(_powerLevel, 0, perPowerLevelArr.Length - 1)];
+	}
+
+	protected override void Update()
+	{
+		if (_cutSceneMode || !HasControlOverSelf())
+		{
+			return;
+		}
+		Vector3 destination;
+		if (CurrentTarget != null && ActorStateChecker.IsInTargetableState(CurrentTarget))
+		{
+			destination = CurrentTarget.transform.position;
+		}
+		else if (_defendMode)
+		{
+			destination = _defendPoint;
+		}
+		else
+		{
+			return;
+		}
+		destination.y = transform.position.y;
+		if ((destination - transform.position).sqrMagnitude > 1f)
+		{
+			transform.LookAt(destination);
+			transform.position = Vector3.MoveTowards(transform.position, destination, _moveSpeed * FromPowerLevel(_speedMultPerPowerLevelArr) * _constrainedSpeedBuffTotal * Time.deltaTime);
+			AttemptState(ActorState.Moving);
+		}
+	}
+
+	public override void Die(ICanGainLosePower iCanGainLosePower)
+	{
+		if (_state == ActorState.Corpse)
+		{
+			return;
+		}
+		TimeOfDeath = Time.time;
+		base.Die(iCanGainLosePower);
+		Invoke("DestroySelf", _corpseDisappearTime);
+	}
+
+	#region spawn settings
+	public void InitializeCreepHealthMult(float multiplier)
+	{
+		_creepHealthMult = multiplier;
+	}
+
+	public void InitializeCreepDamageMult(float multiplier)
+	{
+		_creepDamageMult = multiplier;
+	}
+
+	public void SetHealthPerPowerLevel(float[] healthPerPowerLevelArr)
+	{
+		_healthPerPowerLevelArr = healthPerPowerLevelArr;
+	}
+
+	public void SetDamagePerPowerLevel(float[] damagePerPowerLevelArr)
+	{
+		_damagePerPowerLevelArr = damagePerPowerLevelArr;
+	}
+
+	public void SetSpeedMultPerPowerLevel(float[] speedMultPerPowerLevelArr)
+	{
+		_speedMultPerPowerLevelArr = speedMultPerPowerLevelArr;
+	}
+
+	public void SetLiveDespiteLifeLost(bool live)
+	{
+		_liveDespiteLifeLost = live;
+	}
+
+	public void SetDropRateGold(float dropRateGold)
+	{
+		_dropRateGold = dropRateGold;
+	}
+
+	public void SetDropRateItems(float dropRateItems)
+	{
+		_dropRateItems = dropRateItems;
+	}
+
+	public void SetTossVelocityPerPowerLevelArr(float[] tossVelocityPerPowerLevelArr)
+	{
+		_tossVelocityPerPowerLevelArr = tossVelocityPerPowerLevelArr;
+	}
+
+	public void SetHookSpeedPerPowerLevelArr(float[] hookSpeedPerPowerLevelArr)
+	{
+		_hookSpeedPerPowerLevelArr = hookSpeedPerPowerLevelArr;
+	}
+
+	public void SetRagDollOnToss(bool ragDollOnToss)
+	{
+		_ragDollOnToss = ragDollOnToss;
+	}
+	#endregion
+
+	#region aggro and defend
+	public void TriggerAggro(Actor target)
+	{
+		CurrentTarget = target;
+	}
+
+	public void StartDefendMode(Vector3 defendPoint)
+	{
+		_defendMode = true;
+		_defendPoint = defendPoint;
+	}
+
+	// The creep made it to the point it was sent to.
+	public void DefendPointTriggerReached()
+	{
+		_defendMode = false;
+	}
+	#endregion
+}
