@@ -429,7 +429,7 @@ public class DetailedItemDisplay : StatGridMaker {
 		if (item.ItemSlot != ItemSlot.Costume) {
 			
 			//HIDDEN + FIRST TIME SEEN
-			if (item.ItemShopState == ItemShopState.HiddenStats && item.NewNess == NewNess.NotNew || item.ItemShopState == ItemShopState.Locked) {
+			if (item.ItemShopState == ItemShopState.HiddenStats && item.NewNess == ItemNewness.NeverOwned || item.ItemShopState == ItemShopState.Locked) {
 				SetUpHiddenStatsGrid(_uiGridItemStats, item, _guiDepth);
 			}
 			else {

@@ -51,6 +51,18 @@ public class HeroControl : Actor, ICanCastSpells, ICanFireBall, ICanFirewall, IC
 		return _castingHandTrans != null ? _castingHandTrans : transform;
 	}
 
+	// The drag of the shield bash tutorial begins at the hero.
+	public Vector3 GetShieldBashAnimatedTutorialBeginPosition()
+	{
+		return transform.position;
+	}
+
+	// A creep reached the point the hero defends: the point is lost, and with it a life.
+	public void DefendPointTriggerReached()
+	{
+		Die(null);
+	}
+
 	public Vector3 GetHookReturnPosition()
 	{
 		return GetCastPosition();

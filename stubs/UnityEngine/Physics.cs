@@ -44,6 +44,7 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 center = Vector3.zero, size = Vector3.one;
+		public Vector3 extents { get { return size * 0.5f; } set { size = value * 2f; } }
 		internal override Bounds LocalBounds { get { return new Bounds(center, size); } }
 	}
 	public class SphereCollider : Collider
@@ -137,6 +138,7 @@ namespace UnityEngine
 	public class ConfigurableJoint : Joint
 	{
 		public ConfigurableJointMotion xMotion, yMotion, zMotion, angularXMotion, angularYMotion, angularZMotion;
+		public Quaternion targetRotation = Quaternion.identity;
 	}
 
 	public struct RaycastHit

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ButtonLeft: MonoBehaviour 
+{
+	[SerializeField] private DetailedItemDisplay _detailedItemDisplay;
+
+	void OnClick()
+	{
+		_detailedItemDisplay.ButtonLeftRightClicked(false);
+	}
+}

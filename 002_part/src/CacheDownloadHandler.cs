@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Only its type is used (a field of ButtonStartCont's).
+public class CacheDownloadHandler : MonoBehaviour
+{
+}

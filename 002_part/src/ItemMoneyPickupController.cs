@@ -1,0 +1,64 @@
+using UnityEngine;
+
+// Told by a PickupableGeneric the moment the hero touches it: the gold or item it carries goes to
+// ItemHandler (the level's loot and the player's purse) and the level's loot display is updated.
+public class ItemMoneyPickupController : MonoBehaviour
+{
+	private ItemHandler _itemHandler;
+	private ItemsMoneyGUIController _itemsMoneyGUIController;
+
+	private static ItemMoneyPickupController _instance;
+	public static ItemMoneyPickupController Instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = FindObjectOfType(typeof(ItemMoneyPickupController)) as ItemMoneyPickupController;
+				if (_instance == null)
+				{
+					GameObject go = new GameObject("_ItemMoneyPickupController");
+					_instance = go.AddComponent<ItemMoneyPickupController>();
+				}
+			}
+			return _instance;
+		}
+	}
+
+	void OnDisable()
+	{
+		_instance = null;
+	}
+
+	public void PickupGold(GameObject pickupableGO)
+	{
+		FindHandlers();
+		int goldPickedUp = _itemHandler.CollectGoldPickup(pickupableGO);
+		if (goldPickedUp > 0 && _itemsMoneyGUIController != null)
+		{
+			_itemsMoneyGUIController.UpdateLevelGold(_itemHandler.LevelGold);
+		}
+	}
+
+	public void PickupItem(GameObject pickupableGO)
+	{
+		FindHandlers();
+		Item itemPickedUp = _itemHandler.CollectItemPickup(pickupableGO);
+		if (itemPickedUp != null && _itemsMoneyGUIController != null)
+		{
+			_itemsMoneyGUIController.AddToLevelItems(itemPickedUp);
+		}
+	}
+
+	private void FindHandlers()
+	{
+		if (_itemHandler == null)
+		{
+			_itemHandler = ItemHandler.Instance;
+		}
+		if (_itemsMoneyGUIController == null)
+		{
+			_itemsMoneyGUIController = FindObjectOfType(typeof(ItemsMoneyGUIController)) as ItemsMoneyGUIController;
+		}
+	}
+}

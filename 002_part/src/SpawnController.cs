@@ -1,0 +1,139 @@
+using UnityEngine;
+using System.Collections;
+
+/*
+ *  Defend mode: once the waves may begin, every spawn portal sends its next wave; a wave is over when
+ *  the portals have nothing left to spawn for it and its minions are dead, and the next follows after
+ *  a pause, until no portal has anything for the next wave (in endless mode the waves never run out).
+ *  Only so many defend minions are alive at once.
+ */
+
+public class SpawnController : MonoBehaviour
+{
+	// SET
+	[SerializeField]
+	private int _maxDefendMinionsAlive = 8;
+	[SerializeField]
+	private float _delayBetweenWaves = 3f;
+	[SerializeField]
+	private int _maxWaves = 10; // the portals hold ten waves
+	[SerializeField]
+	private bool _endlessMode;
+
+	// INTERNAL
+	private bool _defendMode;
+	private bool _wavesBegun;
+
+	private static SpawnController _instance;
+	public static SpawnController Instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = FindObjectOfType(typeof(SpawnController)) as SpawnController;
+				if (_instance == null)
+				{
+					GameObject go = new GameObject("_SpawnController");
+					_instance = go.AddComponent<SpawnController>();
+				}
+			}
+			return _instance;
+		}
+	}
+
+	void OnDisable()
+	{
+		_instance = null;
+	}
+
+	public void InitiateDefendMode()
+	{
+		_defendMode = true;
+	}
+
+	public void DefendWavesCanBegin()
+	{
+		_defendMode = true;
+		if (_wavesBegun)
+		{
+			return;
+		}
+		_wavesBegun = true;
+		StartCoroutine(DefendWavesCR());
+	}
+
+	public bool CanSpawnMoreDefendMinions()
+	{
+		return _defendMode && CountDefendMinionsAlive() < _maxDefendMinionsAlive;
+	}
+
+	private IEnumerator DefendWavesCR()
+	{
+		for (int wave = 0; _endlessMode || wave < _maxWaves; wave++)
+		{
+			SpawnPortal[] portalArr = ActorListController.Instance.GetPortalArr(Team.All);
+			bool anythingToSpawn = false;
+			foreach (SpawnPortal portal in portalArr)
+			{
+				if (_endlessMode)
+				{
+					portal.BeginEndlessWave(wave, this);
+					anythingToSpawn = true;
+				}
+				else if (portal.BeginWave(wave, this))
+				{
+					anythingToSpawn = true;
+				}
+			}
+			if (!anythingToSpawn)
+			{
+				break;
+			}
+			do
+			{
+				yield return null;
+				if (this == null)
+				{
+					yield break;
+				}
+			}
+			while (WaveInProgress(portalArr));
+
+			yield return new WaitForSeconds(_delayBetweenWaves);
+			if (this == null)
+			{
+				yield break;
+			}
+		}
+		_defendMode = false;
+	}
+
+	private bool WaveInProgress(SpawnPortal[] portalArr)
+	{
+		foreach (SpawnPortal portal in portalArr)
+		{
+			if (portal != null && !ActorStateChecker.IsCorpseOrInCorpseTransition(portal) && portal.CheckEnemiesLeftToSpawn())
+			{
+				return true;
+			}
+		}
+		return CountDefendMinionsAlive() > 0;
+	}
+
+	// The hero's living enemies that walk (portals and traps aside).
+	private int CountDefendMinionsAlive()
+	{
+		HeroControl hero = HeroControl.Instance;
+		Team enemyTeams = hero != null ? hero.EnemyTeams : Team.B;
+		int count = 0;
+		foreach (Actor actor in ActorListController.Instance.GetActorArr(enemyTeams))
+		{
+			if (actor is NPCGeneric && !ActorStateChecker.IsCorpseOrInCorpseTransition(actor))
+			{
+				count++;
+			}
+		}
+		return count;
+	}
+}
