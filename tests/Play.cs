@@ -20,6 +20,7 @@ public abstract class Play : IDisposable
 		Engine.SceneBuilder = Scenes.Build;
 		Application.OpenedURLs.Clear();
 		Handheld.MoviesPlayed.Clear();
+		Debug.Lines.Clear();
 	}
 
 	public void Dispose() { Engine.Reset(); Directory.Delete(Folder, true); }

@@ -46,6 +46,29 @@ public class HeroControl : Actor, ICanCastSpells, ICanFireBall, ICanFirewall, IC
 	public GameObject WeaponGO { get { return _weaponGO; } }
 	#endregion
 
+	// The hero's damage and armor are the level's.
+	public override void Initialize()
+	{
+		LevelControlInGame levelControlInGame = LevelControlInGame.Instance;
+		if (levelControlInGame != null)
+		{
+			_totalDamage = levelControlInGame.HeroBaseDamage;
+			_armor = levelControlInGame.HeroBaseArmor;
+		}
+		base.Initialize();
+	}
+
+	// Power turns into power levels at the thresholds PowerLevelController holds.
+	public override void GainPower(float powerGained)
+	{
+		base.GainPower(powerGained);
+		int powerLevel = Mathf.Min(PowerLevelController.Instance.GetPowerLevelForPower(_power), _maxPowerLevel);
+		if (powerLevel > _powerLevel)
+		{
+			MakeAdjustmentsForNewPowerLevel(powerLevel);
+		}
+	}
+
 	public override Transform GetCastingHandTrans()
 	{
 		return _castingHandTrans != null ? _castingHandTrans : transform;

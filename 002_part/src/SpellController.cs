@@ -28,6 +28,12 @@ public class SpellController : MonoBehaviour
 	[SerializeField]
 	private GameObject[] _projectileNPCRangedPrefabArr;
 
+	[SerializeField]
+	private GameObject _hookPrefab;
+
+	[SerializeField]
+	private GameObject _hookEffectPrefab;
+
 	private List<SpellControlProjectileNPCRanged> _spellControlProjectileNPCRangedList = new List<SpellControlProjectileNPCRanged>();
 
 	private SoundsController _soundsController;
@@ -126,6 +132,18 @@ public class SpellController : MonoBehaviour
 		dataPackEnergyBeam.EffectsController = _effectsController;
 		dataPackEnergyBeam.EnergyBeamPrefab = _energyBeamPrefab;
 		return new SpellControlEnergyBeam ( dataPackEnergyBeam );
+	}
+
+	public Hook CastHook ( DataPackHook dataPackHook )
+	{
+		dataPackHook.SoundsController = _soundsController;
+		dataPackHook.EffectsController = _effectsController;
+		dataPackHook.HookEffect = _hookEffectPrefab;
+		GameObject hookGO = Instantiate ( _hookPrefab, dataPackHook.ICanCastSpells.GetEyePosition (), Quaternion.identity ) as GameObject;
+		Hook hook = hookGO.GetComponent<Hook> ();
+		hook.DataPackHook = dataPackHook;
+		hook.Initialize ();
+		return hook;
 	}
 
 	public SpellControlHeal CastHeal ( ICanHeal healer, IHealable iHealable )

@@ -72,6 +72,7 @@ namespace UnityEngine
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				if (GetComponent(req.m_Type0) == null && !req.m_Type0.IsAbstract) AddComponent(req.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
+			Cloner.FillSerializedDefaults(c);
 			c.Attach(this);
 			Components.Add(c);
 			return c;

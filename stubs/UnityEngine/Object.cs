@@ -125,6 +125,27 @@ namespace UnityEngine
 			}
 		}
 
+		// As Unity's serializer leaves them: no serialized array, list, string or serializable class is null.
+		internal static void FillSerializedDefaults(object target, int depth = 0)
+		{
+			if (depth > 7) return;
+			foreach (FieldInfo f in SerializedFields(target.GetType()))
+			{
+				Type t = f.FieldType;
+				if (f.GetValue(target) != null || typeof(Object).IsAssignableFrom(t) || f.DeclaringType.Assembly == typeof(Object).Assembly) continue;
+				object value = null;
+				if (t == typeof(string)) value = "";
+				else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
+				else if (t.IsClass && t.IsSerializable && !t.IsAbstract && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+				{
+					value = Activator.CreateInstance(t, true);
+					FillSerializedDefaults(value, depth + 1);
+				}
+				if (value != null) f.SetValue(target, value);
+			}
+		}
+
 		static void CopyFields(object from, object to, Dictionary<Object, Object> map)
 		{
 			foreach (FieldInfo f in SerializedFields(from.GetType()))
