@@ -56,6 +56,8 @@ public static partial class Scenes
 		trail.AddComponent<E_Control_ParticleEmitControl>()._pEmitters = trail.GetComponents<ParticleEmitter>();
 		Set(fireball, "_detachableObject", trail);
 		Set(fireball, "_hitObject", Engine.Prefab(new GameObject("FireballHit")));
+		Set(fireball, "_minSpeedPerPowerLevelArr", new[] { 20f });
+		Set(fireball, "_maxSpeedPerPowerLevelArr", new[] { 40f });
 		Set(spells, "_fireballPrefab", fireball.gameObject);
 
 		var nova = Prefab<FrostNova>("FrostNova", 0.5f);

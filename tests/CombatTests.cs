@@ -30,3 +30,26 @@ public class CombatTests : InLevel
 		Assert.Equal(100f, Creep.CurrentHealth);
 	}
 }
+
+public class SpellTests : InLevel
+{
+	void CastFireball(Vector3 at, float channelFraction, float maxDistance = 50f)
+	{
+		SpellController.Instance.CastFireball(new DataPackFireball(Hero, Hero, Hero, Hero.EnemyTeams, Hero.TotalDamage, 1f, DamageType.fire,
+			Hero, Hero.GetCastPosition(), at, channelFraction, maxDistance, false));
+	}
+
+	[Fact]
+	public void AFireballFliesToACreepExplodesAndDamagesIt()
+	{
+		Vector3 start = Creep.transform.position;
+		CastFireball(Creep.GetEyePosition(), 0f);
+		var fireball = Object.FindObjectOfType<Fireball>();
+		Engine.Run(0.1f);
+		Assert.True(fireball.transform.position.z > 0f);
+		Engine.Run(5f);
+		Assert.Equal(100f - Hero.TotalDamage, Creep.CurrentHealth, 3);
+		Assert.True(Vector3.Distance(start, Creep.transform.position) < 0.1f);
+		Assert.True(fireball == null);
+	}
+}

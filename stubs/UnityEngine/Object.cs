@@ -101,7 +101,9 @@ namespace UnityEngine
 			foreach (Component c in source.Components)
 			{
 				if (c is Transform) continue;
-				map[c] = go.AddComponentUnawake(c.GetType());
+				Component copy = go.AddComponentUnawake(c.GetType());
+				map[c] = copy;
+				Engine.Added(copy);
 			}
 			foreach (Transform child in source.transform) CopyHierarchy(child.gameObject, go.transform, map);
 			return go;
