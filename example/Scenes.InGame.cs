@@ -111,6 +111,7 @@ public static partial class Scenes
 	static void BuildBuffsController()
 	{
 		var buffs = Add<BuffsController>(new GameObject("BuffsController"));
+		Set(buffs, "_effectsController", Add<EffectsController>(new GameObject("EffectsController")));
 		Set(buffs, "_healBuffPrefab", Buff<BuffHeal>(BuffType.Heal, 10f));
 		Set(buffs, "_onFireBuffPrefab", Buff<BuffOnFire>(BuffType.OnFire, 0f));
 		Set(buffs, "_coldSlowBuffPrefab", Buff<BuffColdSlow>(BuffType.ColdSlow, -0.5f));

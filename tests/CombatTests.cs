@@ -17,6 +17,12 @@ public abstract class InLevel : Play
 	}
 
 	protected NPCGeneric Creep { get { return Creeps[0]; } }
+
+	protected void CastFireball(Vector3 at, float channelFraction, float maxDistance = 50f)
+	{
+		SpellController.Instance.CastFireball(new DataPackFireball(Hero, Hero, Hero, Hero.EnemyTeams, Hero.TotalDamage, 1f, DamageType.fire,
+			Hero, Hero.GetCastPosition(), at, channelFraction, maxDistance, false));
+	}
 }
 
 public class CombatTests : InLevel
@@ -33,12 +39,6 @@ public class CombatTests : InLevel
 
 public class SpellTests : InLevel
 {
-	void CastFireball(Vector3 at, float channelFraction, float maxDistance = 50f)
-	{
-		SpellController.Instance.CastFireball(new DataPackFireball(Hero, Hero, Hero, Hero.EnemyTeams, Hero.TotalDamage, 1f, DamageType.fire,
-			Hero, Hero.GetCastPosition(), at, channelFraction, maxDistance, false));
-	}
-
 	[Fact]
 	public void AFireballFliesToACreepExplodesAndDamagesIt()
 	{
@@ -51,5 +51,60 @@ public class SpellTests : InLevel
 		Assert.Equal(100f - Hero.TotalDamage, Creep.CurrentHealth, 3);
 		Assert.True(Vector3.Distance(start, Creep.transform.position) < 0.1f);
 		Assert.True(fireball == null);
+	}
+
+	[Fact]
+	public void AChannelledFireballKnocksBackAndFriendsAndFarTargetsAreSpared()
+	{
+		var friend = Scenes.Creep("Friend", new Vector3(0f, 0f, -6f));
+		friend.Team = Team.A;
+		friend.Initialize();
+		CastFireball(friend.GetEyePosition(), 0f);
+		CastFireball(Creeps[1].GetEyePosition(), 0f, 5f);
+		CastFireball(Creep.GetEyePosition(), 0.5f);
+		Engine.Run(3f);
+		Assert.Equal(100f, friend.CurrentHealth);
+		Assert.Equal(100f, Creeps[1].CurrentHealth);
+		Assert.True(Creep.CurrentHealth < 100f);
+		Assert.True(Creep.transform.position.z > 13f);
+		Assert.Empty(Object.FindObjectsOfType<Fireball>());
+	}
+
+	[Fact]
+	public void AFrostNovaDamagesChillsAndFreezesTheEnemiesItReaches()
+	{
+		Creep.transform.position = new Vector3(0f, 0f, 3f);
+		SpellController.Instance.CastFrostNova(new DataPackFrostNova(Hero, Hero, Hero, Hero.EnemyTeams, Hero.TotalDamage, 1f, DamageType.ice, Hero.transform.position));
+		Engine.Run(0.5f);
+		Assert.Equal(100f - Hero.TotalDamage, Creep.CurrentHealth, 3);
+		Assert.Equal(ActorState.Frozen, Creep.State);
+		Assert.NotNull(Creep.GetBuffFromCollection(BuffType.ColdSlow));
+		Assert.Equal(0.5f, Creep.SpeedMult, 3);
+		Assert.Equal(100f, Creeps[1].CurrentHealth);
+		Assert.Empty(Object.FindObjectsOfType<FrostNova>());
+		Engine.Run(2f);
+		Assert.Equal(ActorState.Idle, Creep.State);
+		Engine.Run(2f);
+		Assert.Null(Creep.GetBuffFromCollection(BuffType.ColdSlow));
+		Assert.Equal(1f, Creep.SpeedMult, 3);
+	}
+}
+
+public class FireWallTests : InLevel
+{
+	[Fact]
+	public void AFireWallIsLaidAlongItsPointsSetsCreepsOnFireAndIsRemoved()
+	{
+		var points = new System.Collections.Queue(new object[] { new Vector3(-4f, 0f, 12f), new Vector3(4f, 0f, 12f), new Vector3(4f, 0f, 30f) });
+		SpellControlFireWall fireWall = SpellController.Instance.CastFireWall(new DataPackFirewall(Hero, Hero, Hero, Hero.EnemyTeams, Hero.TotalDamage, 1f,
+			DamageType.fire, Hero, points));
+		Engine.Run(3f);
+		Assert.Equal(10, Object.FindObjectsOfType<FireWallSection>().Length);
+		Assert.NotNull(Creep.GetBuffFromCollection(BuffType.OnFire));
+		Assert.InRange(Creep.CurrentHealth, 1f, 50f);
+
+		fireWall.DestroyFireWall();
+		Engine.Step();
+		Assert.Empty(Object.FindObjectsOfType<FireWallSection>());
 	}
 }
