@@ -75,8 +75,9 @@ public static partial class Scenes
 
 		Set(spells, "_genericExplosionPrefab", Prefab<GenericExplosion>("GenericExplosion", 0.5f).gameObject);
 		Set(spells, "_meteorPrefab", Prefab<Meteor>("Meteor", 1f).gameObject);
-		Set(spells, "_collossalMagicBladePrefab", Prefab<CollossalMagicBlade>("CollossalMagicBlade", 0.5f).gameObject);
-		var beam = Prefab<EnergyBeam>("EnergyBeam", 0.5f);
+		Set(spells, "_collossalMagicBladePrefab", Prefab<CollossalMagicBlade>("CollossalMagicBlade", 0f, true).gameObject);
+		var beam = Prefab<EnergyBeam>("EnergyBeam", 0f, true);
+		Set(beam, "_boxCollider", beam.collider);
 		Set(spells, "_energyBeamPrefab", beam.gameObject);
 		var projectile = Engine.Prefab(new GameObject("ProjectileNPCRanged", typeof(SphereCollider))).AddComponent<ProjectileNPCRanged>();
 		((SphereCollider)projectile.collider).isTrigger = true;
@@ -96,13 +97,13 @@ public static partial class Scenes
 		Set(spells, "_hookEffectPrefab", hookEffect);
 	}
 
-	// A spell prefab: its trigger sphere and a damage multiplier of 1 at every power level.
-	static T Prefab<T>(string name, float radius) where T : SpellGeneric
+	// A spell prefab: its trigger (a sphere, or a box the spell sizes) and a damage multiplier of 1 at every power level.
+	static T Prefab<T>(string name, float radius, bool box = false) where T : SpellGeneric
 	{
 		var go = Engine.Prefab(new GameObject(name));
-		var sphere = go.AddComponent<SphereCollider>();
-		sphere.radius = radius;
-		sphere.isTrigger = true;
+		Collider trigger = box ? (Collider)go.AddComponent<BoxCollider>() : go.AddComponent<SphereCollider>();
+		if (!box) ((SphereCollider)trigger).radius = radius;
+		trigger.isTrigger = true;
 		var spell = go.AddComponent<T>();
 		Set(spell, "_damageMultPerPowerLevelArr", new[] { 1f });
 		return spell;

@@ -108,3 +108,63 @@ public class FireWallTests : InLevel
 		Assert.Empty(Object.FindObjectsOfType<FireWallSection>());
 	}
 }
+
+public class MoreSpellTests : InLevel
+{
+	[Fact]
+	public void AnExplosionGrowsIntoTheCreepsAndDamagesEnemiesOnly()
+	{
+		Hero.transform.position = new Vector3(1f, 0f, 12f);
+		SpellController.Instance.CastDelayedExplosion(new DataPackGenericExplosion(Hero, Hero, Hero, Hero.EnemyTeams, 40f, 1f, DamageType.normal,
+			new Vector3(0f, 1f, 13f), 10f, 6f));
+		Engine.Run(1f);
+		Assert.Equal(60f, Creeps[0].CurrentHealth, 3);
+		Assert.Equal(60f, Creeps[1].CurrentHealth, 3);
+		Assert.Equal(Hero.TotalHealth, Hero.CurrentHealth);
+		Assert.Empty(Object.FindObjectsOfType<GenericExplosion>());
+	}
+
+	[Fact]
+	public void TheColossalBladeSwingsDownOnWhatIsBeforeIt()
+	{
+		Creep.transform.position = new Vector3(0f, 0f, 4f);
+		SpellController.Instance.CastCollossalMagicBlade(new DataPackCollossalMagicBlade(Hero, Hero, Hero, Hero.EnemyTeams, 50f, 1f, DamageType.normal,
+			8f, 1f, 5f, 0.5f, true, Hero.transform.position, Vector3.forward));
+		Engine.Run(1f);
+		Assert.Equal(100f, Creep.CurrentHealth);
+		Engine.Run(1f);
+		Assert.Equal(50f, Creep.CurrentHealth, 3);
+		Assert.True(Creep.transform.position.z > 4.5f);
+	}
+
+	[Fact]
+	public void TheEnergyBeamStopsAtItsTargetAndBurnsHarderTheLongerItHolds()
+	{
+		SpellControlEnergyBeam beam = SpellController.Instance.CastEnergyBeam(new DataPackEnergyBeam(Hero, Hero, Hero, Hero.EnemyTeams, 10f, 1f,
+			DamageType.normal, 30f, 1f, Hero.GetCastPosition(), Creep.GetEyePosition(), true));
+		Engine.Run(1f);
+		float firstSecond = 100f - Creep.CurrentHealth;
+		Assert.True(((BoxCollider)beam.EnergyBeam.collider).size.z < 13f);
+		Engine.Run(1f);
+		Assert.True(100f - Creep.CurrentHealth - firstSecond > firstSecond * 1.5f);
+		Assert.Equal(100f, Creeps[1].CurrentHealth);
+		beam.TerminateBeam();
+		Engine.Step();
+		Assert.True(beam.EnergyBeam == null);
+	}
+
+	[Fact]
+	public void TheHookPullsACreepBackToTheHero()
+	{
+		SpellController.Instance.CastHook(new DataPackHook(Hero, Hero, Hero, Hero.EnemyTeams, 10f, 1f, DamageType.normal, Vector3.forward, 15f, 20f,
+			Hero, SoundsController.Instance, Hero.WeaponGO, AchievementsTracker.Instance));
+		Engine.Run(0.7f);
+		Assert.Equal(ActorState.BeingHooked, Creep.State);
+		Assert.Equal(90f, Creep.CurrentHealth, 3);
+		Engine.Run(1.5f);
+		Assert.Empty(Object.FindObjectsOfType<Hook>());
+		Assert.Null(Creep.transform.parent);
+		Assert.True(Creep.transform.position.z < 4f);
+		Assert.True(Hero.WeaponGO.activeSelf);
+	}
+}

@@ -23,5 +23,11 @@ public abstract class Play : IDisposable
 		Debug.Lines.Clear();
 	}
 
-	public void Dispose() { Engine.Reset(); Directory.Delete(Folder, true); }
+	// No test may leave an exception in the log: the frame loop logs what the game's code throws.
+	public void Dispose()
+	{
+		Engine.Reset();
+		Directory.Delete(Folder, true);
+		Assert.DoesNotContain(Debug.Lines, line => line.StartsWith("Exception: "));
+	}
 }
