@@ -10,6 +10,8 @@ public static partial class Scenes
 	{
 		var settings = Add<GlobalSettings>(new GameObject("GlobalSettings"));
 		Set(settings, "_powerNeededForLevelArr", new[] { 0f, 100f, 250f, 500f });
+		Set(settings, "_creepPowerGivenOnDeathArr", new[] { 50f });
+		Set(settings, "_scoreGivenOnCreepDeath", 100f);
 		new GameObject("LevelControlInGame").AddComponent<LevelControlInGame>();
 		BuildSpellController();
 		BuildBuffsController();
@@ -83,6 +85,7 @@ public static partial class Scenes
 		((SphereCollider)projectile.collider).isTrigger = true;
 		Set(projectile, "_speedPerPowerLevel", new[] { 10f });
 		Set(projectile, "_artObject", Child(projectile.gameObject, "Art"));
+		Scenes.Get<GameObject>(projectile, "_artObject").AddComponent<E_Control_StopEmitDetachDestroy>();
 		Set(spells, "_projectileNPCRangedPrefabArr", new[] { projectile.gameObject });
 		var hook = Prefab<Hook>("Hook", 0.5f);
 		hook.gameObject.AddComponent<Rigidbody>().isKinematic = true;

@@ -168,3 +168,121 @@ public class MoreSpellTests : InLevel
 		Assert.True(Hero.WeaponGO.activeSelf);
 	}
 }
+
+public class CreepAttackTests : InLevel
+{
+	SpellController Spells { get { return SpellController.Instance; } }
+
+	void Fire(NPCGeneric creep)
+	{
+		Spells.CastProjectileNPCRanged(new DataPackProjectileNPCRanged(creep.GetEyePosition(), Hero.GetEyePosition(), 0, creep.EnemyTeams,
+			10f, creep, false, false, DamageType.normal));
+	}
+
+	[Fact]
+	public void ACreepsProjectileHitsTheHeroAndIsGone()
+	{
+		Fire(Creep);
+		Engine.Run(2f);
+		Assert.Equal(Hero.TotalHealth - 10f, Hero.CurrentHealth, 3);
+		Assert.Empty(Object.FindObjectsOfType<ProjectileNPCRanged>());
+		Assert.Empty(Scenes.Get<System.Collections.IList>(Spells, "_spellControlProjectileNPCRangedList"));
+	}
+
+	[Fact]
+	public void AWallStopsAProjectile()
+	{
+		var wall = new GameObject("Wall", typeof(BoxCollider)) { layer = 14 };
+		wall.transform.position = new Vector3(0f, 1f, 6f);
+		((BoxCollider)wall.collider).size = new Vector3(10f, 4f, 1f);
+		Fire(Creep);
+		Engine.Run(2f);
+		Assert.Equal(Hero.TotalHealth, Hero.CurrentHealth);
+		Assert.Empty(Object.FindObjectsOfType<ProjectileNPCRanged>());
+	}
+}
+
+public class MeteorAndHealTests : InLevel
+{
+	[Fact]
+	public void AMeteorFallsAndDamagesTheEnemiesWhereItLands()
+	{
+		SpellController.Instance.CastMeteor(new DataPackMeteor(Hero, Hero, Hero, Hero.EnemyTeams, 40f, 1f, DamageType.fire, Creep.transform.position, false));
+		var meteor = Object.FindObjectOfType<Meteor>();
+		Assert.True(meteor.transform.position.y > 10f);
+		Engine.Run(1f);
+		Assert.True(meteor == null);
+		Assert.Equal(60f, Creeps[0].CurrentHealth, 3);
+		Assert.Equal(60f, Creeps[1].CurrentHealth, 3);
+		Assert.Equal(Hero.TotalHealth, Hero.CurrentHealth);
+	}
+
+	[Fact]
+	public void HealingAddsHealthEverySecondUntilItEnds()
+	{
+		Creep.TakeDamage(Hero, 50f, DamageType.normal, Hero, Hero.transform.position);
+		SpellControlHeal heal = SpellController.Instance.CastHeal(Hero, Creep);
+		Engine.Run(1f);
+		Assert.Equal(50f + 10f + Hero.TotalDamage, Creep.CurrentHealth, 0);
+		heal.EndHealing();
+		Engine.Run(1f);
+		Assert.InRange(Creep.CurrentHealth, 90f, 91f);
+		Assert.Null(Creep.GetBuffFromCollection(BuffType.Heal));
+	}
+}
+
+public class DeathTests : InLevel
+{
+	[Fact]
+	public void ACreepAtNoHealthDiesGivesItsKillerPowerAndScoreAndItsCorpseGoes()
+	{
+		Actor dead = null;
+		Creep.OnDeath += actor => dead = actor;
+		Creep.TakeDamage(Hero, 60f, DamageType.normal, Hero, Hero.transform.position);
+		Assert.Null(dead);
+		Creep.TakeDamage(Hero, 60f, DamageType.normal, Hero, Hero.transform.position);
+		Assert.Same(Creep, dead);
+		Assert.Equal(ActorState.Corpse, Creep.State);
+		Assert.Equal(50f, Hero.Power);
+		Assert.Equal(100f, Hero.Score);
+		Assert.Equal(120f, Hero.DamageDealtThisLevel);
+
+		Creep.TakeDamage(Hero, 60f, DamageType.normal, Hero, Hero.transform.position);
+		Assert.Equal(50f, Hero.Power);
+		Engine.Run(4.5f);
+		Assert.False(Creep == null);
+		Engine.Run(1f);
+		Assert.True(Creep == null);
+	}
+}
+
+public class ColliderInfoTests : InLevel
+{
+	static ColliderInfo InfoOn<T>() where T : Component
+	{
+		var go = new GameObject(typeof(T).Name, typeof(BoxCollider));
+		go.AddComponent<T>();
+		return new ColliderInfo(go.collider);
+	}
+
+	[Fact]
+	public void WhatWasStruckIsSortedByWhatItIs()
+	{
+		var creep = new ColliderInfo(Creep.collider);
+		Assert.Same(Creep, creep.Actor);
+		Assert.Same(Creep, creep.ITakeDamage);
+		Assert.Same(Creep, creep.IKnockBackable);
+		Assert.Same(Creep, creep.IBurnable);
+		Assert.Same(Creep, creep.IHookable);
+		Assert.Null(creep.IBreakable);
+
+		var breakable = InfoOn<BreakableNoReplace>();
+		Assert.NotNull(breakable.IBreakable);
+		Assert.Null(breakable.Actor);
+		Assert.NotNull(InfoOn<RollingBoulder>().RollingBoulder);
+		Assert.NotNull(InfoOn<Chest>().Chest);
+		var ground = new ColliderInfo(GameObject.Find("Ground").collider);
+		Assert.Null(ground.ITakeDamage);
+		Assert.Null(ground.IKnockBackable);
+	}
+}

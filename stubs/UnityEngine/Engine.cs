@@ -197,7 +197,7 @@ namespace UnityEngine
 		// Plays frames for this many seconds of unscaled time.
 		public static void Run(float seconds, float dt = 0.02f)
 		{
-			for (float t = 0f; t < seconds - 1e-4f; t += dt) Step(dt);
+			for (int frames = Mathf.RoundToInt(seconds / dt); frames > 0; frames--) Step(dt);
 		}
 
 		static void StartPending()
