@@ -86,7 +86,6 @@ namespace UnityEngine
 		public CollisionDetectionMode collisionDetectionMode;
 		public RigidbodyInterpolation interpolation;
 		[NonSerialized] internal int _stillSteps;
-		[NonSerialized] internal bool _forced;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
