@@ -1,6 +1,7 @@
 using UnityEngine;
 
-// The player's settings, kept through AccountManager: volumes (-1 = muted), tutorials and stutter.
+// The player's settings, kept through AccountManager: volumes (-1 = muted), tutorials and stutter; Save also
+// saves the items and money of the scene's ItemHandler.
 public class SaveLoadHandler : MonoBehaviour
 {
 	private float _musicVolume = 1f;
@@ -73,6 +74,11 @@ public class SaveLoadHandler : MonoBehaviour
 		EffectsVolume = _effectsVolume;
 		TutorialsOn = _tutorialsOn;
 		StutterOn = _stutterOn;
+		ItemHandler itemHandler = FindObjectOfType(typeof(ItemHandler)) as ItemHandler;
+		if (itemHandler != null)
+		{
+			itemHandler.Save();
+		}
 		PlayerPrefs.Save();
 	}
 }
