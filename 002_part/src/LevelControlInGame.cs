@@ -808,6 +808,11 @@ public class LevelControlInGame : MonoBehaviour
 		LevelsHandler.Instance.IncrementHighestLevelCompleted();
 		SaveLoadHandler.Instance.Save();
 		NGUITools.SetActive(_levelCompleteGUIGroup, true);
+		LevelCompleteGUIController levelCompleteGUIController = LevelCompleteGUIController.Instance;
+		if (levelCompleteGUIController != null)
+		{
+			levelCompleteGUIController.ShowLevelComplete(score, rank);
+		}
 	}
 
 	// The rank is the number of score thresholds reached.
