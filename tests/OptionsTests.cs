@@ -1,0 +1,212 @@
+// The saved settings and progress, Google Play Games, Game Center and the social posts, the legal notice and
+// rate us, the graphics quality, through the start menu's options and the in-game screens (Scenes.Options.cs).
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class OptionsTests : Play
+{
+	public OptionsTests()
+	{
+		if (PlayGameServices.isSignedIn()) PlayGameServices.signOut();
+		PlayGameServices.Requests.Clear();
+		Engine.SceneBuilder = name =>
+		{
+			if (name == Scenes.StartMenu) { Scenes.OptionsStartMenu(); Shop(); }
+			else { Scenes.Build(name); if (name == Scenes.InGame) Scenes.OptionsInGame(); }
+		};
+	}
+
+	// The items the shop sells, held by the ItemHandler kept from the start menu on.
+	static void Shop()
+	{
+		Engine.Deferred(() =>
+		{
+			var handler = Scenes.Add<ItemHandler>(new GameObject("ItemHandler"));
+			Scenes.Set(handler, "_startingCoins", 500);
+			Scenes.Set(handler, "_startingDiamonds", 20);
+			Scenes.Set(Scenes.Add<Item>(Scenes.Child(handler.gameObject, "Sword")), "_itemSlot", ItemSlot.Weapon);
+			Scenes.Set(Scenes.Add<Item>(Scenes.Child(handler.gameObject, "Shield")), "_itemSlot", ItemSlot.Shield);
+		});
+	}
+
+	// The program starting again: a fresh engine reading the PlayerPrefs file the earlier run wrote.
+	void Restart(string scene)
+	{
+		Engine.Reset();
+		PlayerPrefs.Folder = Folder;
+		Engine.LoadLevel(scene);
+		Engine.Step();
+	}
+
+	static void Click(string button)
+	{
+		GameObject go = GameObject.Find(button);
+		Assert.True(go != null, button + " is not shown");
+		go.SendMessage("OnClick");
+		Engine.Step();
+	}
+
+	// The level played to its end: its creeps killed by the hero, then the level complete screen.
+	static void PlayTheLevel()
+	{
+		Engine.LoadLevel(Scenes.InGame);
+		Engine.Step();
+		HeroControl hero = HeroControl.Instance;
+		foreach (NPCGeneric creep in Object.FindObjectsOfType<NPCGeneric>())
+			creep.TakeDamage(hero, 1000f, DamageType.normal, hero, hero.transform.position);
+		Engine.Run(3f);
+	}
+
+	static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+	static string Text(string label) { return Find<UILabel>(label).text; }
+	static bool Shown(string name) { return GameObject.Find(name) != null; }
+
+	[Fact]
+	public void OptionsAreSavedAndComeBackAfterARestartWithAZeroVolumeMuted()
+	{
+		Restart(Scenes.StartMenu);
+		Click("ButtonOptions");
+		Find<UISlider>("SliderMusic").sliderValue = 0f;
+		Find<UISlider>("SliderEffects").sliderValue = 0.3f;
+		Click("ButtonTutorialsOnOff");
+		Click("ButtonStutter");
+		Assert.Equal(0f, SoundsController.Instance.GetComponent<AudioSource>().volume);
+		Click("ButtonOptions");
+
+		Restart(Scenes.StartMenu);
+		Assert.Equal(-1f, SaveLoadHandler.Instance.MusicVolume);
+		Assert.False(SaveLoadHandler.Instance.TutorialsOn);
+		Click("ButtonOptions");
+		Assert.Equal(new[] { 0f, 0.3f }, new[] { Find<UISlider>("SliderMusic").sliderValue, Find<UISlider>("SliderEffects").sliderValue });
+		Assert.Equal(new[] { "Off", "Off" }, new[] { Text("ButtonTutorialsOnOffLabel"), Text("ButtonStutterLabel") });
+	}
+
+	[Fact]
+	public void ProgressIsSavedAndComesBackAfterARestartAndResettingDataWipesIt()
+	{
+		Restart(Scenes.StartMenu);
+		ItemHandler shop = ItemHandler.Instance;
+		Item sword = shop.FindItemByName("Sword", ItemSlot.Weapon), shield = shop.FindItemByName("Shield", ItemSlot.Shield);
+		Assert.True(shop.AttemptBuyItem(sword) && shop.AttemptBuyItem(shield) && shop.EquipItem(shield) && shop.AttemptBuyBoostsWithDiamonds());
+		PlayTheLevel();
+		float score = LevelControlInGame.Instance.LevelJustCompletedScore;
+		Assert.True(score > 0f);
+
+		Restart(Scenes.StartMenu);
+		shop = ItemHandler.Instance;
+		sword = shop.FindItemByName("Sword", ItemSlot.Weapon);
+		shield = shop.FindItemByName("Shield", ItemSlot.Shield);
+		Assert.Equal(new[] { 500 - 200, 20 - 10, 15 }, new[] { shop.Coins, shop.Diamonds, shop.PowerBoosts });
+		Assert.Equal(new[] { 1, 1 }, new[] { sword.NumPossessed, shield.NumPossessed });
+		Assert.Equal(new[] { ItemNewness.New, ItemNewness.Seen }, new[] { sword.NewNess, shield.NewNess });
+		Assert.True(shop.EquippedShield == shield && shop.EquippedWeapon == null);
+		Assert.Equal(1, AccountManager.GetKeyInt("HighestLevelCompleted", 0));
+		Assert.Equal(score, AccountManager.GetKeyFloat("HighestScore" + Scenes.InGame, 0f));
+
+		Click("ButtonOptions");
+		Click("ButtonResetData");
+		Click("ButtonResetDataOK");
+		Assert.Contains(Debug.Lines, l => l.StartsWith("GooglePlayGameServicesHandler: ResetCloudData"));
+		Assert.Equal(new[] { 500, 20, 0, 0 }, new[] { shop.Coins, shop.Diamonds, shop.PowerBoosts, sword.NumPossessed });
+		Assert.False(PlayerPrefs.HasKey("HighestScore" + Scenes.InGame));
+	}
+
+	[Fact]
+	public void SignInFailsOfflineAndASignedInPlayerHasPlayGamesUntilSigningOut()
+	{
+		Restart(Scenes.StartMenu);
+		Click("ButtonOptions");
+		Assert.False(Shown("ButtonPlayGameServices"));
+		Click("ButtonSignInOut");
+		Assert.Contains("Error: offline", Debug.Lines);
+		Assert.Equal("Sign In", Text("SignInOutLabel"));
+		Click("ButtonOptions");
+
+		PlayGameServices.SignInForTest("Ann");
+		Click("ButtonOptions");
+		Assert.Equal("Sign Out", Text("SignInOutLabel"));
+		Assert.Equal("Ann", Text("GooglePlayLoginName"));
+		Click("ButtonShowGooglePlayAchievements");
+		Click("ButtonShowGooglePlayLeaderboards");
+		Click("ButtonPlayGameServices");
+		Assert.Equal(new[] { "authenticate", "showAchievements", "showLeaderboards", "showAchievements" }, PlayGameServices.Requests);
+
+		Click("ButtonSignInOut");
+		Assert.False(PlayGameServices.isSignedIn());
+		Assert.Equal("Sign In", Text("SignInOutLabel"));
+		Assert.False(Shown("ButtonPlayGameServices") || Shown("GooglePlayLoginName"));
+	}
+
+	[Fact]
+	public void TheLegalNoticeOpensAndClosesAndRateUsOpensTheStorePage()
+	{
+		Restart(Scenes.StartMenu);
+		Click("ButtonOptions");
+		Click("ButtonLegal");
+		Assert.True(Shown("LegalGroup"));
+		Click("ButtonLegalOK");
+		Assert.False(Shown("LegalGroup"));
+		Click("ButtonRateUs");
+		Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=YOUR_APP_ID" }, Application.OpenedURLs);
+	}
+
+	[Fact]
+	public void ButtonSaveTestingSavesAtOnce()
+	{
+		Restart(Scenes.StartMenu);
+		Click("ButtonOptions");
+		Assert.False(PlayerPrefs.HasKey("StutterOn") || PlayerPrefs.HasKey("Coins"));
+		Click("ButtonSaveTesting");
+		PlayerPrefs.Folder = Folder;
+		Assert.Equal(new[] { 1, 500 }, new[] { PlayerPrefs.GetInt("StutterOn", 0), PlayerPrefs.GetInt("Coins", 0) });
+	}
+
+	[Fact]
+	public void GameCenterAchievementsAndTheLevelsScoreAndAScreenshotPostedToFacebookOrTwitter()
+	{
+		GameCenter.Requests.Clear();
+		Facebook.Requests.Clear();
+		Twitter.Requests.Clear();
+		Restart(Scenes.StartMenu);
+		Click("ButtonOptions");
+		Click("ButtonShowGameCenter");
+		Assert.Equal(new[] { "showAchievements" }, GameCenter.Requests);
+
+		PlayTheLevel();
+		Assert.Equal("40", Text("LabelScore"));
+		Click("ButtonPostScoreFaceBook");
+		Assert.Equal("Score: 40 Rank: 1", Facebook.Requests.Single().message);
+		Assert.False(Shown("PostScoreAchievementGroup"));
+
+		Click("ButtonPause");
+		Click("ButtonTakeScreenShot");
+		Engine.Step();
+		Click("ButtonPostScreenshotTwitter");
+		Assert.Equal(Application.Screenshots.Last(), Twitter.Requests.Single().picturePath);
+		Assert.True(!Shown("PostScreenShotPanel") && Shown("PausePanel"));
+	}
+
+	[Fact]
+	public void TheDeviceModelIsScoredIntoAGraphicsLevelThatTheSplashShowsAndMipMapBiasIsSet()
+	{
+		foreach (var (model, level) in new[] { ("samsung GT-I9505", "High"), ("SAMSUNG GALAXY S (GT-I9000M)", "Medium"), ("SAMSUNG GT-S5300", "Low"), ("NOBODY'S PHONE", "Medium") })
+		{
+			Engine.Reset();
+			SystemInfo.deviceModel = model;
+			UILabel label = null;
+			Engine.Deferred(() =>
+			{
+				label = Scenes.Label(new GameObject("GraphicsSplash"), "LabelGraphicsLevel", "");
+				Scenes.Set(Scenes.Add<GraphicsSplashGUI>(label.transform.parent.gameObject), "_labelGraphicsLevel", label);
+			});
+			Assert.Equal(level, label.text);
+		}
+		SystemInfo.deviceModel = "";
+
+		var rock = new GameObject("Rock", typeof(MeshRenderer));
+		rock.AddComponent<MipMapBiasSet>().bias = -0.5f;
+		Engine.Step();
+		Assert.Equal(new[] { -0.5f, -0.5f }, new[] { rock.renderer.material.mainTexture.mipMapBias, rock.renderer.material.GetTexture("_BumpMap").mipMapBias });
+	}
+}
