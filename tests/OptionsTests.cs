@@ -174,9 +174,9 @@ public class OptionsTests : Play
 		Assert.Equal(new[] { "showAchievements" }, GameCenter.Requests);
 
 		PlayTheLevel();
-		Assert.Equal("40", Text("LabelScore"));
+		Assert.Equal("200", Text("LabelScore"));
 		Click("ButtonPostScoreFaceBook");
-		Assert.Equal("Score: 40 Rank: 1", Facebook.Requests.Single().message);
+		Assert.Equal("Score: 200 Rank: 1", Facebook.Requests.Single().message);
 		Assert.False(Shown("PostScoreAchievementGroup"));
 
 		Click("ButtonPause");
