@@ -5,7 +5,7 @@ using UnityEngine;
  *  drops and triggers checkpoints and the end of the level.
  */
 
-public class HeroControl : Actor, ICanCastSpells, ICanFireBall, ICanFirewall, ICanHeal, ICanHook, IHookable, ICanTriggerEndLevel
+public class HeroControl : Actor, ICanCastSpells, ICanFireBall, ICanFirewall, ICanHeal, ICanHook, IHookable, ICanTriggerEndLevel, ICanEquip
 {
 	// SET
 	[SerializeField]
@@ -14,6 +14,32 @@ public class HeroControl : Actor, ICanCastSpells, ICanFireBall, ICanFirewall, IC
 	private GameObject _weaponGO;
 	[SerializeField]
 	private Transform _castingHandTrans;
+	// the hero's own body and shield art, and each costume's parts (per Costume value, inactive until worn)
+	[SerializeField]
+	private GameObject _bodyGO;
+	[SerializeField]
+	private GameObject _shieldGO;
+	[SerializeField]
+	private GameObject[] _costumeBodyGOArr;
+	[SerializeField]
+	private GameObject[] _costumeWeaponGOArr;
+	[SerializeField]
+	private GameObject[] _costumeShieldGOArr;
+
+	// what the equipped items give (ICanEquip)
+	private float _damageReduction;
+	private float _extraPowerGainMult;
+	private int _resPetNum;
+	private bool _hasRegen;
+	private bool _canEnergyBeam;
+	private bool _canTeleportEvade;
+	private bool _canMeteorStorm;
+	private bool _canCMB;
+	private float _cmbLength, _cmbWidth, _cmbKnockBackPower, _cmbSwingTime;
+	private float _hookCoolDownMult = 1f, _fireWallCoolDownMult = 1f, _cmbCoolDownMult = 1f, _teleportEvadeCoolDownMult = 1f;
+	private float _mirrorImageCoolDownMult = 1f, _frostNovaCoolDownMult = 1f, _meteorCoolDownMult = 1f, _meteorStormCoolDownMult = 1f;
+	private float _globalSpellCoolDownMult = 1f;
+	private bool _weaponOverwritesCostume;
 
 	private static HeroControl _instance;
 	public static HeroControl Instance
@@ -53,7 +79,7 @@ public class HeroControl : Actor, ICanCastSpells, ICanFireBall, ICanFirewall, IC
 		if (levelControlInGame != null)
 		{
 			_totalDamage = levelControlInGame.HeroBaseDamage;
-			_armor = levelControlInGame.HeroBaseArmor;
+			_armor += levelControlInGame.HeroBaseArmor; // on top of what the equipped items gave
 		}
 		base.Initialize();
 	}
@@ -61,7 +87,7 @@ public class HeroControl : Actor, ICanCastSpells, ICanFireBall, ICanFirewall, IC
 	// Power turns into power levels at the thresholds PowerLevelController holds.
 	public override void GainPower(float powerGained)
 	{
-		base.GainPower(powerGained);
+		base.GainPower(powerGained * (1f + _extraPowerGainMult));
 		int powerLevel = Mathf.Min(PowerLevelController.Instance.GetPowerLevelForPower(_power), _maxPowerLevel);
 		if (powerLevel > _powerLevel)
 		{
@@ -99,4 +125,144 @@ public class HeroControl : Actor, ICanCastSpells, ICanFireBall, ICanFirewall, IC
 			AttemptState(ActorState.Idle);
 		}
 	}
+
+	// Damage reduction is taken off every hit, unless the hit ignores it.
+	public override void TakeDamage(ICanGainLosePower iCanGainLosePower, float damage, DamageType damageType, ICanGetAScore iCanGetAScore, Vector3 damageOrigin)
+	{
+		if (damageType != DamageType.IgnoreDamageReductionNormal)
+		{
+			damage = Mathf.Max(0f, damage - _damageReduction);
+		}
+		base.TakeDamage(iCanGainLosePower, damage, damageType, iCanGetAScore, damageOrigin);
+	}
+
+	#region ICanEquip: what the equipped items give at the level's start
+	public void BonusLivesBuffDebuff(int lives)
+	{
+		LevelControlInGame levelControlInGame = LevelControlInGame.Instance;
+		if (levelControlInGame != null)
+		{
+			levelControlInGame.AddToLevelLives(lives);
+		}
+	}
+
+	public void ResPetNumBuffDebuff(int resPetNum) { _resPetNum += resPetNum; }
+	public void DamageReductionBuffDebuff(float damageReduction) { _damageReduction += damageReduction; }
+	public void ExtraPowerGainMultBuffDebuff(float extraPowerGainMult) { _extraPowerGainMult += extraPowerGainMult; }
+	public bool HasRegen { set { _hasRegen = value; } }
+	public void GrantKnockBackImmunity() { _knockBackImmune = true; }
+	public void InitializeEnergyBeam() { _canEnergyBeam = true; }
+	public void InitializeTeleportEvade() { _canTeleportEvade = true; }
+	public void InitializeMeteorStorm() { _canMeteorStorm = true; }
+
+	public void InitializeCollossalMagicBlade(float length, float width, float knockBackPower, float swingTime)
+	{
+		_canCMB = true;
+		_cmbLength = length;
+		_cmbWidth = width;
+		_cmbKnockBackPower = knockBackPower;
+		_cmbSwingTime = swingTime;
+	}
+
+	public void AlterHookCoolDownReduction(float cooldownReductionMult) { _hookCoolDownMult *= cooldownReductionMult; }
+	public void AlterFireWallCoolDownReduction(float cooldownReductionMult) { _fireWallCoolDownMult *= cooldownReductionMult; }
+	public void AlterCMBCoolDownReduction(float cooldownReductionMult) { _cmbCoolDownMult *= cooldownReductionMult; }
+	public void AlterTeleportEvadeCoolDownReduction(float cooldownReductionMult) { _teleportEvadeCoolDownMult *= cooldownReductionMult; }
+	public void AlterMirrorImageCoolDownReduction(float cooldownReductionMult) { _mirrorImageCoolDownMult *= cooldownReductionMult; }
+	public void AlterFrostNovaCoolDownReduction(float cooldownReductionMult) { _frostNovaCoolDownMult *= cooldownReductionMult; }
+	public void AlterMeteorCoolDownReduction(float cooldownReductionMult) { _meteorCoolDownMult *= cooldownReductionMult; }
+	public void AlterMeteorStormCoolDownReduction(float cooldownReductionMult) { _meteorStormCoolDownMult *= cooldownReductionMult; }
+	public void AlterGlobalSpellCoolDownReduction(float cooldownReductionMult) { _globalSpellCoolDownMult *= cooldownReductionMult; }
+
+	// The auras: a trigger sphere around the hero; empty damage arrays take the level's defaults.
+	public void InitializeAuraBurn(float[] dpsPerPowerLevel, float duration, float radius)
+	{
+		AuraBurn aura = AddAura<AuraBurn>(radius);
+		aura.DamageMultPerPowerLevelArr = dpsPerPowerLevel != null && dpsPerPowerLevel.Length > 0 ? dpsPerPowerLevel : LevelControlInGame.Instance.DamageMultPerPowerLevelArrBurnAuraDefault;
+		aura.AuraDuration = duration;
+	}
+
+	public void InitializeAuraColdSlow(float radius)
+	{
+		AddAura<AuraSlow>(radius);
+	}
+
+	public void InitializeAuraLightning(float radius, float[] dpsPerPowerLevel, float minDelay, float maxDelay, float minDamageMult, float maxDamageMult)
+	{
+		AuraLightning aura = AddAura<AuraLightning>(radius);
+		aura.DamageMultPerPowerLevelArr = dpsPerPowerLevel != null && dpsPerPowerLevel.Length > 0 ? dpsPerPowerLevel : LevelControlInGame.Instance.DamageMultPerPowerLevelArrLightningAuraDefault;
+		aura.MinDelay = minDelay;
+		aura.MaxDelay = maxDelay;
+		aura.MinDamageMult = minDamageMult;
+		aura.MaxDamageMult = maxDamageMult;
+	}
+
+	private T AddAura<T>(float radius) where T : AuraGeneric
+	{
+		GameObject auraGO = new GameObject(typeof(T).Name);
+		auraGO.layer = gameObject.layer;
+		auraGO.transform.parent = transform;
+		auraGO.transform.localPosition = Vector3.zero;
+		SphereCollider sphere = auraGO.AddComponent<SphereCollider>();
+		sphere.isTrigger = true;
+		sphere.radius = radius;
+		T aura = auraGO.AddComponent<T>();
+		aura.Actor = this;
+		return aura;
+	}
+
+	// A weapon item's weapon takes the place of the hero's; over a costume's weapon only when it says so.
+	public void CheckAssignNewWeaponGO(GameObject weaponPrefab, bool overWriteCostume)
+	{
+		if (weaponPrefab == null)
+		{
+			return;
+		}
+		GameObject weaponGO = Instantiate(weaponPrefab) as GameObject;
+		if (_weaponGO != null)
+		{
+			weaponGO.transform.parent = _weaponGO.transform.parent;
+			weaponGO.transform.localPosition = _weaponGO.transform.localPosition;
+			weaponGO.transform.localRotation = _weaponGO.transform.localRotation;
+			Destroy(_weaponGO);
+		}
+		else
+		{
+			weaponGO.transform.parent = transform;
+		}
+		_weaponGO = weaponGO;
+		_weaponOverwritesCostume |= overWriteCostume;
+	}
+
+	// The costume's body, weapon and shield take the place of the hero's own, as far as the costume says.
+	public void SetCostume(Costume costume, bool costumeBody, bool costumeWeapon, bool costumeShield)
+	{
+		if (costumeBody)
+		{
+			SwapArt(ref _bodyGO, _costumeBodyGOArr, costume);
+		}
+		if (costumeWeapon && !_weaponOverwritesCostume)
+		{
+			SwapArt(ref _weaponGO, _costumeWeaponGOArr, costume);
+		}
+		if (costumeShield)
+		{
+			SwapArt(ref _shieldGO, _costumeShieldGOArr, costume);
+		}
+	}
+
+	private static void SwapArt(ref GameObject worn, GameObject[] costumeGOArr, Costume costume)
+	{
+		if (costumeGOArr == null || (int)costume >= costumeGOArr.Length || costumeGOArr[(int)costume] == null)
+		{
+			return;
+		}
+		if (worn != null)
+		{
+			worn.SetActive(false);
+		}
+		worn = costumeGOArr[(int)costume];
+		worn.SetActive(true);
+	}
+	#endregion
 }

@@ -1,4 +1,7 @@
 public enum ItemSet
 {
-	Nothing = 0
+	Nothing = 0,
+	Reaper,
+	Juggernaut,
+	Dragon
 }
