@@ -25,6 +25,7 @@ public static partial class Scenes
 	{
 		var hero = Body<HeroControl>("Hero", position);
 		Set(hero, "_weaponGO", Child(hero.gameObject, "Weapon"));
+		Wardrobe(hero);
 		return hero;
 	}
 

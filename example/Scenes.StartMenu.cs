@@ -125,6 +125,24 @@ public static partial class Scenes
 		return item;
 	}
 
+	// The hero's body and shield, and the costumes' parts that take their places (and the weapon's) when worn.
+	public static void Wardrobe(HeroControl hero)
+	{
+		Set(hero, "_bodyGO", Child(hero.gameObject, "Body"));
+		Set(hero, "_shieldGO", Child(hero.gameObject, "Shield"));
+		int count = System.Enum.GetValues(typeof(Costume)).Length;
+		foreach (string part in new[] { "Body", "Weapon", "Shield" })
+		{
+			var parts = new GameObject[count];
+			foreach (Costume costume in new[] { Costume.Reaper, Costume.Dragon })
+			{
+				parts[(int)costume] = Child(hero.gameObject, costume + part);
+				parts[(int)costume].SetActive(false);
+			}
+			Set(hero, "_costume" + part + "GOArr", parts);
+		}
+	}
+
 	// The detailed item display (a prefab the menu copies once): name, stock, stats, spell, set, costume,
 	// price and the trade buttons, and the left/right and set-item buttons.
 	static GameObject DetailedItemDisplayPrefab()

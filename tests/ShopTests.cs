@@ -113,3 +113,123 @@ public class ShopTests : InStartMenu
 		Clean();
 	}
 }
+
+public class BuyTests : InStartMenu
+{
+	[Fact]
+	public void BuyingTakesThePriceOwnsTheItemMarksItNewAndEquipReplacesBuy()
+	{
+		Menu();
+		Tap("ButtonShop");
+		Open("Sword");
+		Tap("ButtonBuy");
+		Assert.Equal(400, Items.Coins);
+		Item sword = Find("Sword", ItemSlot.Weapon);
+		Assert.Equal(1, sword.NumPossessed);
+		Assert.Equal(ItemNewness.New, sword.NewNess);
+		Assert.Equal(IconController.Instance.ItemNewColor, Mark("Sword").color);
+		Assert.True(Shown("ButtonEquip"));
+		Assert.False(Shown("ButtonBuy"));
+
+		Open("Reaper Scythe");
+		Tap("ButtonBuy");
+		Assert.Equal("Not enough money!", Label("LabelNotEnoughMoney").text);
+		Assert.Equal(400, Items.Coins);
+		Assert.Equal(20, Items.Diamonds);
+		Assert.Equal(0, Find("ReaperScythe", ItemSlot.Weapon).NumPossessed);
+		Clean();
+	}
+
+	[Fact]
+	public void InCoinsOnlyModeTheDiamondsArePaidInCoins()
+	{
+		Menu(coins: 20500, diamonds: 0);
+		Scenes.Set(Items, "_coinsOnlyMode", true);
+		Tap("ButtonShop");
+		Open("Hook Chain");
+		Assert.Equal("Coins 20400", Label("LabelItemCost").text);
+		Tap("ButtonBuy");
+		Assert.Equal(100, Items.Coins);
+		Assert.Equal(1, Find("HookChain", ItemSlot.Weapon).NumPossessed);
+	}
+
+	[Fact]
+	public void SellingGivesTheSellingGoldAndTheItemCanBeBoughtBackForIt()
+	{
+		Menu();
+		Tap("ButtonShop");
+		Open("Axe");
+		Tap("ButtonBuy");
+		Assert.Equal(200, Items.Coins);
+		Item axe = Find("Axe", ItemSlot.Weapon);
+		// the shop's display keeps its sell button hidden ("don't allow for any selling..Yet?"): the button is tapped as it is
+		Object.FindObjectOfType<DetailedItemDisplay>().GetComponentsInChildren<ButtonSell>(true)[0].SendMessage("OnClick");
+		Assert.Equal(230, Items.Coins); // a tenth of its 300
+		Assert.Equal(0, axe.NumPossessed);
+		Assert.Equal(ItemNewness.JustSold, axe.NewNess);
+		Tap("ButtonShowWeapons");
+		Assert.Equal(IconController.Instance.ItemJustSoldColor, Mark("Axe").color);
+
+		Open("Axe");
+		Assert.False(Shown("ButtonBuy"));
+		Assert.Equal("BuyBackCoins 30", Label("LabelBuyBack").text);
+		Tap("ButtonBuyBack");
+		Assert.Equal(200, Items.Coins);
+		Assert.Equal(1, axe.NumPossessed);
+		Assert.DoesNotContain(axe, GUIItemsHandler.Instance.ItemsJustSoldList);
+		Clean();
+	}
+}
+
+public class EquipTests : InStartMenu
+{
+	static void Buy(string category, string item, string buy = "ButtonBuy")
+	{
+		Tap(category);
+		Open(item);
+		Tap(buy);
+	}
+
+	[Fact]
+	public void EquippingChangesTheSlotAndTheStatsAndTheLevelAppliesTheItemsToTheHero()
+	{
+		Menu(coins: 5000, diamonds: 50);
+		Tap("ButtonShop");
+		Buy("ButtonShowWeapons", "Hook Chain");
+		Tap("ButtonEquip");
+		Item hook = Find("HookChain", ItemSlot.Weapon);
+		Assert.Equal(hook, Items.EquippedWeapon);
+		Assert.True(Shown("ButtonUnEquip") && !Shown("ButtonEquip"));
+		Assert.Equal("20%", Label("GridCharacterStats/080HookCDReductionMultGrid/020LabelHookCDReductionMult").text);
+		Tap("ButtonUnEquip");
+		Assert.Null(Items.EquippedWeapon);
+		Assert.True(Shown("ButtonEquip") && !Shown("ButtonUnEquip"));
+		Tap("ButtonEquip");
+		Tap("ButtonShowWeapons");
+		Assert.Equal(IconController.Instance.ItemEquippedColor, Mark("Hook Chain").color);
+
+		Buy("ButtonShowArmor", "Leather Armor");
+		Tap("ButtonEquip");
+		Assert.Equal("10", Label("GridCharacterStats/020ArmorGrid/020LabelArmor").text);
+		Buy("ButtonShowAccessories", "Swift Ring");
+		Tap("ButtonEquip");
+		Store.PayForTest = true;
+		Buy("ButtonShowCostumes", "Reaper", "ButtonBuyRealMoney");
+		Open("Reaper");
+		Tap("ButtonEquipCostume");
+
+		Tap("ButtonStartCont");
+		while (Application.loadedLevelName != Scenes.InGame && Time.frameCount < 100) Engine.Step();
+		Engine.Step();
+		HeroControl hero = HeroControl.Instance;
+		Assert.Equal(10f, hero.Armor);
+		Assert.Equal(1.1f, hero.SpeedMult, 3);
+		Assert.Equal("HookChainWeapon(Clone)", hero.WeaponGO.name);
+		Assert.True(LevelControlInGame.Instance.HeroCanHook && TouchInterpreter.Instance.HeroCanHook);
+		Assert.True(Shown("ReaperBody") && Shown("ReaperShield"));
+		Assert.False(Shown("Hero/Body") || Shown("ReaperWeapon"));
+		hero.TakeDamage(null, 12f, DamageType.normal, null, Vector3.zero);
+		Assert.Equal(90f, hero.CurrentHealth, 3); // 1 taken off the hit, then armor 10 against 100
+		Clean();
+	}
+}

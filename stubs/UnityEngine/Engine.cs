@@ -246,7 +246,8 @@ namespace UnityEngine
 		static void LoadNow(object level)
 		{
 			string name = level is int i ? (i < Levels.Length ? Levels[i] : i.ToString()) : (string)level;
-			foreach (GameObject go in _objects.Where(g => g.transform.parent == null && !g._keepOnLoad && !g._destroyed).ToArray()) DestroyNow(go);
+			// prefabs are assets, not the scene's: what is kept (an item's weapon prefab) may still copy them
+			foreach (GameObject go in _objects.Where(g => g.transform.parent == null && !g._keepOnLoad && !g._prefab && !g._destroyed).ToArray()) DestroyNow(go);
 			_destroys.RemoveAll(d => !d.Key);
 			Application.loadedLevel = Array.IndexOf(Levels, name);
 			Application.loadedLevelName = name;
