@@ -233,3 +233,36 @@ public class EquipTests : InStartMenu
 		Clean();
 	}
 }
+
+public class BlessingTests : InStartMenu
+{
+	[Fact]
+	public void WithNoBlessingsTheBuyMenuShowsAndDiamondsBuyThemThenUseSpendsOne()
+	{
+		Menu();
+		Tap("ButtonBoostPower");
+		Assert.True(Shown("BuyPowerBoostsGroup"));
+		Assert.True(GameObject.Find("ButtonBuyPowerBoostsWithDiamonds").GetComponent<BoxCollider>().enabled);
+		Tap("ButtonBuyPowerBoostsWithDiamonds");
+		Assert.Equal(20 - Items.EconomySettings.DiamondsForPowerBoostsRate, Items.Diamonds);
+		Assert.Equal(Items.EconomySettings.PowerBoostsGivenFromDiamonds, Items.PowerBoosts);
+		Assert.False(Shown("BuyPowerBoostsGroup"));
+
+		Tap("ButtonBoostPower");
+		Assert.True(Shown("BlessingInfoGroup"));
+		Tap("ButtonBlessingInfoGroupUseBlessing");
+		Assert.Equal(14, Items.PowerBoosts);
+		Assert.False(Shown("BlessingInfoGroup"));
+		Clean();
+	}
+
+	[Fact]
+	public void WithoutEnoughDiamondsBuyingBlessingsIsGreyedOut()
+	{
+		Menu(diamonds: 9);
+		Tap("ButtonBoostPower");
+		GameObject button = GameObject.Find("ButtonBuyPowerBoostsWithDiamonds");
+		Assert.False(button.GetComponent<BoxCollider>().enabled);
+		Assert.True(button.transform.Find("SpriteGreyOut").gameObject.activeSelf);
+	}
+}

@@ -17,6 +17,7 @@ public class ColliderOffGreyOut : MonoBehaviour
 	
 	public void ColliderOffGrey()
 	{
+		_colliderOffGreyedOut = true;
 		_boxCol.enabled = false;
 		if(_background != null)
 		{
@@ -28,6 +29,7 @@ public class ColliderOffGreyOut : MonoBehaviour
 	
 	public void ColliderOnColor()
 	{
+		_colliderOffGreyedOut = false;
 		_boxCol.enabled = true;
 		if(_background != null)
 		{
