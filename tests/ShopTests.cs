@@ -266,3 +266,117 @@ public class BlessingTests : InStartMenu
 		Assert.True(button.transform.Find("SpriteGreyOut").gameObject.activeSelf);
 	}
 }
+
+public class RealMoneyTests : InStartMenu
+{
+	[Fact]
+	public void TheStoreAnswersUnpaidNothingIsCreditedAndThePurchasingErrorShows()
+	{
+		Menu();
+		Tap("ButtonPurchaseDiamondsStartMenu");
+		Assert.Equal("50 diamonds", Label("ButtonPurchaseDiamondsOK50/LabelPrice").text);
+		Tap("ButtonPurchaseDiamondsOK50");
+		Assert.Equal(20, Items.Diamonds);
+		Assert.False(Shown("PurchaseDiamondsGUI"));
+		Assert.Equal("Purchasing Error", Label("LabelGeneric").text);
+
+		Tap("ButtonShop");
+		Tap("ButtonShowCostumes");
+		Open("Reaper");
+		Assert.Equal("Buy", Label("LabelBuyRealMoney").text);
+		Tap("ButtonBuyRealMoney");
+		Assert.Equal(0, Find("ReaperCostume", ItemSlot.Costume).NumPossessed);
+
+		Tap("ButtonBoostPower");
+		Assert.False(GameObject.Find("ButtonPurchasePowerBoosts").GetComponent<BoxCollider>().enabled);
+		Assert.Equal(new[] { "purchase diamonds50", "purchase ReaperCostume" }, Store.Requests);
+	}
+
+	[Fact]
+	public void PaidPurchasesCreditTheDiamondsTheCostumeAndTheBlessings()
+	{
+		Store.SetPriceForTest("diamonds50", "$0.99");
+		Store.SetPriceForTest("ReaperCostume", "$2.99");
+		Store.SetPriceForTest("blessings", "$1.99");
+		Store.PayForTest = true;
+		Menu();
+		Tap("ButtonPurchaseDiamondsStartMenu");
+		Assert.Equal("$0.99", Label("ButtonPurchaseDiamondsOK50/LabelPrice").text);
+		Tap("ButtonPurchaseDiamondsOK50");
+		Assert.Equal(70, Items.Diamonds);
+
+		Tap("ButtonShop");
+		Tap("ButtonShowCostumes");
+		Open("Reaper");
+		Assert.Equal("Buy $2.99", Label("LabelBuyRealMoney").text);
+		Tap("ButtonBuyRealMoney");
+		Assert.Equal(1, Find("ReaperCostume", ItemSlot.Costume).NumPossessed);
+
+		Tap("ButtonBoostPower");
+		Assert.Equal("$1.99", Label("ButtonPurchasePowerBoosts/LabelPrice").text);
+		Tap("ButtonPurchasePowerBoosts");
+		Assert.Equal(Items.EconomySettings.PowerBoostsFromPurchase, Items.PowerBoosts);
+		Clean();
+	}
+}
+
+public class ResetDataTests : InStartMenu
+{
+	[Fact]
+	public void ResetAsksToConfirmCancelKeepsAllAndOKStartsAFreshGame()
+	{
+		Menu();
+		Tap("ButtonShop");
+		Open("Sword");
+		Tap("ButtonBuy");
+		Tap("ButtonOptions");
+		Tap("ButtonResetData");
+		Assert.True(Shown("ResetDataConfirmGroup"));
+		Tap("ButtonResetDataCancel");
+		Assert.False(Shown("ResetDataConfirmGroup"));
+		Assert.Equal(400, Items.Coins);
+
+		Tap("ButtonResetData");
+		Tap("ButtonResetDataOK");
+		Assert.Equal(Scenes.StartMenu, Application.loadedLevelName);
+		Assert.Equal(500, Items.Coins);
+		Assert.Equal(0, Find("Sword", ItemSlot.Weapon).NumPossessed);
+		Assert.False(PlayerPrefs.HasKey("Coins"));
+		Clean();
+	}
+}
+
+public class MenuTutorialTests : InStartMenu
+{
+	[Fact]
+	public void TheLetsBuyLetsEquipAndBlessingsTutorialsStepThroughToTheirEnd()
+	{
+		Menu();
+		Assert.True(Shown("TutorialLetsBuyGroup"));
+		Tap("ButtonTutorialLetsOK");
+		Assert.True(Shown("ShopGroup") && Shown("TutorialLetsBuyTapItemGroup"));
+		Tap("ButtonTutorialLetsBuyOK");
+		Assert.True(Shown("TutorialLetsBuyTapBuyGroup"));
+		Open("Sword");
+		Tap("ButtonBuy");
+		Assert.False(Shown("DetailedItemDisplay(Clone)"));
+		Tap("ButtonTutorialLetsBuyFinishOK");
+
+		Assert.True(Shown("TutorialLetsEquipGroup"));
+		Tap("ButtonTutorialLetsOK");
+		Tap("ButtonTutorialLetsEquipOK");
+		Assert.Equal("Sword", Label("LabelName").text);
+		Tap("ButtonEquip");
+		Tap("ButtonBoostPower");
+		Tap("ButtonBuyPowerBoostsWithDiamonds");
+		Tap("ButtonTutorialLetsEquipFinishOK");
+
+		Assert.True(Shown("TutorialLetsUseBlessingsGroup"));
+		Tap("ButtonTutorialLetsOK");
+		Tap("ButtonTutorialLetsUseBlessingsFinishOK");
+		Assert.False(Shown("TutorialLetsUseBlessingsFinishGroup"));
+		foreach (string done in new[] { "TutorialLetsBuyDone", "TutorialLetsEquipDone", "TutorialLetsUseBlessingsDone" })
+			Assert.Equal(1, PlayerPrefs.GetInt(done));
+		Clean();
+	}
+}
