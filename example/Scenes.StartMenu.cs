@@ -86,6 +86,9 @@ public static partial class Scenes
 		Add<EconomySettings>(handler.gameObject);
 		Set(handler, "_startingCoins", 500);
 		Set(handler, "_startingDiamonds", 20);
+		var pickup = Engine.Prefab(new GameObject("ItemPickupable", typeof(SphereCollider)));
+		((SphereCollider)pickup.collider).isTrigger = true;
+		Set(handler, "_itemPickupablePrefab", Add<PickupableGeneric>(pickup).gameObject);
 		GameObject go = handler.gameObject;
 		Item(go, "Sword", "Sword", ItemSlot.Weapon, "10", ItemQuality.Common, 100, 0, ("_damageFlat", 5f));
 		Item(go, "Axe", "Axe", ItemSlot.Weapon, "20", ItemQuality.UnCommon, 300, 0, ("_damageFlat", 12f));

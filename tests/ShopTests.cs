@@ -380,3 +380,77 @@ public class MenuTutorialTests : InStartMenu
 		Clean();
 	}
 }
+
+public class LootScreenTests : InStartMenu
+{
+	// From the menu into the level (with its loot screens), where a creep's drops are taken: two swords and an axe.
+	static void LevelWithLoot()
+	{
+		Menu();
+		Engine.SceneBuilder = name => { Scenes.Build(name); if (name == Scenes.InGame) Scenes.BuildLootScreens(); };
+		Tap("ButtonStartCont");
+		while (Application.loadedLevelName != Scenes.InGame && Time.frameCount < 100) Engine.Step();
+		Engine.Step();
+		NPCGeneric creep = Object.FindObjectOfType<NPCGeneric>();
+		foreach (string name in new[] { "Sword", "Axe", "Sword" })
+			Items.HandleBonusSpecificItemDrop(Find(name, ItemSlot.Weapon), creep, false);
+		// what a pickup does when the hero touches it
+		foreach (PickupableGeneric pickup in Object.FindObjectsOfType<PickupableGeneric>())
+			ItemMoneyPickupController.Instance.PickupItem(pickup.gameObject);
+	}
+
+	static void AssertIconsAndDetails(string screen)
+	{
+		Assert.Equal(2, GameObject.Find(screen + "/GridLevelItems").transform.childCount);
+		Assert.Equal("2", Label(screen + "/GridLevelItems/10LevelItemParent/LevelItemNumberLabel").text);
+		Tap(screen + "/GridLevelItems/20LevelItemParent/LevelItemButtonGO");
+		Assert.Equal("Axe", Label("LabelName").text);
+		Assert.False(Shown("ButtonBuy") || Shown("ButtonSell") || Shown("ButtonEquip") || Shown("ButtonBuyBack"));
+		Tap("ButtonRight");
+		Assert.Equal("Sword", Label("LabelName").text);
+	}
+
+	[Fact]
+	public void TheLevelCompleteScreenShowsTheLootAndRiskingItGoesOnToTheNextLevel()
+	{
+		LevelWithLoot();
+		var end = new GameObject("EndLevelTrigger", typeof(BoxCollider));
+		((BoxCollider)end.collider).isTrigger = true;
+		Scenes.Set(end.AddComponent<EndLevelTrigger>(), "_killEnemiesBeforeLevelComplete", false);
+		Engine.Run(1.5f);
+		AssertIconsAndDetails("LevelCompleteGroup");
+
+		GameObject.Find("ButtonRiskLoot").SendMessage("OnClick");
+		Assert.True(Shown("LoadingSplash"));
+		Engine.Step();
+		Assert.Equal(Scenes.Loader, Application.loadedLevelName);
+		Engine.Run(0.1f);
+		Assert.Equal(Scenes.InGame, Application.loadedLevelName);
+		Clean();
+	}
+
+	[Fact]
+	public void TheDeathAndRespiteScreensShowTheLootAndAnUnpaidDiamondPurchaseShowsTheError()
+	{
+		LevelWithLoot();
+		HeroControl hero = HeroControl.Instance;
+		for (int life = 0; life < 2; life++)
+		{
+			hero.TakeDamage(null, 1000f, DamageType.ignoreArmorNormal, null, Vector3.zero);
+			Engine.Run(4.5f);
+		}
+		AssertIconsAndDetails("DeathGroup");
+
+		OnDeathGUIController.Instance.ShowNotEnoughMoneyAlert(); // as the resurrection does without the diamonds
+		Tap("ButtonPurchaseMoney");
+		Tap("ButtonPurchaseDiamondsOK50");
+		Assert.Equal(20, Items.Diamonds);
+		Tap("ButtonPurchasingErrorOK");
+		Assert.False(Shown("LabelPurchasingError"));
+
+		GameObject.Find("UI Root InGame").transform.Find("EndlessModeLevelCompleteGUI").gameObject.SetActive(true);
+		Engine.Step();
+		AssertIconsAndDetails("EndlessModeLevelCompleteGUI");
+		Clean();
+	}
+}

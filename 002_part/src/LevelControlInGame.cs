@@ -397,6 +397,11 @@ public class LevelControlInGame : MonoBehaviour
 		else
 		{
 			NGUITools.SetActive(_onDeathGUIGroup, true);
+			OnDeathGUIController onDeathGUIController = OnDeathGUIController.Instance;
+			if (onDeathGUIController != null)
+			{
+				onDeathGUIController.ShowDeathScreen();
+			}
 		}
 	}
 
@@ -808,6 +813,11 @@ public class LevelControlInGame : MonoBehaviour
 		LevelsHandler.Instance.IncrementHighestLevelCompleted();
 		SaveLoadHandler.Instance.Save();
 		NGUITools.SetActive(_levelCompleteGUIGroup, true);
+		LevelCompleteGUIController levelCompleteGUIController = LevelCompleteGUIController.Instance;
+		if (levelCompleteGUIController != null)
+		{
+			levelCompleteGUIController.ShowLevelComplete(score, rank);
+		}
 	}
 
 	// The rank is the number of score thresholds reached.

@@ -78,7 +78,15 @@ public class PurchasesHandler : MonoBehaviour
 		FindItemHandler();
 		if (diamonds <= 0 || !Store.Purchase(_diamondsProductIdPrefix + diamonds.ToString()))
 		{
-			ShowPurchasingError();
+			//bought from the death screen: its own purchasing-error popup
+			if (onDeathGUIController != null)
+			{
+				onDeathGUIController.ShowPurchasingError();
+			}
+			else
+			{
+				ShowPurchasingError();
+			}
 			return false;
 		}
 		_itemHandler.Diamonds += diamonds;
