@@ -94,9 +94,10 @@ public static partial class Scenes
 		Item(go, "Axe", "Axe", ItemSlot.Weapon, "20", ItemQuality.UnCommon, 300, 0, ("_damageFlat", 12f));
 		Item(go, "HookChain", "Hook Chain", ItemSlot.Weapon, "30", ItemQuality.Rare, 400, 2, ("_heroPowerToConfer", HeroPower.Hook),
 			("_weaponPrefab", Engine.Prefab(new GameObject("HookChainWeapon"))), ("_hookCDReductionMult", 0.8f));
-		Item(go, "ReaperScythe", "Reaper Scythe", ItemSlot.Weapon, "40", ItemQuality.Epic, 2000, 10, ("_damageFlat", 20f), ("_itemSet", ItemSet.Reaper));
+		Item(go, "ReaperScythe", "Reaper Scythe", ItemSlot.Weapon, "40", ItemQuality.Epic, 2000, 10, ("_damageFlat", 20f), ("_itemSet", ItemSet.Reaper),
+			("_weaponPrefab", Engine.Prefab(new GameObject("ReaperScytheWeapon"))));
 		Item(go, "WoodenShield", "Wooden Shield", ItemSlot.Shield, "10", ItemQuality.Poor, 50, 0, ("_armor", 5f));
-		Item(go, "ReaperShield", "Reaper Shield", ItemSlot.Shield, "20", ItemQuality.Epic, 1500, 5, ("_armor", 25f), ("_itemSet", ItemSet.Reaper));
+		Item(go, "ReaperShield", "Reaper Shield", ItemSlot.Shield, "20", ItemQuality.Epic, 1500, 5, ("_armor", 25f), ("_damageReduction", 2f), ("_itemSet", ItemSet.Reaper));
 		Item(go, "SwiftRing", "Swift Ring", ItemSlot.Accessory, "10", ItemQuality.UnCommon, 200, 0, ("_moveSpeedBuffFactor", 0.1f), ("_bonusLives", 1));
 		Item(go, "ReaperAmulet", "Reaper Amulet", ItemSlot.Accessory, "20", ItemQuality.Epic, 1500, 5, ("_extraPowerGainMult", 0.2f), ("_itemSet", ItemSet.Reaper));
 		Item(go, "SealedCharm", "Sealed Charm", ItemSlot.Accessory, "30", ItemQuality.Legendary, 5000, 0, ("_itemShopState", ItemShopState.Locked));
@@ -105,7 +106,7 @@ public static partial class Scenes
 		Item(go, "ReaperCostume", "Reaper", ItemSlot.Costume, "10", ItemQuality.Epic, 0, 0, ("_costume", Costume.Reaper), ("_itemSet", ItemSet.Reaper));
 		Item(go, "DragonCostume", "Dragon", ItemSlot.Costume, "20", ItemQuality.Legendary, 0, 0, ("_costume", Costume.Dragon), ("_itemSet", ItemSet.Dragon));
 		var perk = Item(go, "ReaperSetPerk", "Reaper Set", ItemSlot.Accessory, "0", ItemQuality.Epic, 0, 0, ("_heroPowerToConfer", HeroPower.BurnAura),
-			("_itemSet", ItemSet.Reaper), ("_damageFlat", 10f));
+			("_itemSet", ItemSet.Reaper), ("_damageFlat", 10f), ("_auraBurnDamageMultPerPowerLevelArr", new[] { 0.5f }));
 		Set(handler, "_itemSetPerks", new[] { perk });
 		return handler;
 	}
@@ -156,7 +157,8 @@ public static partial class Scenes
 		var name = Label(go, "LabelName", "");
 		Set(d, "_uiLabelName", name);
 		Set(d, "_uiLabelNameLocalize", Add<UILocalize>(name.gameObject));
-		var costumeName = Label(go, "LabelNameCostume", "");
+		var costume = Child(go, "CostumeGroup");
+		var costumeName = Label(costume, "LabelNameCostume", "");
 		Set(d, "_uiLabelNameCostume", costumeName);
 		Set(d, "_uiLabelNameCostumeLocalize", Add<UILocalize>(costumeName.gameObject));
 		Set(d, "_uiLabelNumPosessed", Label(go, "LabelNumPossessed", ""));
@@ -213,7 +215,6 @@ public static partial class Scenes
 		var right = Add<ButtonRight>(Child(go, "ButtonRight"));
 		Set(right, "_detailedItemDisplay", d);
 		Set(d, "_buttonRight", right);
-		var costume = Child(go, "CostumeGroup");
 		Set(d, "_costumeGroup", costume);
 		Set(d, "_spriteCostumePic", Add<UISprite>(Child(costume, "SpriteCostumePic")));
 		Set(d, "_costumeItemInfoBackGround", Add<UISlicedSprite>(costume));

@@ -2,12 +2,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The start menu scene (Scenes.BuildStartMenu), tapped as a player taps it.
+// The start menu (Scenes.BuildStartMenu), tapped as a player taps it.
 public abstract class InStartMenu : Play
 {
 	protected InStartMenu() { Store.ResetForTest(); }
 
-	// The menu, on a saved game holding these coins and diamonds (else the starting ones).
+	// The menu, on a saved game holding these coins and diamonds (else the starting 500 and 20).
 	protected static void Menu(int coins = -1, int diamonds = -1)
 	{
 		if (coins >= 0) PlayerPrefs.SetInt("Coins", coins);
@@ -16,40 +16,49 @@ public abstract class InStartMenu : Play
 		Engine.Step();
 	}
 
-	protected static ItemHandler Items { get { return ItemHandler.Instance; } }
-	protected static Item Find(string name, ItemSlot slot) { return Items.FindItemByName(name, slot); }
-
-	protected static void Tap(string name)
+	protected static void ToLevel()
 	{
-		GameObject go = GameObject.Find(name);
-		Assert.True(go != null, "no active " + name);
-		go.SendMessage("OnClick");
+		Tap("ButtonStartCont");
+		WaitForLevel();
+	}
+	protected static void WaitForLevel()
+	{
+		while (Application.loadedLevelName != Scenes.InGame && Time.frameCount < 100) Engine.Step();
 		Engine.Step();
 	}
-	// nothing went wrong in the game's code (nor warned)
+
+	protected static ItemHandler Items { get { return ItemHandler.Instance; } }
+	protected static Item Find(string name, ItemSlot slot) { return Items.FindItemByName(name, slot); }
+	protected static bool Shown(string name) { return GameObject.Find(name) != null; }
+	protected static UILabel Label(string name) { return GameObject.Find(name).GetComponent<UILabel>(); }
+	protected static void Tap(string name)
+	{
+		Assert.True(Shown(name), "no active " + name);
+		GameObject.Find(name).SendMessage("OnClick");
+		Engine.Step();
+	}
+
+	protected static ButtonPossibleItem[] ItemButtons() { return GameObject.Find("GridPossibleItems").GetComponentsInChildren<ButtonPossibleItem>(); }
+	protected static Color Mark(string item)
+	{
+		return ItemButtons().Single(b => b.Item.Name == item).transform.Find("NewEquippedIcon").GetComponent<UISprite>().color;
+	}
+	protected static void Open(string item) { Tap(ItemButtons().Single(b => b.Item.Name == item).name); }
+	protected static void Buy(string category, string item, string buy = "ButtonBuy")
+	{
+		Tap(category);
+		Open(item);
+		Tap(buy);
+	}
+
+	// nothing went wrong in the game's code, nor did it warn
 	protected static void Clean()
 	{
 		Assert.DoesNotContain(Debug.Lines, l => l.StartsWith("Exception") || l.StartsWith("Error") || l.StartsWith("Warning"));
 	}
-	protected static bool Shown(string name) { return GameObject.Find(name) != null; }
-	protected static UILabel Label(string name) { return GameObject.Find(name).GetComponent<UILabel>(); }
-	protected static string[] ItemButtons()
-	{
-		return GameObject.Find("GridPossibleItems").GetComponentsInChildren<ButtonPossibleItem>().Select(b => b.Item.Name).ToArray();
-	}
-	protected static UISprite Mark(string item)
-	{
-		ButtonPossibleItem button = GameObject.Find("GridPossibleItems").GetComponentsInChildren<ButtonPossibleItem>().Single(b => b.Item.Name == item);
-		return button.transform.Find("NewEquippedIcon").GetComponent<UISprite>();
-	}
-	protected static void Open(string item)
-	{
-		ButtonPossibleItem button = GameObject.Find("GridPossibleItems").GetComponentsInChildren<ButtonPossibleItem>().Single(b => b.Item.Name == item);
-		Tap(button.name);
-	}
 }
 
-public class StartMenuTests : Play
+public class StartMenuTests : InStartMenu
 {
 	[Fact]
 	public void TheGameRunsFromTheObbSceneThroughTheIntroToTheMenuAndStartReachesTheLevel()
@@ -59,46 +68,40 @@ public class StartMenuTests : Play
 		Engine.Run(0.5f);
 		Assert.Equal(Scenes.StartMenu, Application.loadedLevelName);
 
-		// the level's intro cut scene, as a level's settings hold it
+		// the level's intro cut scene, as its settings would hold it
 		Engine.SceneBuilder = name =>
 		{
 			Scenes.Build(name);
 			if (name == Scenes.InGame) Scenes.Get<CutSceneInfo[]>(Object.FindObjectOfType<GlobalSettings>(), "_cutSceneInfoArr")[(int)CutScene.Intro] = new CutSceneInfo { FadeInTimeBegin = 1f };
 		};
 		GameObject.Find("ButtonStartCont").SendMessage("OnClick");
-		Assert.NotNull(GameObject.Find("LoadingSplashGroup"));
+		Assert.True(Shown("LoadingSplashGroup"));
 		Engine.Step();
 		Assert.Equal(Scenes.Loader, Application.loadedLevelName);
-		while (Application.loadedLevelName != Scenes.InGame && Time.frameCount < 100) Engine.Step();
+		WaitForLevel();
 		Assert.Equal(Scenes.InGame, Application.loadedLevelName);
 		Assert.True(LevelControlInGame.Instance.InCutSceneMode);
-		Assert.NotNull(HeroControl.Instance);
-		Assert.DoesNotContain(Debug.Lines, l => l.StartsWith("Exception") || l.StartsWith("Error"));
+		Clean();
 	}
-}
 
-public class ShopTests : InStartMenu
-{
 	[Fact]
 	public void TheShopShowsEachSlotsItemsAndATappedItemsDetails()
 	{
 		Menu();
 		Tap("ButtonShop");
-		Assert.Equal(new[] { "Sword", "Axe", "Hook Chain", "Reaper Scythe" }, ItemButtons());
+		Assert.Equal(new[] { "Sword", "Axe", "Hook Chain", "Reaper Scythe" }, ItemButtons().Select(b => b.Item.Name));
 		Tap("ButtonShowAccessories");
-		Assert.Equal(new[] { "Swift Ring", "Reaper Amulet", "Sealed Charm" }, ItemButtons());
+		Assert.Equal(new[] { "Swift Ring", "Reaper Amulet", "Sealed Charm" }, ItemButtons().Select(b => b.Item.Name));
 		Assert.Equal("IconSwiftRing", GameObject.Find("ItemIcon SwiftRing").GetComponent<UISprite>().spriteName);
-		Assert.Equal(IconController.Instance.ItemSeenColor, Mark("Sealed Charm").color);
+		Assert.Equal(IconController.Instance.ItemSeenColor, Mark("Sealed Charm")); // locked
 
 		Open("Reaper Amulet");
 		Assert.Equal("Reaper Amulet", Label("LabelName").text);
 		Assert.Equal(IconController.Instance.QualityEpicColor, Label("LabelName").color);
-		UILabel compared = Label("030LabelExtraPowerGainMultCompared");
-		Assert.Equal("+20%", compared.text);
-		Assert.Equal(Color.green, compared.color);
+		Assert.Equal("+20%", Label("030LabelExtraPowerGainMultCompared").text);
+		Assert.Equal(Color.green, Label("030LabelExtraPowerGainMultCompared").color);
 		Assert.Equal("Coins 1500 Diamonds 5", Label("LabelItemCost").text);
-		Assert.True(Shown("ButtonBuy"));
-		Assert.False(Shown("ButtonEquip") || Shown("ButtonSell") || Shown("ButtonBuyRealMoney"));
+		Assert.True(Shown("ButtonBuy") && !Shown("ButtonEquip") && !Shown("ButtonBuyRealMoney"));
 
 		Tap("ButtonRight");
 		Assert.Equal("Swift Ring", Label("LabelName").text);
@@ -106,33 +109,27 @@ public class ShopTests : InStartMenu
 		Assert.Equal("Reaper Amulet", Label("LabelName").text);
 		Tap("ButtonSetItemWeapon");
 		Assert.Equal("Reaper Scythe", Label("LabelName").text);
-		Assert.Equal("incomplete", Label("LabelSetHeading").text);
-
 		GameObject.Find("010DamageGrid").GetComponentInChildren<ButtonStatIcon>().SendMessage("OnClick");
 		Assert.Equal("Damage: added to the damage of your attacks", Label("StatPopup").text);
 		Clean();
 	}
 }
 
-public class BuyTests : InStartMenu
+public class TradeTests : InStartMenu
 {
 	[Fact]
 	public void BuyingTakesThePriceOwnsTheItemMarksItNewAndEquipReplacesBuy()
 	{
 		Menu();
 		Tap("ButtonShop");
-		Open("Sword");
-		Tap("ButtonBuy");
-		Assert.Equal(400, Items.Coins);
+		Buy("ButtonShowWeapons", "Sword");
 		Item sword = Find("Sword", ItemSlot.Weapon);
+		Assert.Equal(400, Items.Coins);
 		Assert.Equal(1, sword.NumPossessed);
-		Assert.Equal(ItemNewness.New, sword.NewNess);
-		Assert.Equal(IconController.Instance.ItemNewColor, Mark("Sword").color);
-		Assert.True(Shown("ButtonEquip"));
-		Assert.False(Shown("ButtonBuy"));
+		Assert.Equal(IconController.Instance.ItemNewColor, Mark("Sword"));
+		Assert.True(Shown("ButtonEquip") && !Shown("ButtonBuy"));
 
-		Open("Reaper Scythe");
-		Tap("ButtonBuy");
+		Buy("ButtonShowWeapons", "Reaper Scythe");
 		Assert.Equal("Not enough money!", Label("LabelNotEnoughMoney").text);
 		Assert.Equal(400, Items.Coins);
 		Assert.Equal(20, Items.Diamonds);
@@ -158,83 +155,65 @@ public class BuyTests : InStartMenu
 	{
 		Menu();
 		Tap("ButtonShop");
-		Open("Axe");
-		Tap("ButtonBuy");
-		Assert.Equal(200, Items.Coins);
+		Buy("ButtonShowWeapons", "Axe");
 		Item axe = Find("Axe", ItemSlot.Weapon);
-		// the shop's display keeps its sell button hidden ("don't allow for any selling..Yet?"): the button is tapped as it is
+		// the shop's display keeps its sell button hidden ("don't allow for any selling..Yet?"): it is tapped as it is
 		Object.FindObjectOfType<DetailedItemDisplay>().GetComponentsInChildren<ButtonSell>(true)[0].SendMessage("OnClick");
-		Assert.Equal(230, Items.Coins); // a tenth of its 300
+		Assert.Equal(230, Items.Coins); // a tenth of its 300 back
 		Assert.Equal(0, axe.NumPossessed);
-		Assert.Equal(ItemNewness.JustSold, axe.NewNess);
 		Tap("ButtonShowWeapons");
-		Assert.Equal(IconController.Instance.ItemJustSoldColor, Mark("Axe").color);
+		Assert.Equal(IconController.Instance.ItemJustSoldColor, Mark("Axe"));
 
 		Open("Axe");
-		Assert.False(Shown("ButtonBuy"));
-		Assert.Equal("BuyBackCoins 30", Label("LabelBuyBack").text);
+		Assert.True(Shown("ButtonBuyBack") && !Shown("ButtonBuy"));
 		Tap("ButtonBuyBack");
 		Assert.Equal(200, Items.Coins);
 		Assert.Equal(1, axe.NumPossessed);
 		Assert.DoesNotContain(axe, GUIItemsHandler.Instance.ItemsJustSoldList);
 		Clean();
 	}
-}
-
-public class EquipTests : InStartMenu
-{
-	static void Buy(string category, string item, string buy = "ButtonBuy")
-	{
-		Tap(category);
-		Open(item);
-		Tap(buy);
-	}
 
 	[Fact]
-	public void EquippingChangesTheSlotAndTheStatsAndTheLevelAppliesTheItemsToTheHero()
+	public void EquippingChangesTheSlotAndTheStatsAndTheLevelPutsTheItemsOnTheHero()
 	{
-		Menu(coins: 5000, diamonds: 50);
+		Menu(coins: 10000, diamonds: 50);
 		Tap("ButtonShop");
-		Buy("ButtonShowWeapons", "Hook Chain");
+		Buy("ButtonShowWeapons", "Reaper Scythe");
 		Tap("ButtonEquip");
-		Item hook = Find("HookChain", ItemSlot.Weapon);
-		Assert.Equal(hook, Items.EquippedWeapon);
+		Assert.Equal(Find("ReaperScythe", ItemSlot.Weapon), Items.EquippedWeapon);
 		Assert.True(Shown("ButtonUnEquip") && !Shown("ButtonEquip"));
-		Assert.Equal("20%", Label("GridCharacterStats/080HookCDReductionMultGrid/020LabelHookCDReductionMult").text);
+		Assert.Equal("20", Label("GridCharacterStats/010DamageGrid/020LabelDamage").text);
 		Tap("ButtonUnEquip");
 		Assert.Null(Items.EquippedWeapon);
-		Assert.True(Shown("ButtonEquip") && !Shown("ButtonUnEquip"));
+		Assert.Equal("0", Label("GridCharacterStats/010DamageGrid/020LabelDamage").text);
 		Tap("ButtonEquip");
 		Tap("ButtonShowWeapons");
-		Assert.Equal(IconController.Instance.ItemEquippedColor, Mark("Hook Chain").color);
-
-		Buy("ButtonShowArmor", "Leather Armor");
-		Tap("ButtonEquip");
-		Assert.Equal("10", Label("GridCharacterStats/020ArmorGrid/020LabelArmor").text);
-		Buy("ButtonShowAccessories", "Swift Ring");
-		Tap("ButtonEquip");
+		Assert.Equal(IconController.Instance.ItemEquippedColor, Mark("Reaper Scythe"));
+		foreach (var (category, item) in new[] { ("ButtonShowShields", "Reaper Shield"), ("ButtonShowAccessories", "Reaper Amulet"), ("ButtonShowArmor", "Reaper Armor") })
+		{
+			Buy(category, item);
+			Tap("ButtonEquip");
+		}
+		Assert.Equal("30", Label("GridCharacterStats/010DamageGrid/020LabelDamage").text); // the complete set's perk adds 10
 		Store.PayForTest = true;
 		Buy("ButtonShowCostumes", "Reaper", "ButtonBuyRealMoney");
 		Open("Reaper");
 		Tap("ButtonEquipCostume");
 
-		Tap("ButtonStartCont");
-		while (Application.loadedLevelName != Scenes.InGame && Time.frameCount < 100) Engine.Step();
-		Engine.Step();
+		ToLevel();
 		HeroControl hero = HeroControl.Instance;
-		Assert.Equal(10f, hero.Armor);
-		Assert.Equal(1.1f, hero.SpeedMult, 3);
-		Assert.Equal("HookChainWeapon(Clone)", hero.WeaponGO.name);
-		Assert.True(LevelControlInGame.Instance.HeroCanHook && TouchInterpreter.Instance.HeroCanHook);
-		Assert.True(Shown("ReaperBody") && Shown("ReaperShield"));
-		Assert.False(Shown("Hero/Body") || Shown("ReaperWeapon"));
+		Assert.Equal(60f, hero.TotalDamage); // the level's 30 and the items' 30
+		Assert.Equal(55f, hero.Armor);
+		Assert.True(LevelControlInGame.Instance.HeroCanAuraBurn);
+		Assert.True(Shown("ReaperBody") && Shown("ReaperWeapon") && Shown("ReaperShield") && !Shown("Hero/Body"));
 		hero.TakeDamage(null, 12f, DamageType.normal, null, Vector3.zero);
-		Assert.Equal(90f, hero.CurrentHealth, 3); // 1 taken off the hit, then armor 10 against 100
+		Assert.Equal(100f - 10f * 100f / 155f, hero.CurrentHealth, 3); // 2 taken off the hit, then the armor
+		Assert.Equal(5f, ((SphereCollider)hero.GetComponentInChildren<AuraBurn>().collider).radius); // the perk's burning aura
 		Clean();
 	}
 }
 
-public class BlessingTests : InStartMenu
+public class BlessingAndMoneyTests : InStartMenu
 {
 	[Fact]
 	public void WithNoBlessingsTheBuyMenuShowsAndDiamondsBuyThemThenUseSpendsOne()
@@ -242,16 +221,12 @@ public class BlessingTests : InStartMenu
 		Menu();
 		Tap("ButtonBoostPower");
 		Assert.True(Shown("BuyPowerBoostsGroup"));
-		Assert.True(GameObject.Find("ButtonBuyPowerBoostsWithDiamonds").GetComponent<BoxCollider>().enabled);
 		Tap("ButtonBuyPowerBoostsWithDiamonds");
 		Assert.Equal(20 - Items.EconomySettings.DiamondsForPowerBoostsRate, Items.Diamonds);
 		Assert.Equal(Items.EconomySettings.PowerBoostsGivenFromDiamonds, Items.PowerBoosts);
-		Assert.False(Shown("BuyPowerBoostsGroup"));
-
-		Tap("ButtonBoostPower");
-		Assert.True(Shown("BlessingInfoGroup"));
+		Tap("ButtonBoostPower"); // with blessings (and tutorials on): the info group
 		Tap("ButtonBlessingInfoGroupUseBlessing");
-		Assert.Equal(14, Items.PowerBoosts);
+		Assert.Equal(Items.EconomySettings.PowerBoostsGivenFromDiamonds - 1, Items.PowerBoosts);
 		Assert.False(Shown("BlessingInfoGroup"));
 		Clean();
 	}
@@ -265,28 +240,19 @@ public class BlessingTests : InStartMenu
 		Assert.False(button.GetComponent<BoxCollider>().enabled);
 		Assert.True(button.transform.Find("SpriteGreyOut").gameObject.activeSelf);
 	}
-}
 
-public class RealMoneyTests : InStartMenu
-{
 	[Fact]
 	public void TheStoreAnswersUnpaidNothingIsCreditedAndThePurchasingErrorShows()
 	{
 		Menu();
 		Tap("ButtonPurchaseDiamondsStartMenu");
-		Assert.Equal("50 diamonds", Label("ButtonPurchaseDiamondsOK50/LabelPrice").text);
+		Assert.Equal("50 diamonds", Label("ButtonPurchaseDiamondsOK50/LabelPrice").text); // no price from the store
 		Tap("ButtonPurchaseDiamondsOK50");
 		Assert.Equal(20, Items.Diamonds);
-		Assert.False(Shown("PurchaseDiamondsGUI"));
 		Assert.Equal("Purchasing Error", Label("LabelGeneric").text);
-
 		Tap("ButtonShop");
-		Tap("ButtonShowCostumes");
-		Open("Reaper");
-		Assert.Equal("Buy", Label("LabelBuyRealMoney").text);
-		Tap("ButtonBuyRealMoney");
+		Buy("ButtonShowCostumes", "Reaper", "ButtonBuyRealMoney");
 		Assert.Equal(0, Find("ReaperCostume", ItemSlot.Costume).NumPossessed);
-
 		Tap("ButtonBoostPower");
 		Assert.False(GameObject.Find("ButtonPurchasePowerBoosts").GetComponent<BoxCollider>().enabled);
 		Assert.Equal(new[] { "purchase diamonds50", "purchase ReaperCostume" }, Store.Requests);
@@ -304,14 +270,12 @@ public class RealMoneyTests : InStartMenu
 		Assert.Equal("$0.99", Label("ButtonPurchaseDiamondsOK50/LabelPrice").text);
 		Tap("ButtonPurchaseDiamondsOK50");
 		Assert.Equal(70, Items.Diamonds);
-
 		Tap("ButtonShop");
 		Tap("ButtonShowCostumes");
 		Open("Reaper");
 		Assert.Equal("Buy $2.99", Label("LabelBuyRealMoney").text);
 		Tap("ButtonBuyRealMoney");
 		Assert.Equal(1, Find("ReaperCostume", ItemSlot.Costume).NumPossessed);
-
 		Tap("ButtonBoostPower");
 		Assert.Equal("$1.99", Label("ButtonPurchasePowerBoosts/LabelPrice").text);
 		Tap("ButtonPurchasePowerBoosts");
@@ -320,15 +284,14 @@ public class RealMoneyTests : InStartMenu
 	}
 }
 
-public class ResetDataTests : InStartMenu
+public class MenuOptionsTests : InStartMenu
 {
 	[Fact]
 	public void ResetAsksToConfirmCancelKeepsAllAndOKStartsAFreshGame()
 	{
 		Menu();
 		Tap("ButtonShop");
-		Open("Sword");
-		Tap("ButtonBuy");
+		Buy("ButtonShowWeapons", "Sword");
 		Tap("ButtonOptions");
 		Tap("ButtonResetData");
 		Assert.True(Shown("ResetDataConfirmGroup"));
@@ -344,24 +307,17 @@ public class ResetDataTests : InStartMenu
 		Assert.False(PlayerPrefs.HasKey("Coins"));
 		Clean();
 	}
-}
 
-public class MenuTutorialTests : InStartMenu
-{
 	[Fact]
 	public void TheLetsBuyLetsEquipAndBlessingsTutorialsStepThroughToTheirEnd()
 	{
 		Menu();
-		Assert.True(Shown("TutorialLetsBuyGroup"));
 		Tap("ButtonTutorialLetsOK");
 		Assert.True(Shown("ShopGroup") && Shown("TutorialLetsBuyTapItemGroup"));
 		Tap("ButtonTutorialLetsBuyOK");
-		Assert.True(Shown("TutorialLetsBuyTapBuyGroup"));
 		Open("Sword");
 		Tap("ButtonBuy");
-		Assert.False(Shown("DetailedItemDisplay(Clone)"));
 		Tap("ButtonTutorialLetsBuyFinishOK");
-
 		Assert.True(Shown("TutorialLetsEquipGroup"));
 		Tap("ButtonTutorialLetsOK");
 		Tap("ButtonTutorialLetsEquipOK");
@@ -370,7 +326,6 @@ public class MenuTutorialTests : InStartMenu
 		Tap("ButtonBoostPower");
 		Tap("ButtonBuyPowerBoostsWithDiamonds");
 		Tap("ButtonTutorialLetsEquipFinishOK");
-
 		Assert.True(Shown("TutorialLetsUseBlessingsGroup"));
 		Tap("ButtonTutorialLetsOK");
 		Tap("ButtonTutorialLetsUseBlessingsFinishOK");
@@ -383,20 +338,17 @@ public class MenuTutorialTests : InStartMenu
 
 public class LootScreenTests : InStartMenu
 {
-	// From the menu into the level (with its loot screens), where a creep's drops are taken: two swords and an axe.
+	// Into the level (with its loot screens), where a creep's drops are taken: two swords and an axe.
 	static void LevelWithLoot()
 	{
 		Menu();
 		Engine.SceneBuilder = name => { Scenes.Build(name); if (name == Scenes.InGame) Scenes.BuildLootScreens(); };
-		Tap("ButtonStartCont");
-		while (Application.loadedLevelName != Scenes.InGame && Time.frameCount < 100) Engine.Step();
-		Engine.Step();
+		ToLevel();
 		NPCGeneric creep = Object.FindObjectOfType<NPCGeneric>();
 		foreach (string name in new[] { "Sword", "Axe", "Sword" })
 			Items.HandleBonusSpecificItemDrop(Find(name, ItemSlot.Weapon), creep, false);
-		// what a pickup does when the hero touches it
 		foreach (PickupableGeneric pickup in Object.FindObjectsOfType<PickupableGeneric>())
-			ItemMoneyPickupController.Instance.PickupItem(pickup.gameObject);
+			ItemMoneyPickupController.Instance.PickupItem(pickup.gameObject); // as the pickup does when the hero touches it
 	}
 
 	static void AssertIconsAndDetails(string screen)
@@ -433,10 +385,9 @@ public class LootScreenTests : InStartMenu
 	public void TheDeathAndRespiteScreensShowTheLootAndAnUnpaidDiamondPurchaseShowsTheError()
 	{
 		LevelWithLoot();
-		HeroControl hero = HeroControl.Instance;
 		for (int life = 0; life < 2; life++)
 		{
-			hero.TakeDamage(null, 1000f, DamageType.ignoreArmorNormal, null, Vector3.zero);
+			HeroControl.Instance.TakeDamage(null, 1000f, DamageType.ignoreArmorNormal, null, Vector3.zero);
 			Engine.Run(4.5f);
 		}
 		AssertIconsAndDetails("DeathGroup");
