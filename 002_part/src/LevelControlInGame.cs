@@ -397,6 +397,11 @@ public class LevelControlInGame : MonoBehaviour
 		else
 		{
 			NGUITools.SetActive(_onDeathGUIGroup, true);
+			OnDeathGUIController onDeathGUIController = OnDeathGUIController.Instance;
+			if (onDeathGUIController != null)
+			{
+				onDeathGUIController.ShowDeathScreen();
+			}
 		}
 	}
 
