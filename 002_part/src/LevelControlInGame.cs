@@ -29,9 +29,13 @@ public class LevelControlInGame : MonoBehaviour
 	[SerializeField]
 	private float _secondsPerDialogueLine = 3f;
 	[SerializeField]
-	private GameObject _onDeathGUIGroup;
+	private int _diamondsPerLivesBought = 1; // what UseDiamonds pays for LivesPerDiamondUsed lives
 	[SerializeField]
-	private GameObject _levelCompleteGUIGroup;
+	private bool _letsResurrectTutorial; // the death screen shows the tutorial's free resurrection
+	[SerializeField]
+	private OnDeathGUIController _onDeathGUIController;
+	[SerializeField]
+	private LevelCompleteGUIController _levelCompleteGUIController;
 	[SerializeField]
 	private GameObject _hudGroup;
 	[SerializeField]
@@ -394,9 +398,9 @@ public class LevelControlInGame : MonoBehaviour
 		{
 			ReviveHeroAtLatestCheckpoint();
 		}
-		else
+		else if (_onDeathGUIController != null)
 		{
-			NGUITools.SetActive(_onDeathGUIGroup, true);
+			_onDeathGUIController.ShowDeathScreen(_letsResurrectTutorial);
 		}
 	}
 
@@ -416,11 +420,20 @@ public class LevelControlInGame : MonoBehaviour
 		ReviveHeroAtLatestCheckpoint();
 	}
 
+	// Without enough diamonds the death screen shows the not-enough-money alert instead.
 	private bool PayDiamondsForLives()
 	{
-		// ItemHandler has no member yet to spend diamonds with: nothing is given unpaid.
-		Debug.LogError("LevelControlInGame: diamonds cannot be paid, the hero is not brought back");
-		return false;
+		ItemHandler itemHandler = ItemHandler.Instance;
+		if (itemHandler.Diamonds < _diamondsPerLivesBought)
+		{
+			if (_onDeathGUIController != null)
+			{
+				_onDeathGUIController.ShowNotEnoughMoneyAlert();
+			}
+			return false;
+		}
+		itemHandler.Diamonds -= _diamondsPerLivesBought;
+		return true;
 	}
 
 	private void ReviveHeroAtLatestCheckpoint()
@@ -807,7 +820,10 @@ public class LevelControlInGame : MonoBehaviour
 		LevelJustCompletedLevelRank = rank;
 		LevelsHandler.Instance.IncrementHighestLevelCompleted();
 		SaveLoadHandler.Instance.Save();
-		NGUITools.SetActive(_levelCompleteGUIGroup, true);
+		if (_levelCompleteGUIController != null)
+		{
+			_levelCompleteGUIController.ShowLevelComplete(score, rank);
+		}
 	}
 
 	// The rank is the number of score thresholds reached.
