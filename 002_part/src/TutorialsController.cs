@@ -4,8 +4,9 @@ using System.Collections.Generic;
 
 /*
  *  The in-game tutorials, shown only while the player has tutorials on. A tutorial with an animated
- *  finger (scene GUI groups, e.g. TutorialDragAnimated) plays that; the others pop up the tutorials'
- *  help screen (GUITutorialsHandler) for that action. Each shows once per level. The fire ball hold
+ *  finger (scene GUI groups, e.g. TutorialDragAnimated) plays that; the power-level one shows the in-game
+ *  GUI's animated power-level splashes; the others pop up the tutorials' help screen for that action
+ *  through the in-game GUI (GUIActivateDeactivateInGame). Each shows once per level. The fire ball hold
  *  tutorial lasts until the charged fire ball has knocked its target back, and rewards the hero.
  */
 
@@ -29,12 +30,6 @@ public class TutorialsController : MonoBehaviour
 	// SET
 	[SerializeField]
 	private AnimatedTutorial[] _animatedTutorialArr = new AnimatedTutorial[0];
-	[SerializeField]
-	private GameObject _guiTutorialsHandlerPrefab;
-	[SerializeField]
-	private Transform _tutorialButtonsParent;
-	[SerializeField]
-	private Transform _tutorialPicsParent;
 	[SerializeField]
 	private int _fireBallHoldTutorialReward = 100; // power given to the hero
 
@@ -95,17 +90,22 @@ public class TutorialsController : MonoBehaviour
 		}
 	}
 
-	// The tutorials' help screen for this action, when the scene gives one to show.
+	// The in-game GUI shows it, when the scene has one.
 	private bool ShowTutorialPopup(TutorialPopup tutorialPopup)
 	{
-		if (_guiTutorialsHandlerPrefab == null)
+		GUIActivateDeactivateInGame guiActivateDeactivateInGame = GUIActivateDeactivateInGame.Instance;
+		if (guiActivateDeactivateInGame == null)
 		{
 			return false;
 		}
-		GameObject go = Instantiate(_guiTutorialsHandlerPrefab) as GameObject;
-		GUITutorialsHandler guiTutorialsHandler = go.GetComponent<GUITutorialsHandler>();
-		guiTutorialsHandler.Initialize(_tutorialButtonsParent, _tutorialPicsParent);
-		guiTutorialsHandler.InitiateTutorialFromTriggerMode(tutorialPopup);
+		if (tutorialPopup == TutorialPopup.PowerLevel)
+		{
+			guiActivateDeactivateInGame.ShowAnimatedPowerLevelTutorialSplash();
+		}
+		else
+		{
+			guiActivateDeactivateInGame.ShowTutorialFromTrigger(tutorialPopup);
+		}
 		return true;
 	}
 
