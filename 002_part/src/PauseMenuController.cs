@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 // The in-game pause menu: pausing stops the game's time; from the menu the player goes back to the game,
-// restarts the level, sets the options or takes a screenshot to post.
+// restarts the level, sets the options, reads the help on the hero's skills or takes a screenshot to post.
 public class PauseMenuController : MonoBehaviour
 {
 	// SET
@@ -18,6 +18,15 @@ public class PauseMenuController : MonoBehaviour
 	private GameObject _pauseButtonGO;
 	[SerializeField]
 	private string _screenShotFileName = "ScreenShot.png";
+	// a GUITutorialsHandler, for the help
+	[SerializeField]
+	private GameObject _guiTutorialsHandlerPrefab;
+	[SerializeField]
+	private Transform _tutorialButtonsParent;
+	[SerializeField]
+	private Transform _tutorialPicsParent;
+
+	private GUITutorialsHandler _guiTutorialsHandler;
 
 	private static PauseMenuController _instance;
 	public static PauseMenuController Instance
@@ -65,6 +74,12 @@ public class PauseMenuController : MonoBehaviour
 		}
 	}
 
+	public void OptionsClicked()
+	{
+		NGUITools.SetActive(_pausePanel, false);
+		NGUITools.SetActive(_optionsPanel, true);
+	}
+
 	// The options are kept and the menu shows again.
 	public void OptionsOKClicked()
 	{
@@ -102,6 +117,29 @@ public class PauseMenuController : MonoBehaviour
 	public void ButtonPostScreenShotOKClicked()
 	{
 		NGUITools.SetActive(_postScreenShotPanel, false);
+		NGUITools.SetActive(_pausePanel, true);
+	}
+
+	// The help: the tutorials of the skills the hero has, with the help's own OK button.
+	public void HelpClicked()
+	{
+		NGUITools.SetActive(_pausePanel, false);
+		GameObject handlerGO = Instantiate(_guiTutorialsHandlerPrefab) as GameObject;
+		handlerGO.transform.parent = transform;
+		handlerGO.transform.localScale = Vector3.one;
+		_guiTutorialsHandler = handlerGO.GetComponent<GUITutorialsHandler>();
+		_guiTutorialsHandler.Initialize(_tutorialButtonsParent, _tutorialPicsParent);
+		_guiTutorialsHandler.HideButtonsForUnknownSkills();
+		_guiTutorialsHandler.SetActivePauseMenuControllerOKButton(true);
+	}
+
+	public void HelpOKClicked()
+	{
+		if (_guiTutorialsHandler != null)
+		{
+			_guiTutorialsHandler.DestroySelf();
+		}
+		_guiTutorialsHandler = null;
 		NGUITools.SetActive(_pausePanel, true);
 	}
 

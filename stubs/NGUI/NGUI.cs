@@ -230,6 +230,19 @@ public class UIScrollBar : MonoBehaviour
 	public float scrollValue { get { return mScroll; } set { mScroll = Mathf.Clamp01(value); } }
 }
 
+// A button wired in the scene to a method of another object: a tap sends functionName to target (its
+// own GameObject when none is set), with the button's GameObject as the argument.
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+
+	void OnClick()
+	{
+		(target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
 public class UIPanel : MonoBehaviour { }
 
 public class UIDraggablePanel : MonoBehaviour { }
