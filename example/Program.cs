@@ -1,7 +1,8 @@
 // The start: plays the Unity player's part. It loads the first scene, plays frames, answers
 // Application.LoadLevel by building the scene asked for, sends OnClick to the buttons named on the
-// command line, and prints the log and the text of the active labels.
-//   dotnet run --project example -- [--no-obb] [ButtonName ...]
+// command line, and prints the log and the text of the active labels. --level goes on into the level as
+// the start menu's start button does: PlayerPrefs "LevelToLoad" and the SceneLoader scene.
+//   dotnet run --project example -- [--no-obb] [--level] [ButtonName ...]
 using System;
 using System.Linq;
 using UnityEngine;
@@ -19,6 +20,12 @@ public static class Program
 			Engine.Pause(true);
 			Engine.Pause(false);
 			Engine.Run(0.5f);
+		}
+		if (args.Contains("--level"))
+		{
+			PlayerPrefs.SetString("LevelToLoad", Scenes.InGame);
+			Application.LoadLevel(Scenes.Loader);
+			Engine.Run(1f);
 		}
 		foreach (string button in args.Where(a => !a.StartsWith("--")))
 		{

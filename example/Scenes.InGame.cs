@@ -1,5 +1,5 @@
 // The in-game scene: the level's settings and controllers, the spell and buff prefabs they hold,
-// the ground, the hero and a few creeps.
+// the ground, the hero and a few creeps; the cameras, GUI and triggers (Scenes.Level.cs).
 using UnityEngine;
 
 public static partial class Scenes
@@ -10,7 +10,7 @@ public static partial class Scenes
 	{
 		var settings = Add<GlobalSettings>(new GameObject("GlobalSettings"));
 		Set(settings, "_powerNeededForLevelArr", new[] { 0f, 100f, 250f, 500f });
-		new GameObject("LevelControlInGame").AddComponent<LevelControlInGame>();
+		var level = new GameObject("LevelControlInGame").AddComponent<LevelControlInGame>();
 		BuildSpellController();
 		BuildBuffsController();
 		var ground = new GameObject("Ground", typeof(BoxCollider)) { layer = TerrainLayer };
@@ -19,6 +19,7 @@ public static partial class Scenes
 		Hero(Vector3.zero);
 		Creep("Creep", new Vector3(0f, 0f, 12f));
 		Creep("Creep", new Vector3(3f, 0f, 14f));
+		BuildLevel(settings, level);
 	}
 
 	public static HeroControl Hero(Vector3 position)

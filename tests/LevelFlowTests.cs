@@ -1,0 +1,84 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The level's flow in the in-game scene: its start, power and score, pause, death and lives,
+// checkpoints, the end, secrets.
+public class LevelFlowTests : InLevel
+{
+	protected LevelControlInGame Level { get { return LevelControlInGame.Instance; } }
+
+	protected void Walk(Vector3 position) { Hero.transform.position = position; Engine.Run(0.1f); }
+	protected static void Kill(Actor actor, Actor by) { actor.TakeDamage(by, 100f, DamageType.normal, by, actor.transform.position); }
+	protected void KillHero() { Hero.TakeDamage(Creep, 10000f, DamageType.normal, Creep, Vector3.zero); }
+	protected static bool Shown(string name) { return GameObject.Find(name) != null; }
+	protected static void Click(string name)
+	{
+		GameObject button = GameObject.Find(name);
+		Assert.True(button != null, name + " is not shown");
+		button.SendMessage("OnClick");
+		Engine.Step();
+	}
+	protected static string Text(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
+
+	[Fact]
+	public void GlobalSettingsHandsOnTheLevelsSettingsAndLives()
+	{
+		Assert.Null(Object.FindObjectOfType<GlobalSettings>());
+		Assert.Same(Hero, Level.ControlledHero);
+		Assert.Equal(4f, Level.TossYMult);
+		Assert.Equal(1, Level.LivesPerDiamondUsed);
+		Assert.Equal(500f, TouchInterpreter.Instance.FireWallScreenThreshold);
+		Assert.Equal(2, PowerLevelController.Instance.GetPowerLevelForPower(100f));
+		// two lives: the first death costs one and the hero is back, the second shows the death screen
+		KillHero();
+		Engine.Run(2.5f);
+		Assert.Equal(ActorState.Idle, Hero.State);
+		Engine.Run(2f);
+		KillHero();
+		Engine.Run(2.5f);
+		Assert.Equal(ActorState.Corpse, Hero.State);
+		Assert.True(Shown("DeathGroup"));
+	}
+
+	[Fact]
+	public void KillsGivePowerLevelsAndScoreAndTheLevelKeepsTheBest()
+	{
+		Kill(Creeps[0], Hero);
+		Assert.Equal(60f, Hero.Power);
+		Assert.Equal(1, Hero.PowerLevel);
+		Kill(Creeps[1], Hero);
+		Assert.Equal(2, Hero.PowerLevel);
+		Assert.Equal(40f, Hero.Score);
+		Assert.Equal(200f, Hero.DamageDealtThisLevel);
+		Walk(Scenes.EndPosition);
+		Engine.Run(1.5f);
+		Assert.Equal(40f, Level.LevelJustCompletedScore);
+		Assert.Equal(1, Level.LevelJustCompletedLevelRank);
+		PlayerPrefs.Folder = Folder; // read back from the file, as a later run would
+		Assert.Equal(40f, AccountManager.GetKeyFloat("HighestScoreInGame", 0f));
+		Assert.Equal(200f, AccountManager.GetKeyFloat("HighestDamageInGame", 0f));
+		Assert.Equal(1, AccountManager.GetKeyInt("HighestRankInGame", 0));
+	}
+
+	[Fact]
+	public void PauseStopsTimeAndTheMenuOpensOptionsAndTakesAScreenShot()
+	{
+		Click("ButtonPause");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(Shown("PausePanel"));
+		Click("ButtonOptions");
+		Assert.True(Shown("OptionsPanel") && !Shown("PausePanel"));
+		Click("ButtonOptionsInGameOK");
+		Assert.True(Shown("PausePanel") && !Shown("OptionsPanel"));
+		int screenshots = Application.Screenshots.Count;
+		Click("ButtonTakeScreenShot");
+		Engine.Step();
+		Assert.Equal(screenshots + 1, Application.Screenshots.Count);
+		Assert.True(Shown("PostScreenShotPanel"));
+		Click("ButtonPostScreenShotOK");
+		Click("ButtonReturnToGame");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(!Shown("PausePanel") && Shown("ButtonPause"));
+	}
+}
