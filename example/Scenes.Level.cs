@@ -13,7 +13,7 @@ public static partial class Scenes
 	public static void BuildLevel(GlobalSettings settings, LevelControlInGame level)
 	{
 		Set(settings, "_creepPowerGivenOnDeathArr", new[] { 60f });
-		Set(Get<object>(settings, "_lives"), "_livesPerDiamondUsed", 1);
+		Set(Get<object>(settings, "_lives"), "_livesPerDiamondUsed", 2);
 		var intro = new CutSceneInfo { FadeInTimeBegin = 0.5f, BlackScreenDelayBegin = 0.5f, FadeOutTimeBegin = 0.5f, ColorBegin = Color.black,
 			FadeInTimeEnd = 0.5f, FadeOutTimeEnd = 0.5f, ColorEnd = Color.black, HasDialogue = true,
 			DialogueArr = new[] { "Beware the jackal", "Onwards" }, AnimationClip = new AnimationClip { name = "IntroFlyBy", length = 3f } };
@@ -25,6 +25,16 @@ public static partial class Scenes
 			Set(sounds, clip, new AudioClip { name = clip.TrimStart('_'), length = 2f });
 		}
 		Add<SoundLoopWind>(new GameObject("AmbientWind"));
+
+		// the player's purse and items (kept from an earlier scene when there is one), with a potion that
+		// can drop in this level
+		var items = Add<ItemHandler>(new GameObject("ItemHandler"));
+		var potion = Add<Item>(Child(items.gameObject, "Potion"));
+		Set(potion, "_uiSprite", Add<UISprite>(Child(potion.gameObject, "PotionIcon")));
+		var pickup = Engine.Prefab(new GameObject("ItemPickupable", typeof(SphereCollider)));
+		((SphereCollider)pickup.collider).isTrigger = true;
+		pickup.AddComponent<PickupableGeneric>();
+		Set(items, "_itemPickupablePrefab", pickup);
 
 		var mainCam = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
 		mainCam.transform.position = new Vector3(0f, 12f, -10f);
@@ -174,7 +184,9 @@ public static partial class Scenes
 		Set(death, "_purchasingErrorPrefab", error);
 		var purchase = Engine.Prefab(new GameObject("PurchaseDiamondsGUI"));
 		Add<PurchaseDiamondsGUI>(purchase);
-		Add<ButtonPurchaseDiamondsOK>(Child(purchase, "ButtonPurchaseDiamondsOK"));
+		var buy = Add<ButtonPurchaseDiamondsOK>(Child(purchase, "ButtonPurchaseDiamondsOK"));
+		Set(buy, "_diamondsToPurchase", 5);
+		Set(buy, "_labelPrice", Label(buy.gameObject, "LabelPrice", ""));
 		Add<ButtonPurchaseDiamondsCancel>(Child(purchase, "ButtonPurchaseDiamondsCancel"));
 		Set(death, "_purchaseDiamondsGUIPrefab", purchase);
 		group.SetActive(false);

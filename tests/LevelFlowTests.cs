@@ -10,7 +10,6 @@ public class LevelFlowTests : InLevel
 
 	protected void Walk(Vector3 position) { Hero.transform.position = position; Engine.Run(0.1f); }
 	protected static void Kill(Actor actor, Actor by) { actor.TakeDamage(by, 100f, DamageType.normal, by, actor.transform.position); }
-	protected void KillHero() { Hero.TakeDamage(Creep, 10000f, DamageType.normal, Creep, Vector3.zero); }
 	protected static bool Shown(string name) { return GameObject.Find(name) != null; }
 	protected static void Click(string name)
 	{
@@ -27,18 +26,66 @@ public class LevelFlowTests : InLevel
 		Assert.Null(Object.FindObjectOfType<GlobalSettings>());
 		Assert.Same(Hero, Level.ControlledHero);
 		Assert.Equal(4f, Level.TossYMult);
-		Assert.Equal(1, Level.LivesPerDiamondUsed);
+		Assert.Equal(2, Level.LivesPerDiamondUsed);
 		Assert.Equal(500f, TouchInterpreter.Instance.FireWallScreenThreshold);
 		Assert.Equal(2, PowerLevelController.Instance.GetPowerLevelForPower(100f));
 		// two lives: the first death costs one and the hero is back, the second shows the death screen
-		KillHero();
-		Engine.Run(2.5f);
-		Assert.Equal(ActorState.Idle, Hero.State);
-		Engine.Run(2f);
-		KillHero();
-		Engine.Run(2.5f);
-		Assert.Equal(ActorState.Corpse, Hero.State);
+		Assert.Equal(ActorState.Idle, Die());
+		Assert.Equal(ActorState.Corpse, Die());
 		Assert.True(Shown("DeathGroup"));
+	}
+
+	// The hero dies (once its revival's invincibility is over); what it is a while later.
+	protected ActorState Die()
+	{
+		Engine.Run(2.5f);
+		Hero.TakeDamage(Creep, 10000f, DamageType.normal, Creep, Vector3.zero);
+		Engine.Run(2.5f);
+		return Hero.State;
+	}
+
+	[Fact]
+	public void DeathShowsTheLevelsItemsAndDiamondsBuyLivesBackAtTheCheckpoint()
+	{
+		// a potion dropped by a creep and picked up (what PickupableGeneric hands on when the hero touches it)
+		ItemHandler items = ItemHandler.Instance;
+		items.HandleBonusSpecificItemDrop(items.GetComponentInChildren<Item>(), Creep, false);
+		ItemMoneyPickupController.Instance.PickupItem(Object.FindObjectOfType<PickupableGeneric>().gameObject);
+		Walk(Scenes.CheckpointPosition);
+		Walk(Vector3.zero);
+		Assert.Equal(ActorState.Idle, Die());
+		Assert.Equal(Scenes.CheckpointPosition, Hero.transform.position);
+		Assert.Equal(ActorState.Corpse, Die());
+		Assert.Equal(items.LevelItems, OnDeathGUIController.Instance.LevelItemsArr);
+		Assert.Equal(1, GameObject.Find("GridDeathItems").transform.childCount);
+		Click("ButtonUseDiamonds");
+		Click("ButtonResurrectConfirmOK");
+		Assert.True(Shown("NotEnoughMoneyGroup") && Shown("DeathGroup"));
+		Assert.Equal(ActorState.Corpse, Hero.State);
+		Click("ButtonPurchaseMoney");
+		Store.PayForTest = true;
+		try { Click("ButtonPurchaseDiamondsOK"); }
+		finally { Store.ResetForTest(); }
+		Click("ButtonUseDiamonds");
+		Click("ButtonResurrectConfirmOK");
+		Assert.Equal(4, items.Diamonds);
+		Assert.Equal(ActorState.Idle, Hero.State);
+		Assert.Equal(Scenes.CheckpointPosition, Hero.transform.position);
+		Assert.False(Shown("DeathGroup") || Shown("NotEnoughMoneyGroup"));
+		// two lives bought: one more death and the hero is still back
+		Assert.Equal(ActorState.Idle, Die());
+	}
+
+	[Fact]
+	public void TheTutorialsResurrectionIsFree()
+	{
+		Scenes.Set(Level, "_letsResurrectTutorial", true);
+		Die();
+		Die();
+		Click("ButtonTutorialLetsResurrectOK");
+		Click("ButtonResurrectConfirmOK");
+		Assert.Equal(ActorState.Idle, Hero.State);
+		Assert.Equal(0, ItemHandler.Instance.Diamonds);
 	}
 
 	[Fact]
