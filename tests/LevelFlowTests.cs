@@ -2,9 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The level's flow in the in-game scene: its start, power and score, pause, death and lives,
-// checkpoints, the end, secrets.
-public class LevelFlowTests : InLevel
+// The in-game scene with its GUI: the hero walks (is put) about, dies, the player taps buttons.
+public abstract class InLevelWithGUI : InLevel
 {
 	protected LevelControlInGame Level { get { return LevelControlInGame.Instance; } }
 
@@ -19,6 +18,37 @@ public class LevelFlowTests : InLevel
 		Engine.Step();
 	}
 	protected static string Text(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
+
+	// The hero dies (once its revival's invincibility is over); what it is a while later.
+	protected ActorState Die()
+	{
+		Engine.Run(2.5f);
+		Hero.TakeDamage(Creep, 10000f, DamageType.normal, Creep, Vector3.zero);
+		Engine.Run(2.5f);
+		return Hero.State;
+	}
+
+	// A potion dropped by a creep and picked up (what PickupableGeneric hands on when the hero touches it).
+	protected static ItemHandler PickUpPotion()
+	{
+		ItemHandler items = ItemHandler.Instance;
+		items.HandleBonusSpecificItemDrop(items.GetComponentInChildren<Item>(), Object.FindObjectOfType<NPCGeneric>(), false);
+		ItemMoneyPickupController.Instance.PickupItem(Object.FindObjectOfType<PickupableGeneric>().gameObject);
+		return items;
+	}
+
+	protected void CompleteTheLevel()
+	{
+		Kill(Creeps[0], Hero);
+		Kill(Creeps[1], Hero);
+		Walk(Scenes.EndPosition);
+		Engine.Run(1.1f);
+	}
+}
+
+// The level's flow: its start, power and score, pause, death and lives, checkpoints, the end, secrets.
+public class LevelFlowTests : InLevelWithGUI
+{
 
 	[Fact]
 	public void GlobalSettingsHandsOnTheLevelsSettingsAndLives()
@@ -35,22 +65,10 @@ public class LevelFlowTests : InLevel
 		Assert.True(Shown("DeathGroup"));
 	}
 
-	// The hero dies (once its revival's invincibility is over); what it is a while later.
-	protected ActorState Die()
-	{
-		Engine.Run(2.5f);
-		Hero.TakeDamage(Creep, 10000f, DamageType.normal, Creep, Vector3.zero);
-		Engine.Run(2.5f);
-		return Hero.State;
-	}
-
 	[Fact]
 	public void DeathShowsTheLevelsItemsAndDiamondsBuyLivesBackAtTheCheckpoint()
 	{
-		// a potion dropped by a creep and picked up (what PickupableGeneric hands on when the hero touches it)
-		ItemHandler items = ItemHandler.Instance;
-		items.HandleBonusSpecificItemDrop(items.GetComponentInChildren<Item>(), Creep, false);
-		ItemMoneyPickupController.Instance.PickupItem(Object.FindObjectOfType<PickupableGeneric>().gameObject);
+		ItemHandler items = PickUpPotion();
 		Walk(Scenes.CheckpointPosition);
 		Walk(Vector3.zero);
 		Assert.Equal(ActorState.Idle, Die());
@@ -98,8 +116,7 @@ public class LevelFlowTests : InLevel
 		Assert.Equal(2, Hero.PowerLevel);
 		Assert.Equal(40f, Hero.Score);
 		Assert.Equal(200f, Hero.DamageDealtThisLevel);
-		Walk(Scenes.EndPosition);
-		Engine.Run(1.5f);
+		CompleteTheLevel();
 		Assert.Equal(40f, Level.LevelJustCompletedScore);
 		Assert.Equal(1, Level.LevelJustCompletedLevelRank);
 		PlayerPrefs.Folder = Folder; // read back from the file, as a later run would
@@ -127,5 +144,86 @@ public class LevelFlowTests : InLevel
 		Click("ButtonReturnToGame");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(!Shown("PausePanel") && Shown("ButtonPause"));
+	}
+
+	[Fact]
+	public void ACheckpointPopsAndTheEndWaitsForTheEnemiesThenCompletesTheLevel()
+	{
+		PickUpPotion();
+		Walk(Scenes.CheckpointPosition);
+		Assert.Equal("Checkpoint", Text("PopupTextLabel"));
+		Assert.False(Shown("CheckPoint"));
+		Walk(Scenes.EndPosition);
+		Engine.Run(2f);
+		Assert.False(Shown("LevelCompleteGroup"));
+		Kill(Creeps[0], Hero);
+		Kill(Creeps[1], Hero);
+		Walk(Vector3.zero);
+		Walk(Scenes.EndPosition);
+		Engine.Run(0.5f);
+		Assert.False(Shown("LevelCompleteGroup"));
+		Engine.Run(0.6f);
+		Assert.True(Shown("LevelCompleteGroup"));
+		Assert.Equal("40", Text("LabelScore"));
+		Assert.Equal("1", Text("LabelRank"));
+		Assert.True(Shown("RankStar1") && !Shown("RankStar2"));
+		Assert.Equal(1, GameObject.Find("GridLevelCompleteItems").transform.childCount);
+		Assert.Equal(1, AccountManager.GetKeyInt("HighestLevelCompleted", 0));
+		Click("ButtonSkipCurrentLevel");
+		Assert.Equal(2, AccountManager.GetKeyInt("HighestLevelCompleted", 0));
+	}
+
+	[Fact]
+	public void LevelCompleteGroupCompletesTheLevelOnceItsCreepsAreDead()
+	{
+		Scenes.Set(new GameObject("BossGroup").AddComponent<LevelCompleteGroup>(), "_levelCompleteNPCArr", Creeps);
+		Kill(Creeps[0], Hero);
+		Engine.Run(3f);
+		Assert.False(Shown("LevelCompleteGroup"));
+		Kill(Creeps[1], Hero);
+		Engine.Run(1.5f);
+		Assert.False(Shown("LevelCompleteGroup"));
+		Engine.Run(0.6f);
+		Assert.True(Shown("LevelCompleteGroup"));
+	}
+
+	[Fact]
+	public void RestartFromPauseOrDeathReloadsTheLevelThroughTheSceneLoader()
+	{
+		var loaded = new System.Collections.Generic.List<string>();
+		Engine.SceneBuilder = name => { loaded.Add(name); Scenes.Build(name); };
+		Click("ButtonPause");
+		Click("ButtonRestartLevelFromPause");
+		Engine.Run(0.1f);
+		Assert.Equal(new[] { Scenes.Loader, Scenes.InGame }, loaded);
+		Assert.Equal(1f, Time.timeScale);
+		Hero = HeroControl.Instance;
+		Creeps = Object.FindObjectsOfType<NPCGeneric>();
+		Die();
+		Die();
+		Click("ButtonRestartLevel");
+		Engine.Run(0.1f);
+		Assert.Equal(new[] { Scenes.Loader, Scenes.InGame, Scenes.Loader, Scenes.InGame }, loaded);
+		Assert.Equal(ActorState.Idle, HeroControl.Instance.State);
+	}
+
+	[Fact]
+	public void SecretsFoundOfTheLevelsTotalAndAnnouncementsPopOnce()
+	{
+		Vector3 second = new Vector3(-20f, 0f, 10f), bridge = new Vector3(10f, 0f, -10f);
+		Scenes.Trigger<TriggerSecretFound>("SecondSecret", second);
+		Scenes.Set(Scenes.Trigger<TriggerAnnouncement>("Announcement", bridge), "_announcementText", "The bridge is out");
+		Walk(Scenes.SecretPosition);
+		Assert.Equal("Secret Found!", Text("PopupTextLabel"));
+		Walk(bridge);
+		Engine.Run(2.5f);
+		Assert.Equal("The bridge is out", Text("PopupTextLabel"));
+		Engine.Run(2.5f);
+		Walk(Vector3.zero);
+		Walk(bridge);
+		Assert.False(Shown("PopupTextLabel"));
+		Walk(second);
+		CompleteTheLevel();
+		Assert.Equal(1, AccountManager.GetKeyInt("AllSecretsFoundInGame", 0));
 	}
 }
