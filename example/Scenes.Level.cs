@@ -22,7 +22,7 @@ public static partial class Scenes
 		var sounds = Add<SoundsController>(new GameObject("SoundsController"));
 		foreach (string clip in new[] { "_levelMusic", "_bossLeadInMusic", "_bossFightMusic", "_ambientWind" })
 		{
-			Set(sounds, clip, new AudioClip { name = clip.TrimStart('_'), length = 2f });
+			Set(sounds, clip, new AudioClip { name = clip.TrimStart('_'), length = 3f });
 		}
 		Add<SoundLoopWind>(new GameObject("AmbientWind"));
 
