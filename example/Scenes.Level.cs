@@ -142,6 +142,10 @@ public static partial class Scenes
 		Set(pause, "_pausePanel", panel);
 		var options = Child(pause.gameObject, "OptionsPanel");
 		Set(Add<ButtonOptionsInGameOK>(Child(options, "ButtonOptionsInGameOK")), "_pauseMenuController", pause);
+		var tutorialsOnOff = Add<ButtonTutorialsOnOff>(Child(options, "ButtonTutorialsOnOff"));
+		var onOff = Label(tutorialsOnOff.gameObject, "LabelTutorialsOnOff", "On");
+		Set(tutorialsOnOff, "_onOffLabel", onOff);
+		Set(tutorialsOnOff, "_uiLocalize", onOff.gameObject.AddComponent<UILocalize>());
 		var slider = Child(options, "SliderMusic");
 		Set(Add<SliderMusic>(slider), "_uiSliderVolume", Add<UISlider>(slider));
 		options.SetActive(false);
