@@ -106,4 +106,55 @@ public class InGameScreenTests : InLevelWithGUI
 		Assert.False(Shown("PowerLevelTutorialSplash1"));
 		Assert.Equal(1f, Time.timeScale);
 	}
+
+	[Fact]
+	public void CameraZonesMoveTheCameraFarGroupsSleepTheGUIScalesAndTheScreenFlashes()
+	{
+		Transform cam = Camera.main.transform;
+		Vector3 zone = new Vector3(10f, 0f, 10f), offset = cam.position - Hero.transform.position;
+		var trigger = Scenes.Trigger<CameraMiniTransitionTrigger>("CameraZone", zone);
+		trigger.transform.parent = new GameObject("CameraZoneParent").transform;
+		Transform zero = Scenes.Child(trigger.gameObject, "Zero").transform, near = Scenes.Child(trigger.gameObject, "Near").transform;
+		near.position = zero.position + new Vector3(0f, 6f, -4f);
+		Scenes.Set(trigger, "_zeroPosition", zero);
+		Scenes.Set(trigger, "_newPosition", near);
+		Scenes.Set(trigger, "_returnPosition", Scenes.Child(trigger.gameObject, "Back").transform);
+		Scenes.Get<Transform>(trigger, "_returnPosition").position = zero.position + offset;
+		Walk(zone);
+		Engine.Run(1.1f);
+		Assert.Equal(new Vector3(0f, 6f, -4f), cam.position - Hero.transform.position);
+		Assert.Equal(19f, Camera.main.fieldOfView);
+		Walk(Vector3.zero);
+		Engine.Run(1.1f);
+		Assert.True(Vector3.Distance(offset, cam.position - Hero.transform.position) < 0.01f);
+
+		var far = new GameObject("FarGroup");
+		Scenes.Creep("FarCreep", new Vector3(0f, 0f, 150f)).transform.parent = far.transform;
+		var optimizer = new GameObject("EnemyActiveOptimizer").AddComponent<EnemyActiveOptimizer>();
+		optimizer._agroGroups = new[] { far };
+		optimizer._fogBasedActiveRange = false;
+		Engine.Run(3.5f);
+		Assert.False(far.activeSelf);
+		Walk(new Vector3(0f, 0f, 100f));
+		Engine.Run(0.5f);
+		Assert.True(far.activeSelf);
+
+		Transform root = GameObject.Find("UI Root").transform;
+		try
+		{
+			Screen.width = 640;
+			Screen.height = 400;
+			Engine.Step();
+			Assert.Equal(0.5f, root.localScale.x);
+		}
+		finally { Screen.width = 1280; Screen.height = 720; }
+
+		var screenColor = Object.FindObjectOfType<ScreenColorEffectsGUIController>();
+		UISlicedSprite flash = Scenes.Get<UISlicedSprite>(screenColor, "_whiteScreenSprite");
+		screenColor.InitiateNonCutSceneScreenColorEffect(0.2f, 0.2f, Color.white);
+		Engine.Run(0.1f);
+		Assert.True(flash.gameObject.activeSelf && flash.alpha > 0.3f && flash.alpha < 1f);
+		Engine.Run(0.4f);
+		Assert.False(flash.gameObject.activeSelf);
+	}
 }
