@@ -8,7 +8,8 @@ using System.Collections.Generic;
 
 public class Actor : MonoBehaviour, IBurnable, ICanGainLosePower, ICanGetAScore, IHaveATeam, IPowerGivenOnDeathPerPowerLevelSettable,
 IKnockBackable, ICanFallDie, ICanTeleportEvade, ICanKnockBack, IColdSlowable, IAuraSlowable, IFreezable, IHealable, IArmorBuffable,
-IDamageFactorBuffable, IDamageFlatBuffable, ITotalDamageMultBuffable, ITotalDamageTakenMultBuffable, IMegaBuffable, IGeneratePopups
+IDamageFactorBuffable, IDamageFlatBuffable, ITotalDamageMultBuffable, ITotalDamageTakenMultBuffable, IMegaBuffable, IGeneratePopups,
+IDamagePopupOnOffSettable
 {
 	public event System.Action<Actor> OnDeath;
 
@@ -57,6 +58,8 @@ IDamageFactorBuffable, IDamageFlatBuffable, ITotalDamageMultBuffable, ITotalDama
 	protected List<IBuff> _buffList = new List<IBuff>();
 	protected BuffMega _megaBuff;
 	private Vector3 _preMegaScale;
+	protected bool _damagePopupOn = true;
+	private PopupController _popupController;
 
 	#region properties
 	public Team Team { get { return _team; } set { _team = value; } }
@@ -85,6 +88,20 @@ IDamageFactorBuffable, IDamageFlatBuffable, ITotalDamageMultBuffable, ITotalDama
 	public AchievementsTracker AchievementsTracker { get; set; }
 	public bool NonKnockBackFallDeathGivesPowerPackageToHero { set { _nonKnockBackFallDeathGivesPowerPackageToHero = value; } }
 	public bool DeathWithoutICanGainLosePowerGivesPowerPackageToHero { set { _deathWithoutICanGainLosePowerGivesPowerPackageToHero = value; } }
+	public bool DamagePopupOn { set { _damagePopupOn = value; } }
+
+	// The numbers floating above the actor (damage, heals, what it picks up), made when there is one to show.
+	public PopupController PopupController
+	{
+		get
+		{
+			if (_popupController == null && _effectsController != null)
+			{
+				_popupController = _effectsController.CreatePopupController(this);
+			}
+			return _popupController;
+		}
+	}
 	#endregion
 
 	#region lifetime
@@ -217,6 +234,10 @@ IDamageFactorBuffable, IDamageFlatBuffable, ITotalDamageMultBuffable, ITotalDama
 		}
 		_currentHealth -= damage;
 		_damageTakenThisLevel += damage;
+		if (_damagePopupOn && PopupController != null)
+		{
+			_popupController.InitializeDamage(damage);
+		}
 		if (iCanGetAScore != null)
 		{
 			iCanGetAScore.AddToDamageDealt(damage);
@@ -570,7 +591,12 @@ IDamageFactorBuffable, IDamageFlatBuffable, ITotalDamageMultBuffable, ITotalDama
 		{
 			return;
 		}
+		float healthBefore = _currentHealth;
 		_currentHealth = Mathf.Min(_totalHealth, _currentHealth + healing);
+		if (_currentHealth > healthBefore && PopupController != null)
+		{
+			_popupController.InitializeHeal(_currentHealth - healthBefore);
+		}
 	}
 
 	public virtual void ApplyMegaBuff(BuffMega buffMega)

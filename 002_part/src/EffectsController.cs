@@ -46,6 +46,19 @@ public class EffectsController : MonoBehaviour
     [SerializeField]
     private GameObject _healthBarPrefab;
 
+    // A PopupDamageHeal: the floating numbers; none, none float.
+    [SerializeField]
+    private GameObject _popupDamageHealPrefab;
+
+    [SerializeField]
+    private float _popupDistanceUp = 40f;
+
+    [SerializeField]
+    private float _popupFadeTime = 1f;
+
+    [SerializeField]
+    private Vector3 _popupScale = Vector3.one;
+
     [SerializeField]
     private GameObject _heroFireBallHitPrefab;
 
@@ -286,6 +299,25 @@ public class EffectsController : MonoBehaviour
             healthBar.Reposition ();
         }
         return healthBar;
+    }
+
+    // Under the actor; its numbers float under the run-time GUI parent above the actor's popup position.
+    public PopupController CreatePopupController ( Actor actor )
+    {
+        if ( _popupDamageHealPrefab == null )
+        {
+            return null;
+        }
+        PopupController popupController = CreateChild ( actor.gameObject, "PopupController" ).AddComponent<PopupController> ();
+        popupController.PopupDamageHealPrefab = _popupDamageHealPrefab;
+        popupController.PopupDistanceUp = _popupDistanceUp;
+        popupController.PopupFadeTime = _popupFadeTime;
+        popupController.PopupScale = _popupScale;
+        popupController.MainCam = MainCam;
+        popupController.GuiCam = GUICam;
+        popupController.IGeneratePopups = actor;
+        popupController.RunTimeGUIParentTrans = RunTimeGUIParent.transform;
+        return popupController;
     }
 
     public void CreateEffectHeroFireBallHit ( Vector3 position )

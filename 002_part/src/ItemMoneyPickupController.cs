@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // Told by a PickupableGeneric the moment the hero touches it: the gold or item it carries goes to
-// ItemHandler (the level's loot and the player's purse) and the level's loot display is updated.
+// ItemHandler (the level's loot and the player's purse), the level's loot display is updated and the
+// gold or item floats above the hero.
 public class ItemMoneyPickupController : MonoBehaviour
 {
 	private ItemHandler _itemHandler;
@@ -38,6 +39,11 @@ public class ItemMoneyPickupController : MonoBehaviour
 		{
 			_itemsMoneyGUIController.UpdateLevelGold(_itemHandler.LevelGold);
 		}
+		PopupController popupController = HeroPopupController();
+		if (goldPickedUp > 0 && popupController != null)
+		{
+			popupController.InitializeGold(goldPickedUp);
+		}
 	}
 
 	public void PickupItem(GameObject pickupableGO)
@@ -48,6 +54,17 @@ public class ItemMoneyPickupController : MonoBehaviour
 		{
 			_itemsMoneyGUIController.AddToLevelItems(itemPickedUp);
 		}
+		PopupController popupController = HeroPopupController();
+		if (itemPickedUp != null && popupController != null)
+		{
+			popupController.InitializeItem(itemPickedUp);
+		}
+	}
+
+	private static PopupController HeroPopupController()
+	{
+		HeroControl hero = HeroControl.Instance;
+		return hero != null ? hero.PopupController : null;
 	}
 
 	private void FindHandlers()
