@@ -31,10 +31,13 @@ public static partial class Scenes
 		var items = Add<ItemHandler>(new GameObject("ItemHandler"));
 		var potion = Add<Item>(Child(items.gameObject, "Potion"));
 		Set(potion, "_uiSprite", Add<UISprite>(Child(potion.gameObject, "PotionIcon")));
-		var pickup = Engine.Prefab(new GameObject("ItemPickupable", typeof(SphereCollider)));
-		((SphereCollider)pickup.collider).isTrigger = true;
-		pickup.AddComponent<PickupableGeneric>();
-		Set(items, "_itemPickupablePrefab", pickup);
+		foreach (string pickupable in new[] { "_itemPickupablePrefab", "_goldPickupablePrefab" })
+		{
+			var pickup = Engine.Prefab(new GameObject(pickupable.Substring(1, 4) + "Pickupable", typeof(SphereCollider)));
+			((SphereCollider)pickup.collider).isTrigger = true;
+			pickup.AddComponent<PickupableGeneric>();
+			Set(items, pickupable, pickup);
+		}
 
 		var mainCam = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
 		mainCam.transform.position = new Vector3(0f, 12f, -10f);
@@ -50,6 +53,12 @@ public static partial class Scenes
 		var gui = Add<GUIActivateDeactivateInGame>(Child(root, "PFA_FightSceneGUI"));
 		var popupParent = Child(gui.gameObject, "PopupParent").transform;
 		Add<RunTimeGUIParent>(Child(root, "RunTimeGUIParent"));
+		var effects = Add<EffectsController>(new GameObject("EffectsController"));
+		var popup = Engine.Prefab(new GameObject("PopupDamageHeal")).AddComponent<PopupDamageHeal>();
+		Set(popup, "_uiLabelNumber", Label(popup.gameObject, "PopupNumber", ""));
+		Set(popup, "_uiLabelGoldPrefix", Label(popup.gameObject, "PopupGoldPrefix", "+"));
+		Set(popup, "_uiItemSprite", Add<UISprite>(Child(popup.gameObject, "PopupItemSprite")));
+		Set(effects, "_popupDamageHealPrefab", popup.gameObject);
 
 		// the HUD: the pause button, the level's gold and loot, the minimised tutorial
 		var hud = Child(gui.gameObject, "HUD");

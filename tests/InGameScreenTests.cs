@@ -157,4 +157,46 @@ public class InGameScreenTests : InLevelWithGUI
 		Engine.Run(0.4f);
 		Assert.False(flash.gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void AlertsAndBannersGoAwayAndNumbersAndLabelsFollowTheActors()
+	{
+		AppropriateAlertSender.CreateAppropriateAlert("Welcome");
+		Assert.Equal("Welcome", Text("BannerMainLabel"));
+		Engine.Run(5f);
+		Assert.False(Shown("BannerPopup"));
+		Walk(Scenes.TutorialTriggerPosition); // a popup holds the game: alerts are dialogues, and go away still
+		AppropriateAlertSender.CreateAppropriateAlert("Saved");
+		Assert.Equal("Saved", Text("LabelGeneric"));
+		Engine.Run(2f);
+		Assert.False(Shown("LabelGeneric"));
+		Assert.Equal(0f, Time.timeScale);
+		Click("TutorialFromTriggerOKButtonGO");
+
+		Hero.TakeDamage(Creep, 20f, DamageType.normal, Creep, Creep.transform.position);
+		Engine.Run(1.1f);
+		SpellControlHeal heal = SpellController.Instance.CastHeal(Hero, Hero);
+		Engine.Step();
+		heal.EndHealing();
+		Creep.TakeDamage(Hero, 30f, DamageType.normal, Hero, Hero.transform.position);
+		PickUpPotion();
+		Engine.Step();
+		UILabel[] numbers = System.Array.ConvertAll(Object.FindObjectsOfType<PopupDamageHeal>(), p => Scenes.Get<UILabel>(p, "_uiLabelNumber"));
+		Assert.Contains(numbers, n => n.text == "30" && n.color == Color.red);
+		Assert.Contains(numbers, n => n.color == Color.green);
+		Assert.True(Shown("PopupItemSprite"));
+		Engine.Run(3f);
+		Assert.Empty(Object.FindObjectsOfType<PopupDamageHeal>());
+
+		var label = Scenes.Child(Creep.gameObject, "CreepLabel").AddComponent<HoveringLabel>();
+		Scenes.Set(label, "_actor", Creep);
+		Engine.Step();
+		float x = label.transform.position.x;
+		Creep.transform.position += Vector3.right * 3f;
+		Engine.Step();
+		Assert.True(label.transform.position.x > x);
+		Creep.TakeDamage(Hero, 1000f, DamageType.normal, Hero, Hero.transform.position);
+		Engine.Step();
+		Assert.True(label == null);
+	}
 }
