@@ -81,6 +81,11 @@ public class LevelFlowTests : InLevelWithGUI
 		Assert.True(Shown("NotEnoughMoneyGroup") && Shown("DeathGroup"));
 		Assert.Equal(ActorState.Corpse, Hero.State);
 		Click("ButtonPurchaseMoney");
+		Click("ButtonPurchaseDiamondsOK"); // the store does not take the payment
+		Click("ButtonPurchasingErrorOK");
+		Click("ButtonUseDiamonds");
+		Click("ButtonResurrectConfirmOK");
+		Click("ButtonPurchaseMoney");
 		Store.PayForTest = true;
 		try { Click("ButtonPurchaseDiamondsOK"); }
 		finally { Store.ResetForTest(); }

@@ -78,7 +78,14 @@ public class PurchasesHandler : MonoBehaviour
 		FindItemHandler();
 		if (diamonds <= 0 || !Store.Purchase(_diamondsProductIdPrefix + diamonds.ToString()))
 		{
-			ShowPurchasingError();
+			if (onDeathGUIController != null)
+			{
+				onDeathGUIController.ShowPurchasingError();
+			}
+			else
+			{
+				ShowPurchasingError();
+			}
 			return false;
 		}
 		_itemHandler.Diamonds += diamonds;
