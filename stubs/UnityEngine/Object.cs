@@ -81,6 +81,9 @@ namespace UnityEngine
 					if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
 				if (position.HasValue) copy.transform.position = position.Value;
 				if (rotation.HasValue) copy.transform.rotation = rotation.Value;
+				// the copy wakes once it is whole, as an instantiated object does
+				foreach (var pair in map)
+					if (pair.Value is Component c && !(c is Transform)) Engine.Added(c);
 			});
 			return original is GameObject ? copy : (Object)map[original];
 		}
