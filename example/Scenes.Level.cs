@@ -135,6 +135,36 @@ public static partial class Scenes
 		Trigger<EndLevelTrigger>("EndLevelTrigger", EndPosition);
 	}
 
+	public static readonly Vector3 PortalPosition = new Vector3(-20f, 0f, 20f), DefendPointPosition = new Vector3(-20f, 0f, 10f),
+		WavesBeginPosition = new Vector3(-10f, 0f, 10f);
+
+	// What a defend level adds: the pathfinding graph, a spawn portal whose first wave is one creep, the
+	// point to defend and the trigger that lets the waves begin.
+	public static SpawnPortal BuildDefend()
+	{
+		Add<AstarPath>(new GameObject("AstarPath"));
+		var minion = Creep("Minion", Vector3.zero);
+		Engine.Prefab(minion.gameObject);
+		var go = new GameObject("SpawnPortal", typeof(BoxCollider)) { layer = ActorLayer };
+		go.transform.position = PortalPosition;
+		var spawnPoint = Child(go, "SpawnPoint");
+		spawnPoint.transform.localPosition = new Vector3(0f, 0f, -2f);
+		var portal = go.AddComponent<SpawnPortal>();
+		Set(portal, "_spawnPointGO", spawnPoint);
+		Set(portal, "_localMaxMinionsPerPowerLevelArr", new[] { 4 });
+		Set(portal, "_portalHealthPerPowerLevelArr", new[] { 200f });
+		foreach (string minionArr in new[] { "Health", "Damage", "SpeedMult" })
+		{
+			Set(portal, "_minionGlobalOverride" + minionArr + "PerPowerLevel", true);
+			Set(portal, "_minion" + minionArr + "PerPowerLevelArr", new[] { minionArr == "Health" ? 50f : minionArr == "Damage" ? 5f : 1f });
+		}
+		Set(portal, "_wave01", new[] { minion.gameObject });
+		Set(portal, "_wave01DelaysArr", new[] { 0.5f });
+		Trigger<DefendPointTrigger>("DefendPointTrigger", DefendPointPosition);
+		Trigger<DefendWavesBeginTrigger>("DefendWavesBeginTrigger", WavesBeginPosition);
+		return portal;
+	}
+
 	static void BuildPauseMenu(GUIActivateDeactivateInGame gui, GameObject hud)
 	{
 		var pause = Add<PauseMenuController>(Child(gui.gameObject, "PauseMenu"));

@@ -199,4 +199,27 @@ public class InGameScreenTests : InLevelWithGUI
 		Engine.Step();
 		Assert.True(label == null);
 	}
+
+	[Fact]
+	public void InDefendModeTheWavesBeginAtTheirTriggerAndCreepsReachingThePointCostTheHeroALife()
+	{
+		SpawnPortal portal = null;
+		Engine.SceneBuilder = name => { Scenes.Build(name); portal = Scenes.BuildDefend(); };
+		Engine.LoadLevel(Scenes.InGame);
+		Engine.Run(2f);
+		Hero = HeroControl.Instance;
+		Assert.Null(GameObject.Find("Minion(Clone)"));
+		Walk(Scenes.WavesBeginPosition);
+		Engine.Run(0.5f);
+		NPCGeneric minion = GameObject.Find("Minion(Clone)").GetComponent<NPCGeneric>();
+		Engine.Run(3f);
+		Assert.Equal(ActorState.Corpse, Hero.State);
+		Assert.True(Vector3.Distance(minion.transform.position, Scenes.DefendPointPosition) < 2f);
+		Engine.Run(2f);
+		Assert.Equal(ActorState.Idle, Hero.State);
+
+		portal.TakeDamage(Hero, 50f, DamageType.normal, Hero, Hero.transform.position);
+		Engine.Step();
+		Assert.Equal(0.75f, GameObject.Find("HealthBarControl").transform.localScale.x);
+	}
 }
