@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -49,7 +48,6 @@ public abstract class InLevelWithGUI : InLevel
 // The level's flow: its start, power and score, pause, death and lives, checkpoints, the end, secrets.
 public class LevelFlowTests : InLevelWithGUI
 {
-
 	[Fact]
 	public void GlobalSettingsHandsOnTheLevelsSettingsAndLives()
 	{
