@@ -80,44 +80,9 @@ public static partial class Scenes
 		Set(toggle, "_uiLocalize", Add<UILocalize>(label.gameObject));
 	}
 
-	// Into the loaded in-game scene: the level ends when its creeps are dead (LevelCompleteGroup); the level
-	// complete screen with the post-score popup; the pause menu with its screenshot popup.
+	// Into the loaded in-game scene: the level ends when its creeps are dead (LevelCompleteGroup).
 	public static void OptionsInGame()
 	{
-		Engine.Deferred(() =>
-		{
-			Set(Add<LevelCompleteGroup>(new GameObject("LevelCompleteGroup")), "_levelCompleteNPCArr", Object.FindObjectsOfType<NPCGeneric>());
-			var root = new GameObject("UI Root InGame");
-
-			var levelCompleteGUI = Child(root, "LevelCompleteGUI");
-			var levelComplete = Add<LevelCompleteGUIController>(levelCompleteGUI);
-			var levelCompleteGroup = Child(levelCompleteGUI, "LevelCompleteScoreGroup");
-			Set(levelComplete, "_levelCompleteGroup", levelCompleteGroup);
-			Set(levelComplete, "_labelScore", Label(levelCompleteGroup, "LabelScore", ""));
-			Set(levelComplete, "_labelRank", Label(levelCompleteGroup, "LabelRank", ""));
-			Set(levelComplete, "_gridItemIcons", Add<UIGrid>(Child(levelCompleteGroup, "GridItemIcons")));
-			var postScore = Child(levelCompleteGUI, "PostScoreAchievementGroup");
-			Set(levelComplete, "_postScoreAchievementGroup", postScore);
-			Set(Add<ButtonPostScoreFaceBook>(Child(postScore, "ButtonPostScoreFaceBook")), "_levelCompleteGUIController", levelComplete);
-			Set(Add<ButtonPostScoreTwitter>(Child(postScore, "ButtonPostScoreTwitter")), "_levelCompleteGUIController", levelComplete);
-			Set(Add<ButtonPostScoreAchievementOK>(Child(postScore, "ButtonPostScoreAchievementOK")), "_levelCompleteGUIController", levelComplete);
-			levelCompleteGUI.SetActive(false);
-			Set(LevelControlInGame.Instance, "_levelCompleteGUIGroup", levelCompleteGUI);
-
-			var pause = Add<PauseMenuController>(Child(root, "PauseMenu"));
-			var pauseButton = Child(root, "ButtonPause");
-			Set(Add<ButtonPause>(pauseButton), "_pauseMenuController", pause);
-			Set(pause, "_pauseButtonGO", pauseButton);
-			Set(pause, "_greyOutBox", Group(root, "GreyOutBox", ""));
-			var pausePanel = Group(root, "PausePanel", "Paused");
-			Set(pause, "_pausePanel", pausePanel);
-			Set(Add<ButtonReturnToGame>(Child(pausePanel, "ButtonReturnToGame")), "_pauseMenuController", pause);
-			Set(Add<ButtonTakeScreenShot>(Child(pausePanel, "ButtonTakeScreenShot")), "_pauseMenuController", pause);
-			var postScreenShot = Group(root, "PostScreenShotPanel", "Post your screenshot");
-			Set(pause, "_postScreenShotPanel", postScreenShot);
-			Set(Add<ButtonPostScreenshotFaceBook>(Child(postScreenShot, "ButtonPostScreenshotFaceBook")), "_pauseMenuController", pause);
-			Set(Add<ButtonPostScreenshotTwitter>(Child(postScreenShot, "ButtonPostScreenshotTwitter")), "_pauseMenuController", pause);
-			Set(Add<ButtonPostScreenShotOK>(Child(postScreenShot, "ButtonPostScreenShotOK")), "_pauseMenuController", pause);
-		});
+		Engine.Deferred(() => Set(Add<LevelCompleteGroup>(new GameObject("LevelCompleteGroup")), "_levelCompleteNPCArr", Object.FindObjectsOfType<NPCGeneric>()));
 	}
 }

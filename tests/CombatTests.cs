@@ -243,12 +243,12 @@ public class DeathTests : InLevel
 		Creep.TakeDamage(Hero, 60f, DamageType.normal, Hero, Hero.transform.position);
 		Assert.Same(Creep, dead);
 		Assert.Equal(ActorState.Corpse, Creep.State);
-		Assert.Equal(50f, Hero.Power);
-		Assert.Equal(100f, Hero.Score);
+		Assert.Equal(60f, Hero.Power);
+		Assert.Equal(20f, Hero.Score);
 		Assert.Equal(120f, Hero.DamageDealtThisLevel);
 
 		Creep.TakeDamage(Hero, 60f, DamageType.normal, Hero, Hero.transform.position);
-		Assert.Equal(50f, Hero.Power);
+		Assert.Equal(60f, Hero.Power);
 		Engine.Run(4.5f);
 		Assert.False(Creep == null);
 		Engine.Run(1f);

@@ -342,7 +342,6 @@ public class LootScreenTests : InStartMenu
 	static void LevelWithLoot()
 	{
 		Menu();
-		Engine.SceneBuilder = name => { Scenes.Build(name); if (name == Scenes.InGame) Scenes.BuildLootScreens(); };
 		ToLevel();
 		NPCGeneric creep = Object.FindObjectOfType<NPCGeneric>();
 		foreach (string name in new[] { "Sword", "Axe", "Sword" })
@@ -351,11 +350,11 @@ public class LootScreenTests : InStartMenu
 			ItemMoneyPickupController.Instance.PickupItem(pickup.gameObject); // as the pickup does when the hero touches it
 	}
 
-	static void AssertIconsAndDetails(string screen)
+	static void AssertIconsAndDetails(string grid)
 	{
-		Assert.Equal(2, GameObject.Find(screen + "/GridLevelItems").transform.childCount);
-		Assert.Equal("2", Label(screen + "/GridLevelItems/10LevelItemParent/LevelItemNumberLabel").text);
-		Tap(screen + "/GridLevelItems/20LevelItemParent/LevelItemButtonGO");
+		Assert.Equal(2, GameObject.Find(grid).transform.childCount);
+		Assert.Equal("2", Label(grid + "/10LevelItemParent/LevelItemNumberLabel").text);
+		Tap(grid + "/20LevelItemParent/LevelItemButtonGO");
 		Assert.Equal("Axe", Label("LabelName").text);
 		Assert.False(Shown("ButtonBuy") || Shown("ButtonSell") || Shown("ButtonEquip") || Shown("ButtonBuyBack"));
 		Tap("ButtonRight");
@@ -370,7 +369,7 @@ public class LootScreenTests : InStartMenu
 		((BoxCollider)end.collider).isTrigger = true;
 		Scenes.Set(end.AddComponent<EndLevelTrigger>(), "_killEnemiesBeforeLevelComplete", false);
 		Engine.Run(1.5f);
-		AssertIconsAndDetails("LevelCompleteGroup");
+		AssertIconsAndDetails("LevelCompleteGroup/GridLevelCompleteItems");
 
 		GameObject.Find("ButtonRiskLoot").SendMessage("OnClick");
 		Assert.True(Shown("LoadingSplash"));
@@ -390,18 +389,18 @@ public class LootScreenTests : InStartMenu
 			HeroControl.Instance.TakeDamage(null, 1000f, DamageType.ignoreArmorNormal, null, Vector3.zero);
 			Engine.Run(4.5f);
 		}
-		AssertIconsAndDetails("DeathGroup");
+		AssertIconsAndDetails("DeathGroup/GridDeathItems");
 
 		OnDeathGUIController.Instance.ShowNotEnoughMoneyAlert(); // as the resurrection does without the diamonds
 		Tap("ButtonPurchaseMoney");
-		Tap("ButtonPurchaseDiamondsOK50");
+		Tap("ButtonPurchaseDiamondsOK");
 		Assert.Equal(20, Items.Diamonds);
 		Tap("ButtonPurchasingErrorOK");
 		Assert.False(Shown("LabelPurchasingError"));
 
-		GameObject.Find("UI Root InGame").transform.Find("EndlessModeLevelCompleteGUI").gameObject.SetActive(true);
+		GameObject.Find("PFA_FightSceneGUI").transform.Find("EndlessModeLevelCompleteGUI").gameObject.SetActive(true);
 		Engine.Step();
-		AssertIconsAndDetails("EndlessModeLevelCompleteGUI");
+		AssertIconsAndDetails("EndlessModeLevelCompleteGUI/GridLevelItems");
 		Clean();
 	}
 }
