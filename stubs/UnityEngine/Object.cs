@@ -81,6 +81,7 @@ namespace UnityEngine
 					if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
 				if (position.HasValue) copy.transform.position = position.Value;
 				if (rotation.HasValue) copy.transform.rotation = rotation.Value;
+				foreach (Object made in map.Values) if (made is Component c && !(c is Transform)) Engine.Added(c);
 			});
 			return original is GameObject ? copy : (Object)map[original];
 		}
