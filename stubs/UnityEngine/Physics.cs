@@ -223,6 +223,7 @@ namespace UnityEngine
 				tMax = Mathf.Min(tMax, t2);
 				if (tMin > tMax) return false;
 			}
+			if (axisHit < 0) return false; // as Unity's: a ray starting inside a collider does not hit it
 			hit.collider = c;
 			hit.distance = tMin;
 			hit.point = o + d * tMin;
