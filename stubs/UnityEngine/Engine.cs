@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop, written for this project: the host (the example, the
 // tests) builds scenes and calls Engine.Step to play frames: Awake, OnEnable, Start, FixedUpdate with
-// the physics step, Update, Invoke, coroutines, LateUpdate, then the destroys and a level load.
+// the physics step, Update, the animations' clips, Invoke, coroutines, LateUpdate, then the destroys
+// and a level load.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -188,6 +189,7 @@ namespace UnityEngine
 			}
 			StartPending();
 			foreach (MonoBehaviour b in Behaviours()) if (b.isActiveAndEnabled && b._started) Call(b, "Update", null, false);
+			foreach (Animation a in _objects.Where(g => g.activeInHierarchy).SelectMany(g => g.Components).OfType<Animation>().ToArray()) if (a.enabled && a) a.Tick(Time.deltaTime);
 			foreach (MonoBehaviour b in Behaviours()) RunInvokes(b);
 			foreach (MonoBehaviour b in Behaviours()) RunCoroutines(b, 0);
 			foreach (MonoBehaviour b in Behaviours()) if (b.isActiveAndEnabled && b._started) Call(b, "LateUpdate", null, false);

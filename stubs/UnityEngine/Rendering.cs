@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's rendering, sound, animation and particles, written for this project
-// from the game's calls: plain holders of values that draw and play nothing. Camera projects with a
-// plain perspective projection of Screen's size.
+// from the game's calls: plain holders of values that draw and play nothing, but for the animation
+// clips' time and events, run by the frame loop. Camera projects with a plain perspective projection
+// of Screen's size.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -152,7 +153,14 @@ namespace UnityEngine
 
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public class AnimationClip : Object { public float length = 1f; public WrapMode wrapMode; }
+	public class AnimationEvent { public float time; public string functionName; }
+	public class AnimationClip : Object
+	{
+		public float length = 1f;
+		public WrapMode wrapMode;
+		public AnimationEvent[] events = new AnimationEvent[0];
+		public void AddEvent(AnimationEvent evt) { System.Array.Resize(ref events, events.Length + 1); events[events.Length - 1] = evt; }
+	}
 	public class AnimationState
 	{
 		public string name;
@@ -179,7 +187,11 @@ namespace UnityEngine
 			}
 		}
 		public bool Play() { return Play(clip != null ? clip.name : ""); }
-		public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer) { Playing = animation; this[animation].enabled = true; return true; }
+		public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
+		{
+			if (Playing != animation) this[animation].time = 0f;
+			Playing = animation; this[animation].enabled = true; return true;
+		}
 		public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) { Play(animation); }
 		public bool IsPlaying(string name) { return Playing == name; }
 		public void Stop() { Playing = null; }
@@ -187,6 +199,25 @@ namespace UnityEngine
 		public void AddClip(AnimationClip clip, string newName) { this[newName].clip = clip; }
 		public void Sample() { }
 		public System.Collections.IEnumerator GetEnumerator() { return _states.Values.GetEnumerator(); }
+
+		// The frame loop's part: the default clip starts by itself (playAutomatically), the playing clip's
+		// time runs on, each event passed is sent to the animated object (and up its parents, so an effect
+		// animated under its owner calls the owner back), and a clip that does not loop stops at its end.
+		bool _autoPlayed;
+		internal void Tick(float dt)
+		{
+			if (!_autoPlayed && playAutomatically && clip != null && Playing == null) Play();
+			_autoPlayed = true;
+			if (Playing == null) return;
+			AnimationState state = this[Playing];
+			AnimationClip playing = state.clip ?? (clip != null && clip.name == Playing ? clip : null);
+			if (playing == null) return;
+			float from = state.time;
+			state.time += dt * state.speed;
+			foreach (AnimationEvent evt in playing.events)
+				if (evt.time >= from && evt.time < state.time && this) gameObject.SendMessageUpwards(evt.functionName);
+			if (state.time >= playing.length && (playing.wrapMode == WrapMode.Default || playing.wrapMode == WrapMode.Once) && Playing == state.name) Playing = null;
+		}
 	}
 
 	public static class RenderSettings
