@@ -5,7 +5,8 @@ using System.Collections;
  *  Defend mode: once the waves may begin, every spawn portal sends its next wave; a wave is over when
  *  the portals have nothing left to spawn for it and its minions are dead, and the next follows after
  *  a pause, until no portal has anything for the next wave (in endless mode the waves never run out).
- *  Only so many defend minions are alive at once.
+ *  Only so many defend minions are alive at once. Besides the waves, the portals spawn when the hero
+ *  comes near.
  */
 
 public class SpawnController : MonoBehaviour
@@ -45,6 +46,21 @@ public class SpawnController : MonoBehaviour
 	void OnDisable()
 	{
 		_instance = null;
+	}
+
+	// The portals of the hero's enemies spawn toward the hero once it is in their range (each portal
+	// keeps to its cooldown and its maximum of minions).
+	void Update()
+	{
+		HeroControl hero = HeroControl.Instance;
+		if (hero == null)
+		{
+			return;
+		}
+		foreach (SpawnPortal portal in ActorListController.Instance.GetPortalArr(hero.EnemyTeams))
+		{
+			portal.SpawnMinion(hero.transform.position);
+		}
 	}
 
 	public void InitiateDefendMode()
