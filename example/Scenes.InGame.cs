@@ -11,6 +11,7 @@ public static partial class Scenes
 		var settings = Add<GlobalSettings>(new GameObject("GlobalSettings"));
 		Set(settings, "_powerNeededForLevelArr", new[] { 0f, 100f, 250f, 500f });
 		new GameObject("LevelControlInGame").AddComponent<LevelControlInGame>();
+		new GameObject("SpawnController").AddComponent<SpawnController>();
 		BuildSpellController();
 		BuildBuffsController();
 		var ground = new GameObject("Ground", typeof(BoxCollider)) { layer = TerrainLayer };
@@ -73,13 +74,17 @@ public static partial class Scenes
 
 		Set(spells, "_genericExplosionPrefab", Prefab<GenericExplosion>("GenericExplosion", 0.5f).gameObject);
 		Set(spells, "_meteorPrefab", Prefab<Meteor>("Meteor", 1f).gameObject);
-		Set(spells, "_collossalMagicBladePrefab", Prefab<CollossalMagicBlade>("CollossalMagicBlade", 0.5f).gameObject);
+		var blade = Prefab<CollossalMagicBlade>("CollossalMagicBlade", 0.5f);
+		blade.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		Set(spells, "_collossalMagicBladePrefab", blade.gameObject);
 		var beam = Prefab<EnergyBeam>("EnergyBeam", 0.5f);
 		Set(spells, "_energyBeamPrefab", beam.gameObject);
 		var projectile = Engine.Prefab(new GameObject("ProjectileNPCRanged", typeof(SphereCollider))).AddComponent<ProjectileNPCRanged>();
 		((SphereCollider)projectile.collider).isTrigger = true;
 		Set(projectile, "_speedPerPowerLevel", new[] { 10f });
-		Set(projectile, "_artObject", Child(projectile.gameObject, "Art"));
+		var art = Child(projectile.gameObject, "Art");
+		art.AddComponent<E_Control_StopEmitDetachDestroy>();
+		Set(projectile, "_artObject", art);
 		Set(spells, "_projectileNPCRangedPrefabArr", new[] { projectile.gameObject });
 		var hook = Prefab<Hook>("Hook", 0.5f);
 		hook.gameObject.AddComponent<Rigidbody>().isKinematic = true;
@@ -109,6 +114,7 @@ public static partial class Scenes
 	static void BuildBuffsController()
 	{
 		var buffs = Add<BuffsController>(new GameObject("BuffsController"));
+		Set(buffs, "_effectsController", Add<EffectsController>(new GameObject("EffectsController")));
 		Set(buffs, "_healBuffPrefab", Buff<BuffHeal>(BuffType.Heal, 10f));
 		Set(buffs, "_onFireBuffPrefab", Buff<BuffOnFire>(BuffType.OnFire, 0f));
 		Set(buffs, "_coldSlowBuffPrefab", Buff<BuffColdSlow>(BuffType.ColdSlow, -0.5f));
