@@ -32,6 +32,9 @@ ILiveDespiteLifeLostSettable, ITossable, IHookable, IAggroGroupMember, IResurrec
 	private float _ragDollXZVelocity = 10f;
 	[SerializeField]
 	private float _ragDollYVelocity = 10f;
+	// The ragdoll (a RagDollControl) that takes the creep's place when it dies with ragdolls on.
+	[SerializeField]
+	private GameObject _ragDollPrefab;
 
 	// INTERNAL
 	private float _creepHealthMult = 1f;
@@ -87,6 +90,10 @@ ILiveDespiteLifeLostSettable, ITossable, IHookable, IAggroGroupMember, IResurrec
 		{
 			return;
 		}
+		if (!ActorStateChecker.IsInTargetableState(CurrentTarget))
+		{
+			LookForTarget();
+		}
 		Vector3 destination;
 		if (CurrentTarget != null && ActorStateChecker.IsInTargetableState(CurrentTarget))
 		{
@@ -117,7 +124,40 @@ ILiveDespiteLifeLostSettable, ITossable, IHookable, IAggroGroupMember, IResurrec
 		}
 		TimeOfDeath = Time.time;
 		base.Die(iCanGainLosePower);
+		if (_ragDollOnDeath && _ragDollPrefab != null)
+		{
+			SetUpRagDoll(iCanGainLosePower as Actor);
+		}
+		if (_itemHandler != null)
+		{
+			if (Random.Range(0f, 100f) <= _dropRateItems)
+			{
+				_itemHandler.RollForItemDrop(this, null, false);
+			}
+			if (Random.Range(0f, 100f) <= _dropRateGold)
+			{
+				_itemHandler.RollForGoldDrop(this, false);
+			}
+		}
 		Invoke("DestroySelf", _corpseDisappearTime);
+	}
+
+	// The ragdoll falls away from the killer; it goes when the corpse does.
+	private void SetUpRagDoll(Actor killer)
+	{
+		GameObject ragDollGO = Instantiate(_ragDollPrefab, transform.position, transform.rotation) as GameObject;
+		RagDollControl ragDollControl = ragDollGO.GetComponent<RagDollControl>();
+		if (ragDollControl != null)
+		{
+			ragDollControl.Actor = this;
+		}
+		Vector3 away = killer != null ? transform.position - killer.transform.position : -transform.forward;
+		away.y = 0f;
+		Vector3 velocity = away.normalized * _ragDollXZVelocity + Vector3.up * _ragDollYVelocity;
+		foreach (Rigidbody ragDollRB in ragDollGO.GetComponentsInChildren<Rigidbody>())
+		{
+			ragDollRB.velocity = velocity;
+		}
 	}
 
 	#region spawn settings
@@ -181,6 +221,21 @@ ILiveDespiteLifeLostSettable, ITossable, IHookable, IAggroGroupMember, IResurrec
 	public void TriggerAggro(Actor target)
 	{
 		CurrentTarget = target;
+	}
+
+	// The closest enemy within aggro range becomes the target, and the target of the creep's aggro group.
+	private void LookForTarget()
+	{
+		Actor enemy = AIController.Instance.FindClosestEnemyInRange(transform.position, _aggroRange * _aggroRange, EnemyTeams);
+		if (enemy == null)
+		{
+			return;
+		}
+		TriggerAggro(enemy);
+		if (AggroGroup != null)
+		{
+			AggroGroup.TriggerAllMembersAggro(this, enemy);
+		}
 	}
 
 	public void StartDefendMode(Vector3 defendPoint)
