@@ -57,6 +57,9 @@ IDamageFactorBuffable, IDamageFlatBuffable, ITotalDamageMultBuffable, ITotalDama
 	protected List<IBuff> _buffList = new List<IBuff>();
 	protected BuffMega _megaBuff;
 	private Vector3 _preMegaScale;
+	private Rigidbody _platformRidden;
+	private Vector3 _platformPosition;
+	private Quaternion _platformRotation;
 
 	#region properties
 	public Team Team { get { return _team; } set { _team = value; } }
@@ -105,7 +108,27 @@ IDamageFactorBuffable, IDamageFlatBuffable, ITotalDamageMultBuffable, ITotalDama
 
 	protected virtual void FixedUpdate()
 	{
+		RideMovingPlatform();
 		EndFixedUpdateMoving();
+	}
+
+	// Standing on a moving platform (MovingPlatformRB, set by the platform), the actor is carried by the
+	// platform's motion since the last physics step.
+	private void RideMovingPlatform()
+	{
+		Rigidbody platform = MovingPlatformRB;
+		if (platform != null && platform == _platformRidden)
+		{
+			Quaternion turn = platform.rotation * Quaternion.Inverse(_platformRotation);
+			transform.position = platform.position + turn * (transform.position - _platformPosition);
+			transform.rotation = turn * transform.rotation;
+		}
+		_platformRidden = platform;
+		if (platform != null)
+		{
+			_platformPosition = platform.position;
+			_platformRotation = platform.rotation;
+		}
 	}
 
 	// What an actor does at the end of each physics step while it moves; the movers override it.
