@@ -5,7 +5,8 @@ using UnityEngine;
  *  drops and triggers checkpoints and the end of the level.
  */
 
-public class HeroControl : Actor, ICanCastSpells, ICanFireBall, ICanFirewall, ICanHeal, ICanHook, IHookable, ICanTriggerEndLevel
+public class HeroControl : Actor, ICanCastSpells, ICanFireBall, ICanFirewall, ICanHeal, ICanHook, IHookable, ICanTriggerEndLevel,
+ICanPickupGold, ICanPickupItems
 {
 	// SET
 	[SerializeField]
@@ -84,6 +85,16 @@ public class HeroControl : Actor, ICanCastSpells, ICanFireBall, ICanFirewall, IC
 	public void DefendPointTriggerReached()
 	{
 		Die(null);
+	}
+
+	// A pick-up hands over what it carries once it has flown to the HUD; the level's gold and items and
+	// the HUD were credited through ItemMoneyPickupController the moment it was touched.
+	public void PickUpGold(int goldAmount)
+	{
+	}
+
+	public void PickUpItem(PickedUpItem pickedUpItem)
+	{
 	}
 
 	public Vector3 GetHookReturnPosition()
