@@ -11,14 +11,15 @@ public static partial class Scenes
 		var settings = Add<GlobalSettings>(new GameObject("GlobalSettings"));
 		Set(settings, "_powerNeededForLevelArr", new[] { 0f, 100f, 250f, 500f });
 		var level = new GameObject("LevelControlInGame").AddComponent<LevelControlInGame>();
+		new GameObject("SpawnController").AddComponent<SpawnController>();
 		BuildSpellController();
 		BuildBuffsController();
 		var ground = new GameObject("Ground", typeof(BoxCollider)) { layer = TerrainLayer };
 		ground.transform.position = new Vector3(0f, -0.5f, 0f);
 		((BoxCollider)ground.collider).size = new Vector3(200f, 1f, 200f);
 		Hero(Vector3.zero);
-		Creep("Creep", new Vector3(0f, 0f, 12f));
-		Creep("Creep", new Vector3(3f, 0f, 14f));
+		foreach (NPCGeneric creep in new[] { Creep("Creep", new Vector3(0f, 0f, 12f)), Creep("Creep", new Vector3(3f, 0f, 14f)) })
+			creep.AggroRange = 8f;
 		BuildLevel(settings, level);
 	}
 
@@ -84,8 +85,9 @@ public static partial class Scenes
 		var projectile = Engine.Prefab(new GameObject("ProjectileNPCRanged", typeof(SphereCollider))).AddComponent<ProjectileNPCRanged>();
 		((SphereCollider)projectile.collider).isTrigger = true;
 		Set(projectile, "_speedPerPowerLevel", new[] { 10f });
-		Set(projectile, "_artObject", Child(projectile.gameObject, "Art"));
-		Scenes.Get<GameObject>(projectile, "_artObject").AddComponent<E_Control_StopEmitDetachDestroy>();
+		var art = Child(projectile.gameObject, "Art");
+		art.AddComponent<E_Control_StopEmitDetachDestroy>();
+		Set(projectile, "_artObject", art);
 		Set(spells, "_projectileNPCRangedPrefabArr", new[] { projectile.gameObject });
 		var hook = Prefab<Hook>("Hook", 0.5f);
 		hook.gameObject.AddComponent<Rigidbody>().isKinematic = true;

@@ -28,16 +28,7 @@ public static partial class Scenes
 
 		// the player's purse and items (kept from an earlier scene when there is one), with a potion that
 		// can drop in this level
-		var items = Add<ItemHandler>(new GameObject("ItemHandler"));
-		var potion = Add<Item>(Child(items.gameObject, "Potion"));
-		Set(potion, "_uiSprite", Add<UISprite>(Child(potion.gameObject, "PotionIcon")));
-		foreach (string pickupable in new[] { "_itemPickupablePrefab", "_goldPickupablePrefab" })
-		{
-			var pickup = Engine.Prefab(new GameObject(pickupable.Substring(1, 4) + "Pickupable", typeof(SphereCollider)));
-			((SphereCollider)pickup.collider).isTrigger = true;
-			pickup.AddComponent<PickupableGeneric>();
-			Set(items, pickupable, pickup);
-		}
+		var items = Loot("Potion");
 
 		var mainCam = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
 		mainCam.transform.position = new Vector3(0f, 12f, -10f);

@@ -74,6 +74,7 @@ public class SpellTests : InLevel
 	public void AFrostNovaDamagesChillsAndFreezesTheEnemiesItReaches()
 	{
 		Creep.transform.position = new Vector3(0f, 0f, 3f);
+		Creep.AggroRange = 0f;
 		SpellController.Instance.CastFrostNova(new DataPackFrostNova(Hero, Hero, Hero, Hero.EnemyTeams, Hero.TotalDamage, 1f, DamageType.ice, Hero.transform.position));
 		Engine.Run(0.5f);
 		Assert.Equal(100f - Hero.TotalDamage, Creep.CurrentHealth, 3);
@@ -128,6 +129,7 @@ public class MoreSpellTests : InLevel
 	public void TheColossalBladeSwingsDownOnWhatIsBeforeIt()
 	{
 		Creep.transform.position = new Vector3(0f, 0f, 4f);
+		Creep.AggroRange = 0f;
 		SpellController.Instance.CastCollossalMagicBlade(new DataPackCollossalMagicBlade(Hero, Hero, Hero, Hero.EnemyTeams, 50f, 1f, DamageType.normal,
 			8f, 1f, 5f, 0.5f, true, Hero.transform.position, Vector3.forward));
 		Engine.Run(1f);

@@ -60,6 +60,9 @@ IDamagePopupOnOffSettable
 	private Vector3 _preMegaScale;
 	protected bool _damagePopupOn = true;
 	private PopupController _popupController;
+	private Rigidbody _platformRidden;
+	private Vector3 _platformPosition;
+	private Quaternion _platformRotation;
 
 	#region properties
 	public Team Team { get { return _team; } set { _team = value; } }
@@ -122,7 +125,27 @@ IDamagePopupOnOffSettable
 
 	protected virtual void FixedUpdate()
 	{
+		RideMovingPlatform();
 		EndFixedUpdateMoving();
+	}
+
+	// Standing on a moving platform (MovingPlatformRB, set by the platform), the actor is carried by the
+	// platform's motion since the last physics step.
+	private void RideMovingPlatform()
+	{
+		Rigidbody platform = MovingPlatformRB;
+		if (platform != null && platform == _platformRidden)
+		{
+			Quaternion turn = platform.rotation * Quaternion.Inverse(_platformRotation);
+			transform.position = platform.position + turn * (transform.position - _platformPosition);
+			transform.rotation = turn * transform.rotation;
+		}
+		_platformRidden = platform;
+		if (platform != null)
+		{
+			_platformPosition = platform.position;
+			_platformRotation = platform.rotation;
+		}
 	}
 
 	// What an actor does at the end of each physics step while it moves; the movers override it.
