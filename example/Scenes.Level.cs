@@ -50,6 +50,9 @@ public static partial class Scenes
 		Set(popup, "_uiLabelGoldPrefix", Label(popup.gameObject, "PopupGoldPrefix", "+"));
 		Set(popup, "_uiItemSprite", Add<UISprite>(Child(popup.gameObject, "PopupItemSprite")));
 		Set(effects, "_popupDamageHealPrefab", popup.gameObject);
+		var healthBar = Engine.Prefab(new GameObject("HealthBar")).AddComponent<HealthBar>();
+		Set(healthBar, "_healthBarControl", Child(healthBar.gameObject, "HealthBarControl").transform);
+		Set(effects, "_healthBarPrefab", healthBar.gameObject);
 
 		// the HUD: the pause button, the level's gold and loot, the minimised tutorial
 		var hud = Child(gui.gameObject, "HUD");

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public class EffectsController : MonoBehaviour
@@ -283,18 +282,11 @@ public class EffectsController : MonoBehaviour
         effect.transform.parent = RunTimeGUIParent.transform;
 
         HealthBar healthBar = effect.GetComponent<HealthBar> ();
-        if ( healthBar == null )
-        {
-            healthBar = effect.AddComponent<HealthBar> ();
-            // The bar scaled by the health fraction: a serialized field the prefab would set.
-            typeof ( HealthBar ).GetField ( "_healthBarControl", BindingFlags.Instance | BindingFlags.NonPublic )
-                .SetValue ( healthBar, CreateChild ( effect, "HealthBarControl" ).transform );
-        }
         healthBar.Actor = actor;
         healthBar.MainCam = MainCam;
         healthBar.GUICam = GUICam;
         healthBar.UpdateHealthBar ( healthFraction );
-        if ( healthBar != null && MainCam != null && GUICam != null )
+        if ( MainCam != null && GUICam != null )
         {
             healthBar.Reposition ();
         }
