@@ -415,7 +415,6 @@ namespace UnityEngine
         public static float DeltaAngle(float cur, float target) { float d = Repeat(target - cur, 360f); return d > 180f ? d - 360f : d; }
         public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
         public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Math.Abs(t - length); }
-        // Critically damped spring (Game Programming Gems 4, ch. 1.10), as Unity does.
     }
 
     public static partial class Random
