@@ -270,15 +270,11 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get { return InFixed ? fixedDeltaTime : _delta * timeScale; } }
-		public static float unscaledDeltaTime { get { return _delta; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get { return time; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeSinceLevelLoad { get { return time - _levelStart; } }
 		public static int frameCount { get; private set; }
-		public static float maximumDeltaTime { get; set; } = 0.333f;
 		internal static bool InFixed;
 		static float _delta, _levelStart;
 

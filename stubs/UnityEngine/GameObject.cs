@@ -45,7 +45,6 @@ namespace UnityEngine
 				return p == null || p.gameObject.activeInHierarchy;
 			}
 		}
-		public bool isPrefabAsset { get { return _prefab; } }
 
 		public void SetActive(bool value)
 		{
@@ -142,7 +141,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
@@ -152,12 +150,8 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 	}
 
 	public class Component : Object
@@ -192,12 +186,8 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return _gameObject.rigidbody; } }
 		public Collider collider { get { return _gameObject.collider; } }
 		public Renderer renderer { get { return _gameObject.renderer; } }
-		public Animation animation { get { return _gameObject.animation; } }
-		public AudioSource audio { get { return _gameObject.audio; } }
 		public Camera camera { get { return _gameObject.camera; } }
-		public Light light { get { return _gameObject.light; } }
 		public ParticleEmitter particleEmitter { get { return _gameObject.particleEmitter; } }
-		public ParticleSystem particleSystem { get { return _gameObject.particleSystem; } }
 	}
 
 	public class Behaviour : Component
@@ -241,18 +231,12 @@ namespace UnityEngine
 			co.MethodName = methodName;
 			return co;
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(string methodName) { foreach (Coroutine c in _coroutines.Where(c => c.MethodName == methodName).ToArray()) c.Stop(); }
 		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in _coroutines.Where(c => c.Root == routine).ToArray()) c.Stop(); }
 		public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
 		public void StopAllCoroutines() { foreach (Coroutine c in _coroutines.ToArray()) c.Stop(); }
 
 		public void Invoke(string methodName, float time) { _invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			_repeatNames.Add(methodName);
-			_repeats.Add(new[] { Time.time + time, repeatRate });
-		}
 		public void CancelInvoke() { _invokes.Clear(); _repeats.Clear(); _repeatNames.Clear(); }
 		public void CancelInvoke(string methodName)
 		{
@@ -262,8 +246,6 @@ namespace UnityEngine
 		}
 		public bool IsInvoking(string methodName) { return _invokes.Any(i => i.Key == methodName) || _repeatNames.Contains(methodName); }
 		public bool IsInvoking() { return _invokes.Count > 0 || _repeats.Count > 0; }
-		public static void print(object message) { Debug.Log(message); }
-		public bool useGUILayout { get; set; }
 	}
 
 	public class YieldInstruction { }

@@ -19,7 +19,7 @@ namespace UnityEngine
 		bool _enabled = true;
 		public bool enabled { get { return _enabled; } set { _enabled = value; } }
 		public bool isTrigger;
-		public PhysicMaterial material, sharedMaterial;
+		public PhysicMaterial material;
 		public Rigidbody attachedRigidbody
 		{
 			get { for (Transform t = transform; t != null; t = t.parent) { var r = t.GetComponent<Rigidbody>(); if (r) return r; } return null; }
@@ -38,7 +38,6 @@ namespace UnityEngine
 			}
 		}
 		internal bool Live { get { return _enabled && !_destroyed && gameObject.activeInHierarchy; } }
-		public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Physics.RayHits(this, ray, maxDistance, 0f, out hitInfo); }
 	}
 	public class BoxCollider : Collider
@@ -68,14 +67,8 @@ namespace UnityEngine
 			}
 		}
 	}
-	public class MeshCollider : Collider { public bool convex; }
-	public class CharacterController : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f, height = 2f;
-		internal override Bounds LocalBounds { get { return new Bounds(center, new Vector3(radius * 2f, height, radius * 2f)); } }
-	}
-	public class PhysicMaterial : Object { public float bounciness, staticFriction, dynamicFriction; }
+
+	public class PhysicMaterial : Object { }
 
 	public class Rigidbody : Component
 	{
@@ -115,11 +108,8 @@ namespace UnityEngine
 			AddForce(dir * explosionForce * falloff, mode);
 		}
 		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += torque * Time.fixedDeltaTime / mass; }
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(torque), mode); }
-		public void MovePosition(Vector3 p) { transform.position = p; }
 		public void MoveRotation(Quaternion r) { transform.rotation = r; }
 		public bool IsSleeping() { return _stillSteps >= 10; }
-		public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; _stillSteps = 10; }
 		public void WakeUp() { _stillSteps = 0; }
 	}
 
@@ -132,7 +122,6 @@ namespace UnityEngine
 	public struct SoftJointLimit { public float limit, spring, damper, bounciness; }
 	public class CharacterJoint : Joint { public Vector3 swingAxis = Vector3.up; public SoftJointLimit lowTwistLimit, highTwistLimit, swing1Limit, swing2Limit; }
 	public class FixedJoint : Joint { }
-	public class HingeJoint : Joint { public bool useSpring, useMotor, useLimits; }
 	public class SpringJoint : Joint { public float spring = 10f, damper = 0.2f, minDistance, maxDistance; }
 	public class ConfigurableJoint : Joint
 	{
@@ -148,7 +137,6 @@ namespace UnityEngine
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
-	public struct ContactPoint { public Vector3 point, normal; public Collider thisCollider, otherCollider; }
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
@@ -156,7 +144,6 @@ namespace UnityEngine
 		public Transform transform { get { return collider.transform; } }
 		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 		public Vector3 relativeVelocity { get; internal set; }
-		public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
 	}
 
 	public struct LayerMask
@@ -165,8 +152,6 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 		public static readonly string[] Names = new string[32];
-		public static int NameToLayer(string layerName) { return Array.IndexOf(Names, layerName); }
-		public static string LayerToName(int layer) { return Names[layer] ?? ""; }
 	}
 
 	public static class Physics
@@ -174,19 +159,9 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
-		static readonly HashSet<long> _ignoredLayers = new HashSet<long>();
 		static Dictionary<long, KeyValuePair<Collider, Collider>> _contacts = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 
-		internal static void Reset() { _contacts.Clear(); _ignoredLayers.Clear(); }
-		public static void IgnoreLayerCollision(int a, int b, bool ignore = true)
-		{
-			long key = Math.Min(a, b) * 64 + Math.Max(a, b);
-			if (ignore) _ignoredLayers.Add(key); else _ignoredLayers.Remove(key);
-		}
-		static bool LayersIgnored(Collider a, Collider b)
-		{
-			return _ignoredLayers.Contains(Math.Min(a.gameObject.layer, b.gameObject.layer) * 64 + Math.Max(a.gameObject.layer, b.gameObject.layer));
-		}
+		internal static void Reset() { _contacts.Clear(); }
 
 		static IEnumerable<Collider> Colliders(int layerMask)
 		{
@@ -198,7 +173,6 @@ namespace UnityEngine
 		{
 			return Colliders(layerMask).Where(c => c.bounds.SqrDistance(position) <= radius * radius).ToArray();
 		}
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) { return OverlapSphere(position, radius, layerMask).Length > 0; }
 
 		// Ray against a collider's bounds grown by radius (a sphere cast when radius > 0).
 		internal static bool RayHits(Collider c, Ray ray, float maxDistance, float radius, out RaycastHit hit)
@@ -291,7 +265,7 @@ namespace UnityEngine
 					Collider a = all[i], b = all[j];
 					if (!a.Live || !b.Live || a.attachedRigidbody == b.attachedRigidbody && a.attachedRigidbody != null) continue;
 					if (a.transform.root == b.transform.root && a.attachedRigidbody == null && b.attachedRigidbody == null && a.transform.IsChildOf(b.transform) | b.transform.IsChildOf(a.transform)) continue;
-					if (LayersIgnored(a, b) || !Overlap(a.bounds, b.bounds)) continue;
+					if (!Overlap(a.bounds, b.bounds)) continue;
 					now[Key(a, b)] = new KeyValuePair<Collider, Collider>(a, b);
 				}
 			foreach (var pair in now)
@@ -347,7 +321,7 @@ namespace UnityEngine
 				foreach (Collider c in own) mine.Encapsulate(c.bounds);
 				foreach (Collider floor in all)
 				{
-					if (floor.isTrigger || !floor.Live || own.Contains(floor) || LayersIgnored(own[0], floor)) continue;
+					if (floor.isTrigger || !floor.Live || own.Contains(floor)) continue;
 					Rigidbody other = floor.attachedRigidbody;
 					if (other != null && !other.isKinematic) continue;
 					Bounds f = floor.bounds;

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public class Texture : Object { public float mipMapBias; public int width = 1, height = 1; }
-	public class Texture2D : Texture { public Texture2D(int w, int h) { width = w; height = h; } }
 	public class Shader : Object
 	{
 		public static Shader Find(string name) { return new Shader { name = name }; }
@@ -21,7 +20,6 @@ namespace UnityEngine
 		public Material(Material source) { shader = source.shader; _props = new Dictionary<string, object>(source._props); name = source.name; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 		T Get<T>(string key, T fallback) { return _props.TryGetValue(key, out object v) && v is T t ? t : fallback; }
 		public bool HasProperty(string name) { return _props.ContainsKey(name) || name == "_Color" || name == "_MainTex"; }
@@ -48,14 +46,10 @@ namespace UnityEngine
 		public Material sharedMaterial { get { return _material ?? (_material = new Material()); } set { _material = value; } }
 		public Material material { get { return sharedMaterial; } set { _material = value; } }
 		public Material[] materials { get { return new[] { material }; } set { _material = value.Length > 0 ? value[0] : null; } }
-		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
 	public class TrailRenderer : Renderer { public float time = 5f, startWidth = 1f, endWidth = 1f, minVertexDistance = 0.1f; public bool autodestruct; }
-	public class LineRenderer : Renderer { public void SetPosition(int index, Vector3 position) { } public void SetWidth(float start, float end) { } public void SetVertexCount(int count) { } }
 	public class ParticleRenderer : Renderer { public float lengthScale, velocityScale, maxParticleSize; }
 
 	public class ParticleEmitter : Component
@@ -63,11 +57,9 @@ namespace UnityEngine
 		public bool emit = true, enabled = true, useWorldSpace, oneShot;
 		public float minSize = 0.1f, maxSize = 0.1f, minEnergy = 3f, maxEnergy = 3f, minEmission = 50f, maxEmission = 50f, emitterVelocityScale;
 		public Vector3 worldVelocity, localVelocity, rndVelocity;
-		public int particleCount { get { return emit && enabled ? (int)maxEmission : 0; } }
 		public int EmittedCount;
 		public void Emit() { EmittedCount += (int)maxEmission; }
 		public void Emit(int count) { EmittedCount += count; }
-		public void ClearParticles() { }
 	}
 	public class ParticleAnimator : Component
 	{
@@ -76,18 +68,6 @@ namespace UnityEngine
 		public Vector3 force, rndForce, localRotationAxis, worldRotationAxis;
 		public float sizeGrow, damping = 1f;
 	}
-	public class ParticleSystem : Component
-	{
-		public bool isPlaying { get; private set; }
-		public bool enableEmission = true, loop = true;
-		public float startSize = 1f, startSpeed = 5f, startLifetime = 5f, emissionRate = 10f;
-		public Color startColor = Color.white;
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-		public void Emit(int count) { }
-		public void Clear() { }
-	}
-	public class Light : Behaviour { public Color color = Color.white; public float intensity = 1f, range = 10f; }
 
 	public class Camera : Behaviour
 	{
@@ -122,17 +102,6 @@ namespace UnityEngine
 				return transform.TransformPoint(new Vector3(x * orthographicSize / (Screen.height * 0.5f), y * orthographicSize / (Screen.height * 0.5f), position.z));
 			return transform.TransformPoint(new Vector3(x * position.z / Focal, y * position.z / Focal, position.z));
 		}
-		public Vector3 WorldToViewportPoint(Vector3 position)
-		{
-			Vector3 s = WorldToScreenPoint(position);
-			return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-		}
-		public Vector3 ViewportToWorldPoint(Vector3 position) { return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z)); }
-		public Ray ScreenPointToRay(Vector3 position)
-		{
-			Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, 1f));
-			return new Ray(transform.position, far - transform.position);
-		}
 	}
 
 	public class AudioClip : Object { public float length; }
@@ -146,10 +115,7 @@ namespace UnityEngine
 		public void Play(ulong delay) { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) { }
 	}
-	public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; public static bool pause { get; set; } }
 
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
@@ -192,12 +158,9 @@ namespace UnityEngine
 			if (Playing != animation) this[animation].time = 0f;
 			Playing = animation; this[animation].enabled = true; return true;
 		}
-		public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) { Play(animation); }
-		public bool IsPlaying(string name) { return Playing == name; }
 		public void Stop() { Playing = null; }
 		public void Stop(string name) { if (Playing == name) Playing = null; }
 		public void AddClip(AnimationClip clip, string newName) { this[newName].clip = clip; }
-		public void Sample() { }
 		public System.Collections.IEnumerator GetEnumerator() { return _states.Values.GetEnumerator(); }
 
 		// The frame loop's part: the default clip starts by itself (playAutomatically), the playing clip's
@@ -230,9 +193,6 @@ namespace UnityEngine
 	{
 		public static Color color { get; set; }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
 	}
 }

@@ -80,10 +80,8 @@ namespace UnityEngine
 			return new Vector3(Div(q.x, localScale.x), Div(q.y, localScale.y), Div(q.z, localScale.z));
 		}
 		public Matrix4x4 worldToLocalMatrix { get { return new Matrix4x4(InverseTransformPoint); } }
-		public Matrix4x4 localToWorldMatrix { get { return new Matrix4x4(TransformPoint); } }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo)
@@ -126,7 +124,6 @@ namespace UnityEngine
 		}
 
 		public int childCount { get { return Children.Count(c => !c._destroyed); } }
-		public Transform GetChild(int index) { return Children.Where(c => !c._destroyed).ElementAt(index); }
 		public Transform root { get { return parent == null ? this : parent.root; } }
 		public Transform Find(string name)
 		{
@@ -138,9 +135,7 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string name) { return Find(name); }
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parent) if (t == p) return true; return false; }
-		public void DetachChildren() { foreach (Transform c in Children.ToArray()) c.parent = null; }
 		public IEnumerator GetEnumerator() { return Children.Where(c => !c._destroyed).ToList().GetEnumerator(); }
 		internal string Path() { return parent == null ? name : parent.Path() + "/" + name; }
 	}
@@ -151,6 +146,5 @@ namespace UnityEngine
 		readonly System.Func<Vector3, Vector3> _map;
 		internal Matrix4x4(System.Func<Vector3, Vector3> map) { _map = map; }
 		public Vector3 MultiplyPoint3x4(Vector3 p) { return _map != null ? _map(p) : p; }
-		public Vector3 MultiplyPoint(Vector3 p) { return MultiplyPoint3x4(p); }
 	}
 }
