@@ -8,15 +8,6 @@ public abstract class InLevelWithGUI : InLevel
 
 	protected void Walk(Vector3 position) { Hero.transform.position = position; Engine.Run(0.1f); }
 	protected static void Kill(Actor actor, Actor by) { actor.TakeDamage(by, 100f, DamageType.normal, by, actor.transform.position); }
-	protected static bool Shown(string name) { return GameObject.Find(name) != null; }
-	protected static void Click(string name)
-	{
-		GameObject button = GameObject.Find(name);
-		Assert.True(button != null, name + " is not shown");
-		button.SendMessage("OnClick");
-		Engine.Step();
-	}
-	protected static string Text(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
 
 	// The hero dies (once its revival's invincibility is over); what it is a while later.
 	protected ActorState Die()

@@ -39,14 +39,6 @@ public class OptionsTests : Play
 		Engine.Step();
 	}
 
-	static void Click(string button)
-	{
-		GameObject go = GameObject.Find(button);
-		Assert.True(go != null, button + " is not shown");
-		go.SendMessage("OnClick");
-		Engine.Step();
-	}
-
 	// The level played to its end: its creeps killed by the hero, then the level complete screen.
 	static void PlayTheLevel()
 	{
@@ -59,8 +51,6 @@ public class OptionsTests : Play
 	}
 
 	static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
-	static string Text(string label) { return Find<UILabel>(label).text; }
-	static bool Shown(string name) { return GameObject.Find(name) != null; }
 
 	[Fact]
 	public void OptionsAreSavedAndComeBackAfterARestartWithAZeroVolumeMuted()

@@ -23,6 +23,17 @@ public abstract class Play : IDisposable
 		Debug.Lines.Clear();
 	}
 
+	// A player's view: what is shown, a tap on a button (then a frame), a label's text.
+	protected static bool Shown(string name) { return GameObject.Find(name) != null; }
+	protected static void Click(string name)
+	{
+		Assert.True(Shown(name), name + " is not shown");
+		GameObject.Find(name).SendMessage("OnClick");
+		Engine.Step();
+	}
+	protected static UILabel Label(string name) { return GameObject.Find(name).GetComponent<UILabel>(); }
+	protected static string Text(string name) { return Label(name).text; }
+
 	// No test may leave an exception in the log: the frame loop logs what the game's code throws.
 	public void Dispose()
 	{

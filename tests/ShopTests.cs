@@ -18,7 +18,7 @@ public abstract class InStartMenu : Play
 
 	protected static void ToLevel()
 	{
-		Tap("ButtonStartCont");
+		Click("ButtonStartCont");
 		WaitForLevel();
 	}
 	protected static void WaitForLevel()
@@ -29,26 +29,18 @@ public abstract class InStartMenu : Play
 
 	protected static ItemHandler Items { get { return ItemHandler.Instance; } }
 	protected static Item Find(string name, ItemSlot slot) { return Items.FindItemByName(name, slot); }
-	protected static bool Shown(string name) { return GameObject.Find(name) != null; }
-	protected static UILabel Label(string name) { return GameObject.Find(name).GetComponent<UILabel>(); }
-	protected static void Tap(string name)
-	{
-		Assert.True(Shown(name), "no active " + name);
-		GameObject.Find(name).SendMessage("OnClick");
-		Engine.Step();
-	}
 
 	protected static ButtonPossibleItem[] ItemButtons() { return GameObject.Find("GridPossibleItems").GetComponentsInChildren<ButtonPossibleItem>(); }
 	protected static Color Mark(string item)
 	{
 		return ItemButtons().Single(b => b.Item.Name == item).transform.Find("NewEquippedIcon").GetComponent<UISprite>().color;
 	}
-	protected static void Open(string item) { Tap(ItemButtons().Single(b => b.Item.Name == item).name); }
+	protected static void Open(string item) { Click(ItemButtons().Single(b => b.Item.Name == item).name); }
 	protected static void Buy(string category, string item, string buy = "ButtonBuy")
 	{
-		Tap(category);
+		Click(category);
 		Open(item);
-		Tap(buy);
+		Click(buy);
 	}
 
 	// nothing went wrong in the game's code, nor did it warn
@@ -88,9 +80,9 @@ public class StartMenuTests : InStartMenu
 	public void TheShopShowsEachSlotsItemsAndATappedItemsDetails()
 	{
 		Menu();
-		Tap("ButtonShop");
+		Click("ButtonShop");
 		Assert.Equal(new[] { "Sword", "Axe", "Hook Chain", "Reaper Scythe" }, ItemButtons().Select(b => b.Item.Name));
-		Tap("ButtonShowAccessories");
+		Click("ButtonShowAccessories");
 		Assert.Equal(new[] { "Swift Ring", "Reaper Amulet", "Sealed Charm" }, ItemButtons().Select(b => b.Item.Name));
 		Assert.Equal("IconSwiftRing", GameObject.Find("ItemIcon SwiftRing").GetComponent<UISprite>().spriteName);
 		Assert.Equal(IconController.Instance.ItemSeenColor, Mark("Sealed Charm")); // locked
@@ -103,11 +95,11 @@ public class StartMenuTests : InStartMenu
 		Assert.Equal("Coins 1500 Diamonds 5", Label("LabelItemCost").text);
 		Assert.True(Shown("ButtonBuy") && !Shown("ButtonEquip") && !Shown("ButtonBuyRealMoney"));
 
-		Tap("ButtonRight");
+		Click("ButtonRight");
 		Assert.Equal("Swift Ring", Label("LabelName").text);
-		Tap("ButtonLeft");
+		Click("ButtonLeft");
 		Assert.Equal("Reaper Amulet", Label("LabelName").text);
-		Tap("ButtonSetItemWeapon");
+		Click("ButtonSetItemWeapon");
 		Assert.Equal("Reaper Scythe", Label("LabelName").text);
 		GameObject.Find("010DamageGrid").GetComponentInChildren<ButtonStatIcon>().SendMessage("OnClick");
 		Assert.Equal("Damage: added to the damage of your attacks", Label("StatPopup").text);
@@ -121,7 +113,7 @@ public class TradeTests : InStartMenu
 	public void BuyingTakesThePriceOwnsTheItemMarksItNewAndEquipReplacesBuy()
 	{
 		Menu();
-		Tap("ButtonShop");
+		Click("ButtonShop");
 		Buy("ButtonShowWeapons", "Sword");
 		Item sword = Find("Sword", ItemSlot.Weapon);
 		Assert.Equal(400, Items.Coins);
@@ -142,10 +134,10 @@ public class TradeTests : InStartMenu
 	{
 		Menu(coins: 20500, diamonds: 0);
 		Scenes.Set(Items, "_coinsOnlyMode", true);
-		Tap("ButtonShop");
+		Click("ButtonShop");
 		Open("Hook Chain");
 		Assert.Equal("Coins 20400", Label("LabelItemCost").text);
-		Tap("ButtonBuy");
+		Click("ButtonBuy");
 		Assert.Equal(100, Items.Coins);
 		Assert.Equal(1, Find("HookChain", ItemSlot.Weapon).NumPossessed);
 	}
@@ -154,19 +146,19 @@ public class TradeTests : InStartMenu
 	public void SellingGivesTheSellingGoldAndTheItemCanBeBoughtBackForIt()
 	{
 		Menu();
-		Tap("ButtonShop");
+		Click("ButtonShop");
 		Buy("ButtonShowWeapons", "Axe");
 		Item axe = Find("Axe", ItemSlot.Weapon);
 		// the shop's display keeps its sell button hidden ("don't allow for any selling..Yet?"): it is tapped as it is
 		Object.FindObjectOfType<DetailedItemDisplay>().GetComponentsInChildren<ButtonSell>(true)[0].SendMessage("OnClick");
 		Assert.Equal(230, Items.Coins); // a tenth of its 300 back
 		Assert.Equal(0, axe.NumPossessed);
-		Tap("ButtonShowWeapons");
+		Click("ButtonShowWeapons");
 		Assert.Equal(IconController.Instance.ItemJustSoldColor, Mark("Axe"));
 
 		Open("Axe");
 		Assert.True(Shown("ButtonBuyBack") && !Shown("ButtonBuy"));
-		Tap("ButtonBuyBack");
+		Click("ButtonBuyBack");
 		Assert.Equal(200, Items.Coins);
 		Assert.Equal(1, axe.NumPossessed);
 		Assert.DoesNotContain(axe, GUIItemsHandler.Instance.ItemsJustSoldList);
@@ -177,28 +169,28 @@ public class TradeTests : InStartMenu
 	public void EquippingChangesTheSlotAndTheStatsAndTheLevelPutsTheItemsOnTheHero()
 	{
 		Menu(coins: 10000, diamonds: 50);
-		Tap("ButtonShop");
+		Click("ButtonShop");
 		Buy("ButtonShowWeapons", "Reaper Scythe");
-		Tap("ButtonEquip");
+		Click("ButtonEquip");
 		Assert.Equal(Find("ReaperScythe", ItemSlot.Weapon), Items.EquippedWeapon);
 		Assert.True(Shown("ButtonUnEquip") && !Shown("ButtonEquip"));
 		Assert.Equal("20", Label("GridCharacterStats/010DamageGrid/020LabelDamage").text);
-		Tap("ButtonUnEquip");
+		Click("ButtonUnEquip");
 		Assert.Null(Items.EquippedWeapon);
 		Assert.Equal("0", Label("GridCharacterStats/010DamageGrid/020LabelDamage").text);
-		Tap("ButtonEquip");
-		Tap("ButtonShowWeapons");
+		Click("ButtonEquip");
+		Click("ButtonShowWeapons");
 		Assert.Equal(IconController.Instance.ItemEquippedColor, Mark("Reaper Scythe"));
 		foreach (var (category, item) in new[] { ("ButtonShowShields", "Reaper Shield"), ("ButtonShowAccessories", "Reaper Amulet"), ("ButtonShowArmor", "Reaper Armor") })
 		{
 			Buy(category, item);
-			Tap("ButtonEquip");
+			Click("ButtonEquip");
 		}
 		Assert.Equal("30", Label("GridCharacterStats/010DamageGrid/020LabelDamage").text); // the complete set's perk adds 10
 		Store.PayForTest = true;
 		Buy("ButtonShowCostumes", "Reaper", "ButtonBuyRealMoney");
 		Open("Reaper");
-		Tap("ButtonEquipCostume");
+		Click("ButtonEquipCostume");
 
 		ToLevel();
 		HeroControl hero = HeroControl.Instance;
@@ -219,13 +211,13 @@ public class BlessingAndMoneyTests : InStartMenu
 	public void WithNoBlessingsTheBuyMenuShowsAndDiamondsBuyThemThenUseSpendsOne()
 	{
 		Menu();
-		Tap("ButtonBoostPower");
+		Click("ButtonBoostPower");
 		Assert.True(Shown("BuyPowerBoostsGroup"));
-		Tap("ButtonBuyPowerBoostsWithDiamonds");
+		Click("ButtonBuyPowerBoostsWithDiamonds");
 		Assert.Equal(20 - Items.EconomySettings.DiamondsForPowerBoostsRate, Items.Diamonds);
 		Assert.Equal(Items.EconomySettings.PowerBoostsGivenFromDiamonds, Items.PowerBoosts);
-		Tap("ButtonBoostPower"); // with blessings (and tutorials on): the info group
-		Tap("ButtonBlessingInfoGroupUseBlessing");
+		Click("ButtonBoostPower"); // with blessings (and tutorials on): the info group
+		Click("ButtonBlessingInfoGroupUseBlessing");
 		Assert.Equal(Items.EconomySettings.PowerBoostsGivenFromDiamonds - 1, Items.PowerBoosts);
 		Assert.False(Shown("BlessingInfoGroup"));
 		Clean();
@@ -235,7 +227,7 @@ public class BlessingAndMoneyTests : InStartMenu
 	public void WithoutEnoughDiamondsBuyingBlessingsIsGreyedOut()
 	{
 		Menu(diamonds: 9);
-		Tap("ButtonBoostPower");
+		Click("ButtonBoostPower");
 		GameObject button = GameObject.Find("ButtonBuyPowerBoostsWithDiamonds");
 		Assert.False(button.GetComponent<BoxCollider>().enabled);
 		Assert.True(button.transform.Find("SpriteGreyOut").gameObject.activeSelf);
@@ -245,15 +237,15 @@ public class BlessingAndMoneyTests : InStartMenu
 	public void TheStoreAnswersUnpaidNothingIsCreditedAndThePurchasingErrorShows()
 	{
 		Menu();
-		Tap("ButtonPurchaseDiamondsStartMenu");
+		Click("ButtonPurchaseDiamondsStartMenu");
 		Assert.Equal("50 diamonds", Label("ButtonPurchaseDiamondsOK50/LabelPrice").text); // no price from the store
-		Tap("ButtonPurchaseDiamondsOK50");
+		Click("ButtonPurchaseDiamondsOK50");
 		Assert.Equal(20, Items.Diamonds);
 		Assert.Equal("Purchasing Error", Label("LabelGeneric").text);
-		Tap("ButtonShop");
+		Click("ButtonShop");
 		Buy("ButtonShowCostumes", "Reaper", "ButtonBuyRealMoney");
 		Assert.Equal(0, Find("ReaperCostume", ItemSlot.Costume).NumPossessed);
-		Tap("ButtonBoostPower");
+		Click("ButtonBoostPower");
 		Assert.False(GameObject.Find("ButtonPurchasePowerBoosts").GetComponent<BoxCollider>().enabled);
 		Assert.Equal(new[] { "purchase diamonds50", "purchase ReaperCostume" }, Store.Requests);
 	}
@@ -266,19 +258,19 @@ public class BlessingAndMoneyTests : InStartMenu
 		Store.SetPriceForTest("blessings", "$1.99");
 		Store.PayForTest = true;
 		Menu();
-		Tap("ButtonPurchaseDiamondsStartMenu");
+		Click("ButtonPurchaseDiamondsStartMenu");
 		Assert.Equal("$0.99", Label("ButtonPurchaseDiamondsOK50/LabelPrice").text);
-		Tap("ButtonPurchaseDiamondsOK50");
+		Click("ButtonPurchaseDiamondsOK50");
 		Assert.Equal(70, Items.Diamonds);
-		Tap("ButtonShop");
-		Tap("ButtonShowCostumes");
+		Click("ButtonShop");
+		Click("ButtonShowCostumes");
 		Open("Reaper");
 		Assert.Equal("Buy $2.99", Label("LabelBuyRealMoney").text);
-		Tap("ButtonBuyRealMoney");
+		Click("ButtonBuyRealMoney");
 		Assert.Equal(1, Find("ReaperCostume", ItemSlot.Costume).NumPossessed);
-		Tap("ButtonBoostPower");
+		Click("ButtonBoostPower");
 		Assert.Equal("$1.99", Label("ButtonPurchasePowerBoosts/LabelPrice").text);
-		Tap("ButtonPurchasePowerBoosts");
+		Click("ButtonPurchasePowerBoosts");
 		Assert.Equal(Items.EconomySettings.PowerBoostsFromPurchase, Items.PowerBoosts);
 		Clean();
 	}
@@ -290,17 +282,17 @@ public class MenuOptionsTests : InStartMenu
 	public void ResetAsksToConfirmCancelKeepsAllAndOKStartsAFreshGame()
 	{
 		Menu();
-		Tap("ButtonShop");
+		Click("ButtonShop");
 		Buy("ButtonShowWeapons", "Sword");
-		Tap("ButtonOptions");
-		Tap("ButtonResetData");
+		Click("ButtonOptions");
+		Click("ButtonResetData");
 		Assert.True(Shown("ResetDataConfirmGroup"));
-		Tap("ButtonResetDataCancel");
+		Click("ButtonResetDataCancel");
 		Assert.False(Shown("ResetDataConfirmGroup"));
 		Assert.Equal(400, Items.Coins);
 
-		Tap("ButtonResetData");
-		Tap("ButtonResetDataOK");
+		Click("ButtonResetData");
+		Click("ButtonResetDataOK");
 		Assert.Equal(Scenes.StartMenu, Application.loadedLevelName);
 		Assert.Equal(500, Items.Coins);
 		Assert.Equal(0, Find("Sword", ItemSlot.Weapon).NumPossessed);
@@ -312,23 +304,23 @@ public class MenuOptionsTests : InStartMenu
 	public void TheLetsBuyLetsEquipAndBlessingsTutorialsStepThroughToTheirEnd()
 	{
 		Menu();
-		Tap("ButtonTutorialLetsOK");
+		Click("ButtonTutorialLetsOK");
 		Assert.True(Shown("ShopGroup") && Shown("TutorialLetsBuyTapItemGroup"));
-		Tap("ButtonTutorialLetsBuyOK");
+		Click("ButtonTutorialLetsBuyOK");
 		Open("Sword");
-		Tap("ButtonBuy");
-		Tap("ButtonTutorialLetsBuyFinishOK");
+		Click("ButtonBuy");
+		Click("ButtonTutorialLetsBuyFinishOK");
 		Assert.True(Shown("TutorialLetsEquipGroup"));
-		Tap("ButtonTutorialLetsOK");
-		Tap("ButtonTutorialLetsEquipOK");
+		Click("ButtonTutorialLetsOK");
+		Click("ButtonTutorialLetsEquipOK");
 		Assert.Equal("Sword", Label("LabelName").text);
-		Tap("ButtonEquip");
-		Tap("ButtonBoostPower");
-		Tap("ButtonBuyPowerBoostsWithDiamonds");
-		Tap("ButtonTutorialLetsEquipFinishOK");
+		Click("ButtonEquip");
+		Click("ButtonBoostPower");
+		Click("ButtonBuyPowerBoostsWithDiamonds");
+		Click("ButtonTutorialLetsEquipFinishOK");
 		Assert.True(Shown("TutorialLetsUseBlessingsGroup"));
-		Tap("ButtonTutorialLetsOK");
-		Tap("ButtonTutorialLetsUseBlessingsFinishOK");
+		Click("ButtonTutorialLetsOK");
+		Click("ButtonTutorialLetsUseBlessingsFinishOK");
 		Assert.False(Shown("TutorialLetsUseBlessingsFinishGroup"));
 		foreach (string done in new[] { "TutorialLetsBuyDone", "TutorialLetsEquipDone", "TutorialLetsUseBlessingsDone" })
 			Assert.Equal(1, PlayerPrefs.GetInt(done));
@@ -354,10 +346,10 @@ public class LootScreenTests : InStartMenu
 	{
 		Assert.Equal(2, GameObject.Find(grid).transform.childCount);
 		Assert.Equal("2", Label(grid + "/10LevelItemParent/LevelItemNumberLabel").text);
-		Tap(grid + "/20LevelItemParent/LevelItemButtonGO");
+		Click(grid + "/20LevelItemParent/LevelItemButtonGO");
 		Assert.Equal("Axe", Label("LabelName").text);
 		Assert.False(Shown("ButtonBuy") || Shown("ButtonSell") || Shown("ButtonEquip") || Shown("ButtonBuyBack"));
-		Tap("ButtonRight");
+		Click("ButtonRight");
 		Assert.Equal("Sword", Label("LabelName").text);
 	}
 
@@ -392,10 +384,10 @@ public class LootScreenTests : InStartMenu
 		AssertIconsAndDetails("DeathGroup/GridDeathItems");
 
 		OnDeathGUIController.Instance.ShowNotEnoughMoneyAlert(); // as the resurrection does without the diamonds
-		Tap("ButtonPurchaseMoney");
-		Tap("ButtonPurchaseDiamondsOK");
+		Click("ButtonPurchaseMoney");
+		Click("ButtonPurchaseDiamondsOK");
 		Assert.Equal(20, Items.Diamonds);
-		Tap("ButtonPurchasingErrorOK");
+		Click("ButtonPurchasingErrorOK");
 		Assert.False(Shown("LabelPurchasingError"));
 
 		GameObject.Find("PFA_FightSceneGUI").transform.Find("EndlessModeLevelCompleteGUI").gameObject.SetActive(true);
