@@ -1,7 +1,8 @@
 // The start: plays the Unity player's part. It loads the first scene, plays frames, answers
 // Application.LoadLevel by building the scene asked for, sends OnClick to the buttons named on the
-// command line, and prints the log and the text of the active labels.
-//   dotnet run --project example -- [--no-obb] [ButtonName ...]
+// command line, and prints the log, the language and the text of the active labels. --language=NAME is
+// the device's language (a SystemLanguage name; English when not given).
+//   dotnet run --project example -- [--no-obb] [--language=NAME] [ButtonName ...]
 using System;
 using System.Linq;
 using UnityEngine;
@@ -12,6 +13,8 @@ public static class Program
 	{
 		bool obb = !args.Contains("--no-obb");
 		Application.dataPath = obb ? "/sdcard/Android/obb/com.game/main.1.com.game.obb" : "/data/app/com.game.apk";
+		string language = args.FirstOrDefault(a => a.StartsWith("--language="));
+		if (language != null) Application.systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), language.Substring("--language=".Length));
 		Scenes.Start();
 		Engine.Run(1f);
 		if (!obb)
@@ -29,6 +32,7 @@ public static class Program
 			Engine.Run(1f);
 		}
 		Console.WriteLine("Scene: " + Application.loadedLevelName);
+		Console.WriteLine("Language: " + Localization.instance.currentLanguage);
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 			Console.WriteLine("Label " + label.name + ": " + label.text);
 		return 0;

@@ -14,7 +14,7 @@ public static partial class Scenes
 		new GameObject("SpawnController").AddComponent<SpawnController>();
 		BuildSpellController();
 		BuildBuffsController();
-		var ground = new GameObject("Ground", typeof(BoxCollider)) { layer = TerrainLayer };
+		var ground = new GameObject("Ground", typeof(BoxCollider), typeof(MeshRenderer), typeof(MipMapBiasSet)) { layer = TerrainLayer };
 		ground.transform.position = new Vector3(0f, -0.5f, 0f);
 		((BoxCollider)ground.collider).size = new Vector3(200f, 1f, 200f);
 		Hero(Vector3.zero);

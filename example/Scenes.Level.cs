@@ -186,6 +186,7 @@ public static partial class Scenes
 		Set(tutorialsOnOff, "_uiLocalize", onOff.gameObject.AddComponent<UILocalize>());
 		var slider = Child(options, "SliderMusic");
 		Set(Add<SliderMusic>(slider), "_uiSliderVolume", Add<UISlider>(slider));
+		OptionsSlider<SliderEffects>(options, "SliderEffects");
 		options.SetActive(false);
 		Set(pause, "_optionsPanel", options);
 		var post = Child(pause.gameObject, "PostScreenShotPanel");
@@ -275,6 +276,7 @@ public static partial class Scenes
 		Set(group, "_labelGeneric", label);
 		Set(group, "_labelGenericLocalize", label.gameObject.AddComponent<UILocalize>());
 		Set(group, "_genericGroup", generic);
+		AlertOK(alert, generic);
 		var notEnough = Child(alert, "NotEnoughMoneyGroup");
 		Set(group, "_labelNotEnoughMoney", Label(notEnough, "LabelNotEnoughMoney", ""));
 		if (death != null)
@@ -282,6 +284,7 @@ public static partial class Scenes
 			Set(Add<ButtonPurchaseMoney>(Child(notEnough, "ButtonPurchaseMoney")), "_onDeathGUIController", death);
 		}
 		Set(group, "_notEnoughMoneyGroup", notEnough);
+		AlertOK(alert, notEnough);
 		Set(group, "_buyPowerBoostsGroup", Child(alert, "BuyPowerBoostsGroup"));
 		Set(group, "_greyOutBox", Add<UISlicedSprite>(Child(alert, "GreyOutBox")));
 		Set(group, "_backPanel", Add<UISprite>(Child(alert, "BackPanel")));

@@ -6,25 +6,8 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	// A start menu holding only the options and services: the UI root with its GuiActivateDeactivate, the
-	// start menu's level control, the Google Play Games handler and a button that opens the options.
-	public static GuiActivateDeactivate OptionsStartMenu()
-	{
-		GuiActivateDeactivate gui = null;
-		Engine.Deferred(() =>
-		{
-			var root = new GameObject("UI Root");
-			gui = Add<GuiActivateDeactivate>(root);
-			Add<LevelControlStartMenu>(new GameObject("LevelControlStartMenu"));
-			Add<GooglePlayGameServicesHandler>(new GameObject("GooglePlayGameServicesHandler"));
-			Set(Add<ButtonOptions>(Child(root, "ButtonOptions")), "guiActivateDeactivate", gui);
-			OptionsPanel(root, gui);
-		});
-		return gui;
-	}
-
-	// The options panel (inactive until the options button opens it) and the legal notice, held by gui.
-	public static GameObject OptionsPanel(GameObject root, GuiActivateDeactivate gui)
+	// The start menu's options panel (inactive until the options button opens it) and the legal notice, held by gui.
+	static void OptionsPanel(GameObject root, GuiActivateDeactivate gui)
 	{
 		var options = Child(root, "OptionsGroup");
 		options.SetActive(false);
@@ -33,7 +16,7 @@ public static partial class Scenes
 		OptionsSlider<SliderEffects>(options, "SliderEffects");
 		OptionsToggle<ButtonTutorialsOnOff>(options, "ButtonTutorialsOnOff");
 		OptionsToggle<ButtonStutter>(options, "ButtonStutter");
-		Add<ButtonSaveTesting>(Child(options, "ButtonSaveTesting"));
+		Button<ButtonSaveTesting>(options, "ButtonSaveTesting", "Save", gui);
 
 		var signIn = Child(options, "ButtonSignInOut");
 		var signInLabel = Label(signIn, "SignInOutLabel", "Sign In");
@@ -41,28 +24,21 @@ public static partial class Scenes
 		Set(signInOut, "_signInOutLabel", signInLabel);
 		Set(signInOut, "_uiLocalize", Add<UILocalize>(signInLabel.gameObject));
 		// the Play Games button, shown only to a signed-in player, holds the popout with the player's name
-		var playGames = Child(options, "ButtonPlayGameServices");
-		Set(Add<ButtonPlayGameServices>(playGames), "guiActivateDeactivate", gui);
+		var playGames = Button<ButtonPlayGameServices>(options, "ButtonPlayGameServices", "Play Games", gui).gameObject;
 		var popout = Child(playGames, "GooglePlayPopoutGroup");
 		Add<GooglePlayLoginName>(Label(popout, "GooglePlayLoginName", "").gameObject);
-		Add<ButtonShowGooglePlayAchievements>(Child(popout, "ButtonShowGooglePlayAchievements"));
-		Add<ButtonShowGooglePlayLeaderboards>(Child(popout, "ButtonShowGooglePlayLeaderboards"));
+		Button<ButtonShowGooglePlayAchievements>(popout, "ButtonShowGooglePlayAchievements", "Achievements", gui);
+		Button<ButtonShowGooglePlayLeaderboards>(popout, "ButtonShowGooglePlayLeaderboards", "Leaderboards", gui);
 		Set(signInOut, "_playGameServicesButton", playGames);
 		Set(signInOut, "_googlePlayPopoutGroup", popout);
 
-		Add<ButtonShowGameCenter>(Child(options, "ButtonShowGameCenter"));
-		Add<ButtonRateUs>(Child(options, "ButtonRateUs"));
-		Add<ButtonLegal>(Child(options, "ButtonLegal"));
-		Set(Add<ButtonResetData>(Child(options, "ButtonResetData")), "_guiActivateDeactivate", gui);
-		var resetConfirm = Group(options, "ResetDataConfirmGroup", "Reset all data?");
-		Set(Add<ButtonResetDataOK>(Child(resetConfirm, "ButtonResetDataOK")), "_guiActivateDeactivate", gui);
-		Set(Add<ButtonResetDataCancel>(Child(resetConfirm, "ButtonResetDataCancel")), "_guiActivateDeactivate", gui);
-		Set(gui, "_resetDataConfirmGroup", resetConfirm);
-
-		var legal = Group(root, "LegalGroup", "Legal notice");
-		Add<ButtonLegalOK>(Child(legal, "ButtonLegalOK"));
-		Set(gui, "_legalGroup", legal);
-		return options;
+		Button<ButtonShowGameCenter>(options, "ButtonShowGameCenter", "Game Center", gui);
+		Button<ButtonRateUs>(options, "ButtonRateUs", "Rate Us", gui);
+		Button<ButtonLegal>(options, "ButtonLegal", "Legal", gui);
+		Button<ButtonResetData>(options, "ButtonResetData", "Reset Data", gui);
+		Set(gui, "_resetDataConfirmGroup", Popup(options, "ResetDataConfirmGroup", "Delete all saved data?", gui,
+			("ButtonResetDataOK", typeof(ButtonResetDataOK), "OK"), ("ButtonResetDataCancel", typeof(ButtonResetDataCancel), "Cancel")));
+		Set(gui, "_legalGroup", Popup(root, "LegalGroup", "Legal notice", gui, ("ButtonLegalOK", typeof(ButtonLegalOK), "OK")));
 	}
 
 	static void OptionsSlider<T>(GameObject parent, string name) where T : MonoBehaviour

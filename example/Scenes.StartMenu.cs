@@ -1,7 +1,9 @@
 // The start menu: the main buttons, the shop (item grid, category buttons, the detailed item display
-// and the character stats), options with reset data, legal, blessings, the diamond store, the loading
-// splash and the start menu tutorials; the item handler with a few items of each slot (no item database
-// exists: these stand for it) and a set with its perk; the icon, purchases and stat popup controllers.
+// and the character stats), the options panel (Scenes.Options.cs), blessings, the diamond store with its
+// exchange rates, the alerts, the graphics and loading splashes and the start menu tutorials; the item
+// handler with a few items of each slot (no item database exists: these stand for it) and a set with its
+// perk; the icon, purchases and stat popup controllers, Google Play Game Services, the first run's
+// language and the device's graphics level.
 using UnityEngine;
 
 public static partial class Scenes
@@ -12,6 +14,9 @@ public static partial class Scenes
 		Add<IconController>(new GameObject("IconController"));
 		Add<PurchasesHandler>(new GameObject("PurchasesHandler"));
 		Add<StatPopupController>(new GameObject("StatPopupController"));
+		Add<GooglePlayGameServicesHandler>(new GameObject("GooglePlayGameServicesHandler"));
+		Add<AutoLocaliser>(new GameObject("AutoLocaliser"));
+		Add<PlatformQuality>(new GameObject("PlatformQuality"));
 		ItemHandler handler = BuildItemHandler();
 
 		var root = new GameObject("UI Root");
@@ -47,21 +52,13 @@ public static partial class Scenes
 		Set(gui, "_detailedItemDisplayGroupParent", Child(root, "DetailedItemDisplayParent").transform);
 		Set(gui, "_detailedItemDisplayGroupPrefab", DetailedItemDisplayPrefab());
 
-		var options = Child(root, "OptionsGroup");
-		Button<ButtonResetData>(options, "ButtonResetData", "Reset Data", gui);
-		Button<ButtonLegal>(options, "ButtonLegal", "Legal", gui);
-		var confirm = Child(options, "ResetDataConfirmGroup");
-		Label(confirm, "LabelResetDataConfirm", "Delete all saved data?");
-		Button<ButtonResetDataOK>(confirm, "ButtonResetDataOK", "OK", gui);
-		Button<ButtonResetDataCancel>(confirm, "ButtonResetDataCancel", "Cancel", gui);
-		options.SetActive(false);
-		Set(gui, "_optionsGroup", options);
-		Set(gui, "_resetDataConfirmGroup", confirm);
-		Set(gui, "_legalGroup", Popup(root, "LegalGroup", "Legal notice", gui, ("ButtonLegalOK", typeof(ButtonLegalOK), "OK")));
+		OptionsPanel(root, gui);
 		Set(gui, "_blessingInfoGroup", Popup(root, "BlessingInfoGroup", "A blessing raises your power level at the next level's start",
 			gui, ("ButtonBlessingInfoGroupUseBlessing", typeof(ButtonBlessingInfoGroupUseBlessing), "Use"), ("ButtonBlessingInfoGroupCancel", typeof(ButtonBlessingInfoGroupCancel), "Cancel")));
 		Set(gui, "_loadingSplashGroup", Group(root, "LoadingSplashGroup", "Loading..."));
-		Set(gui, "_purchaseDiamondsGUI", PurchaseDiamonds(root));
+		Set(gui, "_purchaseDiamondsGUI", PurchaseDiamonds(root, handler.GetComponent<EconomySettings>()));
+		var graphics = Child(root, "GraphicsSplash");
+		Set(Add<GraphicsSplashGUI>(graphics), "_labelGraphicsLevel", Label(graphics, "LabelGraphicsLevel", ""));
 
 		Set(gui, "_tutorialLetsBuyGroup", Tutorial(root, "TutorialLetsBuyGroup", "Let's buy an item!", gui, TutorialLetsOK.LetsBuy));
 		Set(gui, "_tutorialLetsBuyTapItemGroup", Popup(root, "TutorialLetsBuyTapItemGroup", "Tap an item", gui, ("ButtonTutorialLetsBuyOK", typeof(ButtonTutorialLetsBuyOK), "OK")));
@@ -234,10 +231,12 @@ public static partial class Scenes
 		Set(alert, "_labelGeneric", label);
 		Set(alert, "_labelGenericLocalize", Add<UILocalize>(label.gameObject));
 		Set(alert, "_genericGroup", generic);
+		AlertOK(go, generic);
 		var notEnough = Child(go, "NotEnoughMoneyGroup");
 		Set(alert, "_labelNotEnoughMoney", Label(notEnough, "LabelNotEnoughMoney", ""));
 		Set(Add<ButtonPurchaseDiamondsStartMenu>(LabelledChild(notEnough, "ButtonPurchaseDiamondsStartMenu", "Get diamonds")), "_genericAlertGroup", alert);
 		Set(alert, "_notEnoughMoneyGroup", notEnough);
+		AlertOK(go, notEnough);
 		var boosts = Child(go, "BuyPowerBoostsGroup");
 		Label(boosts, "LabelBuyPowerBoosts", "Get blessings");
 		var withDiamonds = Add<ButtonBuyPowerBoostsWithDiamonds>(Child(boosts, "ButtonBuyPowerBoostsWithDiamonds"));
@@ -249,7 +248,14 @@ public static partial class Scenes
 		Set(purchase, "_colliderOffGreyOut", GreyOut(purchase.gameObject, "Buy"));
 		Set(purchase, "_labelPrice", Label(purchase.gameObject, "LabelPrice", ""));
 		Set(alert, "_buyPowerBoostsGroup", boosts);
+		AlertOK(go, boosts);
 		return go;
+	}
+
+	// The OK button of an alert's group: its tap calls the alert's GenericAlertGroup.OKClicked, which closes it.
+	static void AlertOK(GameObject alert, GameObject group)
+	{
+		Label(Message(group, "ButtonAlertOK", alert, "OKClicked"), "ButtonAlertOKLabel", "OK");
 	}
 
 	// A button's collider, grey-out sprite, background and label, as ColliderOffGreyOut switches them.
@@ -263,7 +269,9 @@ public static partial class Scenes
 		return greyOut;
 	}
 
-	static PurchaseDiamondsGUI PurchaseDiamonds(GameObject root)
+	// The diamond store: a button a pack, cancel, and the exchange rates written from the economy settings
+	// with the words of the coin and diamond template labels.
+	static PurchaseDiamondsGUI PurchaseDiamonds(GameObject root, EconomySettings economy)
 	{
 		var go = Child(root, "PurchaseDiamondsGUI");
 		var purchase = Add<PurchaseDiamondsGUI>(go);
@@ -274,6 +282,12 @@ public static partial class Scenes
 			Set(button, "_labelPrice", Label(button.gameObject, "LabelPrice", diamonds + " diamonds"));
 		}
 		Add<ButtonPurchaseDiamondsCancel>(LabelledChild(go, "ButtonPurchaseDiamondsCancel", "Cancel"));
+		var rates = Add<ConvertCurrencyDisplay>(go);
+		Set(rates, "_labelExchangeCoinsToDiamond", Label(go, "LabelExchangeCoinsToDiamond", ""));
+		Set(rates, "_labelExchangeDiamondToCoins", Label(go, "LabelExchangeDiamondToCoins", ""));
+		Set(rates, "_economySettings", economy);
+		Set(rates, "_coinsTextExample", Label(go, "LabelCoinsTextExample", "Coins"));
+		Set(rates, "_diamondsTextExample", Label(go, "LabelDiamondsTextExample", "Diamonds"));
 		go.SetActive(false);
 		return purchase;
 	}

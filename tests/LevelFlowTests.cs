@@ -127,6 +127,8 @@ public class LevelFlowTests : InLevelWithGUI
 		Assert.True(Shown("PausePanel"));
 		Click("ButtonOptions");
 		Assert.True(Shown("OptionsPanel") && !Shown("PausePanel"));
+		GameObject.Find("SliderEffects").GetComponent<UISlider>().sliderValue = 0.3f;
+		Assert.Equal(0.3f, SaveLoadHandler.Instance.EffectsVolume);
 		Click("ButtonOptionsInGameOK");
 		Assert.True(Shown("PausePanel") && !Shown("OptionsPanel"));
 		int screenshots = Application.Screenshots.Count;

@@ -1,5 +1,5 @@
-// The saved settings and progress, Google Play Games, Game Center and the social posts, the legal notice and
-// rate us, the graphics quality, through the start menu's options and the in-game screens (Scenes.Options.cs).
+// The saved settings, language and progress, Google Play Games, Game Center and the social posts, the legal
+// notice and rate us, the graphics quality, through the start menu's options and the in-game screens.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,33 +10,13 @@ public class OptionsTests : Play
 	{
 		if (PlayGameServices.isSignedIn()) PlayGameServices.signOut();
 		PlayGameServices.Requests.Clear();
-		Engine.SceneBuilder = name =>
-		{
-			if (name == Scenes.StartMenu) { Scenes.OptionsStartMenu(); Shop(); }
-			else { Scenes.Build(name); if (name == Scenes.InGame) Scenes.OptionsInGame(); }
-		};
 	}
 
-	// The items the shop sells, held by the ItemHandler kept from the start menu on.
-	static void Shop()
+	// The program starting (again) to its start menu; its level ends when its creeps are dead.
+	void Restart()
 	{
-		Engine.Deferred(() =>
-		{
-			var handler = Scenes.Add<ItemHandler>(new GameObject("ItemHandler"));
-			Scenes.Set(handler, "_startingCoins", 500);
-			Scenes.Set(handler, "_startingDiamonds", 20);
-			Scenes.Set(Scenes.Add<Item>(Scenes.Child(handler.gameObject, "Sword")), "_itemSlot", ItemSlot.Weapon);
-			Scenes.Set(Scenes.Add<Item>(Scenes.Child(handler.gameObject, "Shield")), "_itemSlot", ItemSlot.Shield);
-		});
-	}
-
-	// The program starting again: a fresh engine reading the PlayerPrefs file the earlier run wrote.
-	void Restart(string scene)
-	{
-		Engine.Reset();
-		PlayerPrefs.Folder = Folder;
-		Engine.LoadLevel(scene);
-		Engine.Step();
+		StartGame();
+		Engine.SceneBuilder = name => { Scenes.Build(name); if (name == Scenes.InGame) Scenes.OptionsInGame(); };
 	}
 
 	// The level played to its end: its creeps killed by the hero, then the level complete screen.
@@ -55,7 +35,7 @@ public class OptionsTests : Play
 	[Fact]
 	public void OptionsAreSavedAndComeBackAfterARestartWithAZeroVolumeMuted()
 	{
-		Restart(Scenes.StartMenu);
+		Restart();
 		Click("ButtonOptions");
 		Find<UISlider>("SliderMusic").sliderValue = 0f;
 		Find<UISlider>("SliderEffects").sliderValue = 0.3f;
@@ -64,7 +44,7 @@ public class OptionsTests : Play
 		Assert.Equal(0f, SoundsController.Instance.GetComponent<AudioSource>().volume);
 		Click("ButtonOptions");
 
-		Restart(Scenes.StartMenu);
+		Restart();
 		Assert.Equal(-1f, SaveLoadHandler.Instance.MusicVolume);
 		Assert.False(SaveLoadHandler.Instance.TutorialsOn);
 		Click("ButtonOptions");
@@ -75,19 +55,19 @@ public class OptionsTests : Play
 	[Fact]
 	public void ProgressIsSavedAndComesBackAfterARestartAndResettingDataWipesIt()
 	{
-		Restart(Scenes.StartMenu);
+		Restart();
 		ItemHandler shop = ItemHandler.Instance;
-		Item sword = shop.FindItemByName("Sword", ItemSlot.Weapon), shield = shop.FindItemByName("Shield", ItemSlot.Shield);
+		Item sword = shop.FindItemByName("Sword", ItemSlot.Weapon), shield = shop.FindItemByName("WoodenShield", ItemSlot.Shield);
 		Assert.True(shop.AttemptBuyItem(sword) && shop.AttemptBuyItem(shield) && shop.EquipItem(shield) && shop.AttemptBuyBoostsWithDiamonds());
 		PlayTheLevel();
 		float score = LevelControlInGame.Instance.LevelJustCompletedScore;
 		Assert.True(score > 0f);
 
-		Restart(Scenes.StartMenu);
+		Restart();
 		shop = ItemHandler.Instance;
 		sword = shop.FindItemByName("Sword", ItemSlot.Weapon);
-		shield = shop.FindItemByName("Shield", ItemSlot.Shield);
-		Assert.Equal(new[] { 500 - 200, 20 - 10, 15 }, new[] { shop.Coins, shop.Diamonds, shop.PowerBoosts });
+		shield = shop.FindItemByName("WoodenShield", ItemSlot.Shield);
+		Assert.Equal(new[] { 500 - 150, 20 - 10, 15 }, new[] { shop.Coins, shop.Diamonds, shop.PowerBoosts });
 		Assert.Equal(new[] { 1, 1 }, new[] { sword.NumPossessed, shield.NumPossessed });
 		Assert.Equal(new[] { ItemNewness.New, ItemNewness.Seen }, new[] { sword.NewNess, shield.NewNess });
 		Assert.True(shop.EquippedShield == shield && shop.EquippedWeapon == null);
@@ -103,35 +83,44 @@ public class OptionsTests : Play
 	}
 
 	[Fact]
-	public void SignInFailsOfflineAndASignedInPlayerHasPlayGamesUntilSigningOut()
+	public void ASignedInPlayerHasPlayGamesUntilSigningOutAndSigningInAgainFailsOffline()
 	{
-		Restart(Scenes.StartMenu);
-		Click("ButtonOptions");
-		Assert.False(Shown("ButtonPlayGameServices"));
-		Click("ButtonSignInOut");
-		Assert.Contains("Error: offline", Debug.Lines);
-		Assert.Equal("Sign In", Text("SignInOutLabel"));
-		Click("ButtonOptions");
-
 		PlayGameServices.SignInForTest("Ann");
+		Restart();
 		Click("ButtonOptions");
 		Assert.Equal("Sign Out", Text("SignInOutLabel"));
 		Assert.Equal("Ann", Text("GooglePlayLoginName"));
 		Click("ButtonShowGooglePlayAchievements");
 		Click("ButtonShowGooglePlayLeaderboards");
 		Click("ButtonPlayGameServices");
-		Assert.Equal(new[] { "authenticate", "showAchievements", "showLeaderboards", "showAchievements" }, PlayGameServices.Requests);
+		Assert.Equal(new[] { "showAchievements", "showLeaderboards", "showAchievements" }, PlayGameServices.Requests);
 
 		Click("ButtonSignInOut");
 		Assert.False(PlayGameServices.isSignedIn());
 		Assert.Equal("Sign In", Text("SignInOutLabel"));
 		Assert.False(Shown("ButtonPlayGameServices") || Shown("GooglePlayLoginName"));
+		Click("ButtonSignInOut");
+		Assert.Contains("Error: offline", Debug.Lines);
+		Assert.Equal("Sign In", Text("SignInOutLabel"));
+		Assert.False(Shown("ButtonPlayGameServices"));
+	}
+
+	[Fact]
+	public void TheFirstStartsLanguageIsKeptAfterARestart()
+	{
+		Application.systemLanguage = SystemLanguage.French;
+		Restart();
+		Assert.Equal("French", Localization.instance.currentLanguage);
+		Application.systemLanguage = SystemLanguage.German;
+		Restart();
+		Application.systemLanguage = SystemLanguage.English;
+		Assert.Equal("French", Localization.instance.currentLanguage);
 	}
 
 	[Fact]
 	public void TheLegalNoticeOpensAndClosesAndRateUsOpensTheStorePage()
 	{
-		Restart(Scenes.StartMenu);
+		Restart();
 		Click("ButtonOptions");
 		Click("ButtonLegal");
 		Assert.True(Shown("LegalGroup"));
@@ -144,7 +133,7 @@ public class OptionsTests : Play
 	[Fact]
 	public void ButtonSaveTestingSavesAtOnce()
 	{
-		Restart(Scenes.StartMenu);
+		Restart();
 		Click("ButtonOptions");
 		Assert.False(PlayerPrefs.HasKey("StutterOn") || PlayerPrefs.HasKey("Coins"));
 		Click("ButtonSaveTesting");
@@ -158,7 +147,7 @@ public class OptionsTests : Play
 		GameCenter.Requests.Clear();
 		Facebook.Requests.Clear();
 		Twitter.Requests.Clear();
-		Restart(Scenes.StartMenu);
+		Restart();
 		Click("ButtonOptions");
 		Click("ButtonShowGameCenter");
 		Assert.Equal(new[] { "showAchievements" }, GameCenter.Requests);
@@ -178,25 +167,18 @@ public class OptionsTests : Play
 	}
 
 	[Fact]
-	public void TheDeviceModelIsScoredIntoAGraphicsLevelThatTheSplashShowsAndMipMapBiasIsSet()
+	public void TheDeviceModelIsScoredIntoAGraphicsLevelThatTheSplashShowsAndTheGroundsMipMapBiasIsSet()
 	{
 		foreach (var (model, level) in new[] { ("samsung GT-I9505", "High"), ("SAMSUNG GALAXY S (GT-I9000M)", "Medium"), ("SAMSUNG GT-S5300", "Low"), ("NOBODY'S PHONE", "Medium") })
 		{
-			Engine.Reset();
 			SystemInfo.deviceModel = model;
-			UILabel label = null;
-			Engine.Deferred(() =>
-			{
-				label = Scenes.Label(new GameObject("GraphicsSplash"), "LabelGraphicsLevel", "");
-				Scenes.Set(Scenes.Add<GraphicsSplashGUI>(label.transform.parent.gameObject), "_labelGraphicsLevel", label);
-			});
-			Assert.Equal(level, label.text);
+			Restart();
+			Assert.Equal(level, Text("LabelGraphicsLevel"));
 		}
 		SystemInfo.deviceModel = "";
 
-		var rock = new GameObject("Rock", typeof(MeshRenderer));
-		rock.AddComponent<MipMapBiasSet>().bias = -0.5f;
-		Engine.Step();
-		Assert.Equal(new[] { -0.5f, -0.5f }, new[] { rock.renderer.material.mainTexture.mipMapBias, rock.renderer.material.GetTexture("_BumpMap").mipMapBias });
+		PlayTheLevel();
+		Material ground = GameObject.Find("Ground").renderer.material;
+		Assert.Equal(new[] { 0.5f, 0.5f }, new[] { ground.mainTexture.mipMapBias, ground.GetTexture("_BumpMap").mipMapBias });
 	}
 }

@@ -23,6 +23,16 @@ public abstract class Play : IDisposable
 		Debug.Lines.Clear();
 	}
 
+	// The program starting (again, on the PlayerPrefs an earlier start saved) with its expansion file, on
+	// to its start menu.
+	protected void StartGame()
+	{
+		PlayerPrefs.Folder = Folder;
+		Application.dataPath = "/sdcard/Android/obb/com.game/main.obb";
+		Scenes.Start();
+		Engine.Run(0.5f);
+	}
+
 	// A player's view: what is shown, a tap on a button (then a frame), a label's text.
 	protected static bool Shown(string name) { return GameObject.Find(name) != null; }
 	protected static void Click(string name)

@@ -126,6 +126,23 @@ public class TradeTests : InStartMenu
 		Assert.Equal(400, Items.Coins);
 		Assert.Equal(20, Items.Diamonds);
 		Assert.Equal(0, Find("ReaperScythe", ItemSlot.Weapon).NumPossessed);
+		Click("ButtonAlertOK");
+		Assert.False(Shown("NotEnoughMoneyGroup"));
+		Clean();
+	}
+
+	[Fact]
+	public void ReopenedDetailsShowOnlyWhatTheItemsCodeShows()
+	{
+		Menu();
+		Click("ButtonShop");
+		Buy("ButtonShowShields", "Wooden Shield");
+		Click("ButtonShowCostumes");
+		Open("Reaper");
+		Click("ButtonShowShields");
+		Open("Wooden Shield");
+		Assert.True(Shown("ButtonEquip"));
+		Assert.False(Shown("ButtonEquipCostume") || Shown("ButtonUnEquipCostume") || Shown("ButtonBuyRealMoney") || Shown("LabelCoin") || Shown("LabelDiamond"));
 		Clean();
 	}
 
@@ -239,6 +256,8 @@ public class BlessingAndMoneyTests : InStartMenu
 		Menu();
 		Click("ButtonPurchaseDiamondsStartMenu");
 		Assert.Equal("50 diamonds", Label("ButtonPurchaseDiamondsOK50/LabelPrice").text); // no price from the store
+		Assert.Equal(new[] { "10000 Coins = 1 Diamonds", "1 Diamonds = 10000 Coins" }, new[] { Text("LabelExchangeCoinsToDiamond"), Text("LabelExchangeDiamondToCoins") });
+		Assert.False(Shown("LabelCoinsTextExample") || Shown("LabelDiamondsTextExample"));
 		Click("ButtonPurchaseDiamondsOK50");
 		Assert.Equal(20, Items.Diamonds);
 		Assert.Equal("Purchasing Error", Label("LabelGeneric").text);

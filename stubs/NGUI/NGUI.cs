@@ -288,7 +288,8 @@ public class UILocalize : MonoBehaviour
 }
 
 // The language tables: the host fills `languages` (language -> key -> text) or calls Set, and may give
-// fonts per language (`fonts`, SetFont) with `defaultFont` for the others. Nothing is saved.
+// fonts per language (`fonts`, SetFont) with `defaultFont` for the others. The chosen language is kept in
+// PlayerPrefs ("Language") and read again on the next start.
 public class Localization : MonoBehaviour
 {
 	static Localization mInstance;
@@ -316,7 +317,11 @@ public class Localization : MonoBehaviour
 		}
 	}
 
-	void Awake() { if (mInstance == null) mInstance = this; }
+	void Awake()
+	{
+		if (mInstance == null) mInstance = this;
+		mLanguage = PlayerPrefs.GetString("Language", mLanguage);
+	}
 	void OnDestroy() { if (mInstance == this) mInstance = null; }
 
 	public string currentLanguage
@@ -326,6 +331,7 @@ public class Localization : MonoBehaviour
 		{
 			if (mLanguage == value) return;
 			mLanguage = value;
+			PlayerPrefs.SetString("Language", value);
 			foreach (UILocalize l in FindObjectsOfType<UILocalize>())
 				if (l.isActiveAndEnabled) l.Localize();
 		}
@@ -360,24 +366,19 @@ public class Localization : MonoBehaviour
 
 public static class NGUITools
 {
-	// Sets the object and every object beneath it active or inactive (children first when activating,
-	// so the whole branch wakes together).
+	// Switches the object itself, as NGUI 2.x does; turning on an object all of whose children are off turns
+	// them on too (and so on down), as a branch saved in the older, unnested active state comes on whole.
 	public static void SetActive(GameObject go, bool state)
 	{
 		if (go == null) return;
-		if (state)
-		{
-			foreach (Transform child in go.transform) SetActive(child.gameObject, true);
-			go.SetActive(true);
-		}
-		else
-		{
-			go.SetActive(false);
-			foreach (Transform child in go.transform) SetActive(child.gameObject, false);
-		}
+		go.SetActive(state);
+		if (!state) return;
+		foreach (Transform child in go.transform)
+			if (child.gameObject.activeSelf) return;
+		foreach (Transform child in go.transform) SetActive(child.gameObject, true);
 	}
 
-	// The same for the children (and theirs), leaving the object itself as it is.
+	// The same for each child, leaving the object itself as it is.
 	public static void SetActiveChildren(GameObject go, bool state)
 	{
 		if (go == null) return;
