@@ -1,8 +1,9 @@
 // The start: plays the Unity player's part. It loads the first scene, plays frames, answers
 // Application.LoadLevel by building the scene asked for, sends OnClick to the buttons named on the
-// command line, and prints the log, the language and the text of the active labels. --language=NAME is
-// the device's language (a SystemLanguage name; English when not given).
-//   dotnet run --project example -- [--no-obb] [--language=NAME] [ButtonName ...]
+// command line and plays the touches given among them (Touches: tap:X,Y hold:X,Y drag:X1,Y1:X2,Y2 wait:S),
+// and prints the log, the language, the text of the active labels and each actor's health and position.
+// --language=NAME is the device's language (a SystemLanguage name; English when not given).
+//   dotnet run --project example -- [--no-obb] [--language=NAME] [ButtonName | touch ...]
 using System;
 using System.Linq;
 using UnityEngine;
@@ -25,6 +26,13 @@ public static class Program
 		}
 		foreach (string button in args.Where(a => !a.StartsWith("--")))
 		{
+			if (button.Contains(':'))
+			{
+				Debug.Log("Touch " + button);
+				if (!Touches.Play(button)) { Debug.LogError("No such touch " + button); return 1; }
+				if (!button.StartsWith("wait:")) Engine.Run(1f);
+				continue;
+			}
 			GameObject go = GameObject.Find(button);
 			if (go == null) { Debug.LogError("No active button named " + button); return 1; }
 			Debug.Log("Click " + button);
@@ -35,6 +43,8 @@ public static class Program
 		Console.WriteLine("Language: " + Localization.instance.currentLanguage);
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 			Console.WriteLine("Label " + label.name + ": " + label.text);
+		foreach (Actor actor in UnityEngine.Object.FindObjectsOfType<Actor>())
+			Console.WriteLine("Actor " + actor.name + ": health " + actor.CurrentHealth + "/" + actor.TotalHealth + " at " + actor.transform.position + ", " + actor.State + ", power " + actor.Power + ", score " + actor.Score);
 		return 0;
 	}
 }

@@ -10,6 +10,7 @@ public static partial class Scenes
 	{
 		var settings = Add<GlobalSettings>(new GameObject("GlobalSettings"));
 		Set(settings, "_powerNeededForLevelArr", new[] { 0f, 100f, 250f, 500f });
+		Set(settings, "_heroSpeedMultFromPowerLevelArr", new[] { 1f, 1.1f, 1.2f, 1.3f });
 		var level = new GameObject("LevelControlInGame").AddComponent<LevelControlInGame>();
 		new GameObject("SpawnController").AddComponent<SpawnController>();
 		BuildSpellController();

@@ -1,12 +1,13 @@
 using UnityEngine;
+using System.Collections;
 
 /*
- *  The hero: the actor the player controls, of team A. It casts the spells, hooks, picks up what
- *  drops and triggers checkpoints and the end of the level.
+ *  The hero: the actor the player controls, of team A. It walks where the player taps (TouchInterpreter),
+ *  casts the spells, hooks, picks up what drops and triggers checkpoints and the end of the level.
  */
 
 public class HeroControl : Actor, ICanCastSpells, ICanFireBall, ICanFirewall, ICanHeal, ICanHook, IHookable, ICanTriggerEndLevel, ICanEquip,
-ICanPickupGold, ICanPickupItems
+ICanPickupGold, ICanPickupItems, ICanMove
 {
 	// SET
 	[SerializeField]
@@ -41,6 +42,10 @@ ICanPickupGold, ICanPickupItems
 	private float _mirrorImageCoolDownMult = 1f, _frostNovaCoolDownMult = 1f, _meteorCoolDownMult = 1f, _meteorStormCoolDownMult = 1f;
 	private float _globalSpellCoolDownMult = 1f;
 	private bool _weaponOverwritesCostume;
+
+	// what the player's touches set going
+	private Vector3 _moveDestination;
+	private float _fireBallReadyTime;
 
 	private static HeroControl _instance;
 	public static HeroControl Instance
@@ -95,6 +100,111 @@ ICanPickupGold, ICanPickupItems
 			MakeAdjustmentsForNewPowerLevel(powerLevel);
 		}
 	}
+
+	#region the player's actions
+	// ICanMove: the hero walks to the destination.
+	public void MoveToWaypoint(Vector3 destination)
+	{
+		if (!HasControlOverSelf())
+		{
+			return;
+		}
+		_moveDestination = destination;
+		AttemptState(ActorState.Moving);
+	}
+
+	// Walking, the hero's velocity is the level's move speed, as its power level and speed buffs make it, per
+	// second of each physics step (200 × 0.02 s: 4 m/s), until it reaches the destination.
+	protected override void EndFixedUpdateMoving()
+	{
+		if (_state != ActorState.Moving || rigidbody == null)
+		{
+			return;
+		}
+		Vector3 toDestination = _moveDestination - transform.position;
+		toDestination.y = 0f;
+		LevelControlInGame levelControlInGame = LevelControlInGame.Instance;
+		float[] speedMultArr = levelControlInGame.HeroSpeedMultFromPowerLevelArr;
+		float speedMult = speedMultArr != null && speedMultArr.Length > 0 ? speedMultArr[Mathf.Clamp(_powerLevel, 0, speedMultArr.Length - 1)] : 1f;
+		float speed = levelControlInGame.HeroBaseMoveSpeed * speedMult * _constrainedSpeedBuffTotal * Time.deltaTime;
+		float yVelocity = Mathf.Min(0f, rigidbody.velocity.y);
+		if (toDestination.magnitude <= speed * Time.deltaTime)
+		{
+			transform.position += toDestination;
+			rigidbody.velocity = Vector3.up * yVelocity;
+			AttemptState(ActorState.Idle);
+			return;
+		}
+		transform.LookAt(transform.position + toDestination);
+		rigidbody.velocity = toDestination.normalized * speed + Vector3.up * yVelocity;
+	}
+
+	protected override void Update()
+	{
+		if ((_state == ActorState.FinishingFireball && Time.time >= _fireBallReadyTime)
+		    || (_state == ActorState.FinishingFireWall && (SpellControlFireWall == null || SpellControlFireWall.FireWallCreatorGO == null)))
+		{
+			AttemptState(ActorState.Idle);
+		}
+	}
+
+	// The fire ball charges once its cool down is over.
+	public bool BeginChargingFireball()
+	{
+		if (!HasControlOverSelf() || Time.time < _fireBallReadyTime)
+		{
+			return false;
+		}
+		StopWalking();
+		AttemptState(ActorState.ChargingFireball);
+		return true;
+	}
+
+	// The charged fire ball flies at the target within the level's fire ball range, no more often than its
+	// cool down; held, its channel fraction is the part of the longest channel that it was held.
+	public void CastFireball(Vector3 target, float heldTime)
+	{
+		if (_state != ActorState.ChargingFireball || Time.time < _fireBallReadyTime)
+		{
+			return;
+		}
+		AttemptState(ActorState.FinishingFireball);
+		_fireBallReadyTime = Time.time + _fireBallCoolDown;
+		LevelControlInGame levelControlInGame = LevelControlInGame.Instance;
+		float channelFraction = Mathf.Clamp01(heldTime / _spellController.FireballMaxChannelDuration);
+		_spellController.CastFireball(new DataPackFireball(this, this, this, EnemyTeams, TotalDamage, 1f, DamageType.fire, this, GetCastPosition(), target,
+			channelFraction, levelControlInGame.FireBallRange, levelControlInGame.HeroProjectilesFindHeightWithRayCasts));
+	}
+
+	// The fire wall is laid from the first location along those that follow, as they are queued.
+	public void BeginFireWall(Queue locationQueue)
+	{
+		if (!HasControlOverSelf())
+		{
+			return;
+		}
+		StopWalking();
+		AttemptState(ActorState.ChargingFireWall);
+		SpellControlFireWall = _spellController.CastFireWall(new DataPackFirewall(this, this, this, EnemyTeams, TotalDamage, 1f, DamageType.fire, this,
+			locationQueue));
+	}
+
+	public void FinishFireWall()
+	{
+		if (_state == ActorState.ChargingFireWall)
+		{
+			AttemptState(ActorState.FinishingFireWall);
+		}
+	}
+
+	private void StopWalking()
+	{
+		if (_state == ActorState.Moving && rigidbody != null)
+		{
+			rigidbody.velocity = Vector3.up * rigidbody.velocity.y;
+		}
+	}
+	#endregion
 
 	public override Transform GetCastingHandTrans()
 	{

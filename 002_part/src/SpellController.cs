@@ -70,6 +70,12 @@ public class SpellController : MonoBehaviour
 		_buffsController = BuffsController.Instance;
 	}
 
+	// a held fire ball's channel fraction is the part of this that it was held
+	public float FireballMaxChannelDuration
+	{
+		get { return _fireballPrefab.GetComponent<Fireball> ().MaxChannelDuration; }
+	}
+
 	public void CastFireball ( DataPackFireball dataPackFireball )
 	{
 		dataPackFireball.SoundsController = _soundsController;

@@ -33,6 +33,7 @@ namespace UnityEngine
 			_fixedAccumulator = 0f;
 			Time.Reset();
 			Physics.Reset();
+			Input.touches = new Touch[0];
 			Application.loadedLevel = 0;
 			Application.loadedLevelName = "";
 		}

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's platform services, written for this project from the game's calls:
 // Application (LoadLevel answered by Engine.SceneBuilder; OpenURL and screenshots recorded), Screen,
-// PlayerPrefs kept in a file, Debug printing to the console, Handheld (movies recorded, none played).
+// PlayerPrefs kept in a file, Debug printing to the console, Handheld (movies recorded, none played),
+// Input (the touches of this frame, as the host feeds them).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,6 +41,22 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
+	}
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public struct Touch
+	{
+		public int fingerId;
+		public Vector2 position;
+		public TouchPhase phase;
+	}
+
+	// The touches on the screen this frame: the host sets them before it plays the frame.
+	public static class Input
+	{
+		public static Touch[] touches { get; set; } = new Touch[0];
+		public static int touchCount { get { return touches.Length; } }
+		public static Touch GetTouch(int index) { return touches[index]; }
 	}
 
 

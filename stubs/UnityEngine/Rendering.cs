@@ -95,6 +95,11 @@ namespace UnityEngine
 			float z = Mathf.Abs(p.z) < 1e-6f ? 1e-6f : p.z;
 			return new Vector3(Screen.width * 0.5f + p.x / z * Focal, Screen.height * 0.5f + p.y / z * Focal, p.z);
 		}
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			Vector3 origin = orthographic ? ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)) : transform.position;
+			return new Ray(origin, ScreenToWorldPoint(new Vector3(position.x, position.y, 1f)) - origin);
+		}
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
 			float x = position.x - Screen.width * 0.5f, y = position.y - Screen.height * 0.5f;
