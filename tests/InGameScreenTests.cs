@@ -108,6 +108,22 @@ public class InGameScreenTests : InLevelWithGUI
 	}
 
 	[Fact]
+	public void TheFireBallHoldTutorialsRewardIsPaidInCoinsIntoTheLevelsGoldThatTheHudShows()
+	{
+		int coins = ItemHandler.Instance.Coins;
+		var target = new GameObject("FireBallHoldTarget", typeof(SphereCollider)) { layer = Scenes.ActorLayer };
+		target.transform.position = new Vector3(0f, 1f, 6f);
+		target.AddComponent<FireBallHoldAnimatedKnockBackChecker>();
+		CastFireball(target.transform.position, 1f);
+		Engine.Run(1f);
+		Assert.True(target == null);
+		Assert.Equal("100", Text("BannerRewardNumber"));
+		Assert.Equal("100", Text("LabelGoldLevel"));
+		Assert.Equal(new[] { 100, coins + 100 }, new[] { ItemHandler.Instance.LevelGold, ItemHandler.Instance.Coins });
+		Assert.Equal(0f, Hero.Power);
+	}
+
+	[Fact]
 	public void CameraZonesMoveTheCameraFarGroupsSleepTheGUIScalesAndTheScreenFlashes()
 	{
 		Transform cam = Camera.main.transform;

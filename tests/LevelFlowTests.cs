@@ -47,7 +47,7 @@ public class LevelFlowTests : InLevelWithGUI
 		Assert.Equal(4f, Level.TossYMult);
 		Assert.Equal(2, Level.LivesPerDiamondUsed);
 		Assert.Equal(500f, TouchInterpreter.Instance.FireWallScreenThreshold);
-		Assert.Equal(2, PowerLevelController.Instance.GetPowerLevelForPower(100f));
+		Assert.Equal(1, PowerLevelController.Instance.GetPowerLevelForPower(100f)); // {0, 100, 250, 500}: level 1 at 100
 		// two lives: the first death costs one and the hero is back, the second shows the death screen
 		Assert.Equal(ActorState.Idle, Die());
 		Assert.Equal(ActorState.Corpse, Die());
@@ -105,9 +105,9 @@ public class LevelFlowTests : InLevelWithGUI
 	{
 		Kill(Creeps[0], Hero);
 		Assert.Equal(60f, Hero.Power);
-		Assert.Equal(1, Hero.PowerLevel);
+		Assert.Equal(0, Hero.PowerLevel); // under the 100 that level 1 needs
 		Kill(Creeps[1], Hero);
-		Assert.Equal(2, Hero.PowerLevel);
+		Assert.Equal(1, Hero.PowerLevel); // 120: over 100, under 250
 		Assert.Equal(40f, Hero.Score);
 		Assert.Equal(200f, Hero.DamageDealtThisLevel);
 		CompleteTheLevel();

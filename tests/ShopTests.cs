@@ -314,12 +314,18 @@ public class MenuOptionsTests : InStartMenu
 		Click("ButtonTutorialLetsOK");
 		Click("ButtonTutorialLetsEquipOK");
 		Assert.Equal("Sword", Label("LabelName").text);
+		Assert.False(Shown("TutorialLetsEquipFinishGroup")); // "Equipped!" waits for the equip
 		Click("ButtonEquip");
 		Click("ButtonBoostPower");
 		Click("ButtonBuyPowerBoostsWithDiamonds");
 		Click("ButtonTutorialLetsEquipFinishOK");
 		Assert.True(Shown("TutorialLetsUseBlessingsGroup"));
 		Click("ButtonTutorialLetsOK");
+		Click("ButtonBoostPower");
+		Click("ButtonBlessingInfoGroupCancel");
+		Assert.False(Shown("TutorialLetsUseBlessingsFinishGroup")); // "Blessed!" waits for a blessing used
+		Click("ButtonBoostPower");
+		Click("ButtonBlessingInfoGroupUseBlessing");
 		Click("ButtonTutorialLetsUseBlessingsFinishOK");
 		Assert.False(Shown("TutorialLetsUseBlessingsFinishGroup"));
 		foreach (string done in new[] { "TutorialLetsBuyDone", "TutorialLetsEquipDone", "TutorialLetsUseBlessingsDone" })

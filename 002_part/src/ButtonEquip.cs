@@ -25,9 +25,13 @@ public class ButtonEquip : MonoBehaviour
         {
             _itemHandler = ItemHandler.Instance;
         }
-        _itemHandler.EquipItem(_itemToEquip);
+        bool equipped = _itemHandler.EquipItem(_itemToEquip);
         _detailedItemDisplay.SetupDisplay(_itemToEquip);
         _guiItemsHandler.FillInCharacterStatsDisplay(true);
+        if (equipped && GuiActivateDeactivate.Instance != null)
+        {
+            GuiActivateDeactivate.Instance.ItemEquipped();
+        }
     }
 
 }

@@ -67,6 +67,9 @@ public class GuiActivateDeactivate : DetailedItemDisplayMaker
 	//tutorials asked for with the tutorial button run one after the other, done or not
 	private bool _replayingTutorials;
 
+	//the let's equip or let's use blessings finish group, shown once an item is equipped or a blessing used
+	private GameObject _tutorialFinishGroupWaitingForAct;
+
 	private static GuiActivateDeactivate _instance;
 	public static GuiActivateDeactivate Instance
 	{
@@ -189,6 +192,18 @@ public class GuiActivateDeactivate : DetailedItemDisplayMaker
 		}
 
 		TakeNumPossessedSnapshot();
+	}
+
+	//ButtonEquip calls this once an item is equipped
+	public void ItemEquipped()
+	{
+		ShowTutorialFinishGroupWaitingForAct(_tutorialLetsEquipFinishGroup);
+	}
+
+	//ItemHandler calls this once a blessing is used
+	public void BlessingUsed()
+	{
+		ShowTutorialFinishGroupWaitingForAct(_tutorialLetsUseBlessingsFinishGroup);
 	}
 
 	//shows again the items of the last category button tapped, as a tap on it would
@@ -573,7 +588,7 @@ public class GuiActivateDeactivate : DetailedItemDisplayMaker
 
 		case TutorialLetsOK.LetsUseBlessings:
 			NGUITools.SetActive(_tutorialLetsUseBlessingsGroup, false);
-			NGUITools.SetActive(_tutorialLetsUseBlessingsFinishGroup, true);
+			_tutorialFinishGroupWaitingForAct = _tutorialLetsUseBlessingsFinishGroup;
 			break;
 		}
 	}
@@ -610,7 +625,16 @@ public class GuiActivateDeactivate : DetailedItemDisplayMaker
 			PossibleItemClicked(_lastBoughtItem);
 		}
 
-		NGUITools.SetActive(_tutorialLetsEquipFinishGroup, true);
+		_tutorialFinishGroupWaitingForAct = _tutorialLetsEquipFinishGroup;
+	}
+
+	private void ShowTutorialFinishGroupWaitingForAct(GameObject finishGroup)
+	{
+		if (_tutorialFinishGroupWaitingForAct == finishGroup)
+		{
+			_tutorialFinishGroupWaitingForAct = null;
+			NGUITools.SetActive(finishGroup, true);
+		}
 	}
 
 	public void EndLetsEquipTutorial()
@@ -691,6 +715,7 @@ public class GuiActivateDeactivate : DetailedItemDisplayMaker
 	private void EndAllTutorialGroups()
 	{
 		TutorialLetsBuyTapBuyButtonActive = false;
+		_tutorialFinishGroupWaitingForAct = null;
 		NGUITools.SetActive(_tutorialLetsBuyGroup, false);
 		NGUITools.SetActive(_tutorialLetsBuyTapItemGroup, false);
 		NGUITools.SetActive(_tutorialLetsBuyTapBuyGroup, false);

@@ -417,6 +417,10 @@ public class ItemHandler : MonoBehaviour
 		_powerBoosts--;
 		_powerBoostsInUse++;
 		Save();
+		if (GuiActivateDeactivate.Instance != null)
+		{
+			GuiActivateDeactivate.Instance.BlessingUsed();
+		}
 		return true;
 	}
 
@@ -695,10 +699,16 @@ public class ItemHandler : MonoBehaviour
 			return 0;
 		}
 		_goldOnPickupables.Remove(pickupableGO);
+		AddLevelGold(gold);
+		return gold;
+	}
+
+	//gold the hero earned in the level (a pickup, a tutorial's reward): the level's and the player's
+	public void AddLevelGold(int gold)
+	{
 		_levelGold += gold;
 		_coins += gold;
 		Save();
-		return gold;
 	}
 
 	public Item CollectItemPickup(GameObject pickupableGO)

@@ -2,7 +2,7 @@ using UnityEngine;
 
 // Told by a PickupableGeneric the moment the hero touches it: the gold or item it carries goes to
 // ItemHandler (the level's loot and the player's purse), the level's loot display is updated and the
-// gold or item floats above the hero.
+// gold or item floats above the hero. Gold earned otherwise in the level takes the same way.
 public class ItemMoneyPickupController : MonoBehaviour
 {
 	private ItemHandler _itemHandler;
@@ -34,7 +34,19 @@ public class ItemMoneyPickupController : MonoBehaviour
 	public void PickupGold(GameObject pickupableGO)
 	{
 		FindHandlers();
-		int goldPickedUp = _itemHandler.CollectGoldPickup(pickupableGO);
+		ShowGoldGained(_itemHandler.CollectGoldPickup(pickupableGO));
+	}
+
+	// Gold earned without a pick-up (the fire ball hold tutorial's reward) goes where a pick-up's goes.
+	public void GainGold(int gold)
+	{
+		FindHandlers();
+		_itemHandler.AddLevelGold(gold);
+		ShowGoldGained(gold);
+	}
+
+	private void ShowGoldGained(int goldPickedUp)
+	{
 		if (goldPickedUp > 0 && _itemsMoneyGUIController != null)
 		{
 			_itemsMoneyGUIController.UpdateLevelGold(_itemHandler.LevelGold);

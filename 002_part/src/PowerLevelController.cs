@@ -28,17 +28,17 @@ public class PowerLevelController : MonoBehaviour
 		_instance = null;
 	}
 
-	// Entry i is the power at which power level i becomes power level i + 1 (ascending).
+	// Entry i is the power needed for power level i (ascending; level 0 needs none).
 	public void SetPowerNeededForLevelArr(float[] powerNeededForLevelArr)
 	{
 		_powerNeededForLevelArr = powerNeededForLevelArr != null ? powerNeededForLevelArr : new float[0];
 	}
 
-	// The power level an actor with this much power has: the number of thresholds it has reached.
+	// The power level an actor with this much power has: the highest one whose power it has reached.
 	public int GetPowerLevelForPower(float power)
 	{
 		int powerLevel = 0;
-		while (powerLevel < _powerNeededForLevelArr.Length && power >= _powerNeededForLevelArr[powerLevel])
+		while (powerLevel + 1 < _powerNeededForLevelArr.Length && power >= _powerNeededForLevelArr[powerLevel + 1])
 		{
 			powerLevel++;
 		}

@@ -7,7 +7,7 @@ using System.Collections.Generic;
  *  finger (scene GUI groups, e.g. TutorialDragAnimated) plays that; the power-level one shows the in-game
  *  GUI's animated power-level splashes; the others pop up the tutorials' help screen for that action
  *  through the in-game GUI (GUIActivateDeactivateInGame). Each shows once per level. The fire ball hold
- *  tutorial lasts until the charged fire ball has knocked its target back, and rewards the hero.
+ *  tutorial lasts until the charged fire ball has knocked its target back, and rewards the player with coins.
  */
 
 public class TutorialsController : MonoBehaviour
@@ -31,7 +31,7 @@ public class TutorialsController : MonoBehaviour
 	[SerializeField]
 	private AnimatedTutorial[] _animatedTutorialArr = new AnimatedTutorial[0];
 	[SerializeField]
-	private int _fireBallHoldTutorialReward = 100; // power given to the hero
+	private int _fireBallHoldTutorialReward = 100; // coins, paid into the level's gold
 
 	// INTERNAL
 	private List<TutorialPopup> _shownList = new List<TutorialPopup>();
@@ -109,23 +109,18 @@ public class TutorialsController : MonoBehaviour
 		return true;
 	}
 
-	// The hero's charged fire ball knocked the tutorial's target back: the tutorial is done, the hero gets the reward.
+	// The hero's charged fire ball knocked the tutorial's target back: the tutorial is done, its reward goes
+	// into the level's gold as a gold pick-up does.
 	public void EndFireBallHoldAnimatedTutorial()
 	{
 		if (_activeAnimatedTutorial != null && _activeAnimatedTutorial.TutorialPopup == TutorialPopup.FireBallHold)
 		{
 			EndAnimatedTutorial();
 		}
-		if (_fireBallHoldRewardGiven)
-		{
-			return;
-		}
-		LevelControlInGame levelControlInGame = LevelControlInGame.Instance;
-		HeroControl hero = levelControlInGame != null ? levelControlInGame.ControlledHero : HeroControl.Instance;
-		if (hero != null)
+		if (!_fireBallHoldRewardGiven)
 		{
 			_fireBallHoldRewardGiven = true;
-			hero.GainPower(_fireBallHoldTutorialReward);
+			ItemMoneyPickupController.Instance.GainGold(_fireBallHoldTutorialReward);
 		}
 	}
 
