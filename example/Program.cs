@@ -44,7 +44,7 @@ public static class Program
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 			Console.WriteLine("Label " + label.name + ": " + label.text);
 		foreach (Actor actor in UnityEngine.Object.FindObjectsOfType<Actor>())
-			Console.WriteLine("Actor " + actor.name + ": health " + actor.CurrentHealth + "/" + actor.TotalHealth + " at " + actor.transform.position + ", " + actor.State + ", power " + actor.Power + ", score " + actor.Score);
+			Console.WriteLine("Actor " + actor.name + ": health " + actor.CurrentHealth + "/" + actor.TotalHealth + " at " + actor.transform.position + ", " + actor.State + ", power " + actor.Power + " (level " + actor.PowerLevel + "), score " + actor.Score);
 		return 0;
 	}
 }
