@@ -1,5 +1,6 @@
 // The in-game scene: the level's settings and controllers, the spell and buff prefabs they hold,
-// the ground, the hero and a few creeps; the cameras, GUI and triggers (Scenes.Level.cs).
+// the ground, the hero and two creeps with their melee weapons; the cameras, GUI and triggers (Scenes.Level.cs)
+// and the level's objects (Scenes.LevelObjects.cs).
 using UnityEngine;
 
 public static partial class Scenes
@@ -10,6 +11,8 @@ public static partial class Scenes
 	{
 		var settings = Add<GlobalSettings>(new GameObject("GlobalSettings"));
 		Set(settings, "_powerNeededForLevelArr", new[] { 0f, 100f, 250f, 500f });
+		Set(settings, "_damageMultPerPowerLevelArrBurnAuraDefault", new[] { 1f });
+		Set(settings, "_damageMultPerPowerLevelArrLightningAuraDefault", new[] { 1f });
 		var level = new GameObject("LevelControlInGame").AddComponent<LevelControlInGame>();
 		new GameObject("SpawnController").AddComponent<SpawnController>();
 		BuildSpellController();
@@ -35,7 +38,8 @@ public static partial class Scenes
 	{
 		var creep = Body<NPCGeneric>(name, position);
 		Set(creep, "_healthPerPowerLevelArr", new[] { 100f });
-		Set(creep, "_damagePerPowerLevelArr", new[] { 10f });
+		Set(creep, "_damagePerPowerLevelArr", new[] { 20f });
+		MeleeWeapon(creep);
 		return creep;
 	}
 

@@ -96,7 +96,7 @@ public static partial class Scenes
 			Set(level, dialogue, label);
 		}
 
-		// tutorials: the help popup from triggers, the animated finger, the power-level splashes
+		// tutorials: the help popup from triggers, the animated finger and fire ball hold, the power-level splashes
 		Set(gui, "_guiTutorialsHandlerPrefab", TutorialsHandlerPrefab(gui.gameObject, "TutorialFromTriggerOKClicked"));
 		Set(gui, "_tutorialButtonsParent", Child(gui.gameObject, "TutorialButtonsParent").transform);
 		Set(gui, "_tutorialPicsParent", Child(gui.gameObject, "TutorialPicsParent").transform);
@@ -119,12 +119,18 @@ public static partial class Scenes
 		Set(finger, "_guiParent", tapToMove.transform);
 		Set(finger, "_animatedWorldSpaceReferenceGOName", "Hero");
 		tapToMove.SetActive(false);
-		var animated = System.Activator.CreateInstance(typeof(TutorialsController).GetNestedType("AnimatedTutorial", BindingFlags.NonPublic), true);
-		Set(animated, "_tutorialPopup", TutorialPopup.TapToMove);
-		Set(animated, "_animatedGUIGroup", tapToMove);
-		Set(animated, "_duration", 3f);
-		var animatedArr = System.Array.CreateInstance(animated.GetType(), 1);
-		animatedArr.SetValue(animated, 0);
+		// the fire ball hold tutorial's group stays until the held fire ball knocks its target back
+		var fireBallHold = Group(gui.gameObject, "TutorialFireBallHoldAnimated", "Hold to charge a fire ball");
+		var animatedType = typeof(TutorialsController).GetNestedType("AnimatedTutorial", BindingFlags.NonPublic);
+		var animatedArr = System.Array.CreateInstance(animatedType, 2);
+		foreach (var (i, tutorialPopup, group, duration) in new[] { (0, TutorialPopup.TapToMove, tapToMove, 3f), (1, TutorialPopup.FireBallHold, fireBallHold, 0f) })
+		{
+			var animated = System.Activator.CreateInstance(animatedType, true);
+			Set(animated, "_tutorialPopup", tutorialPopup);
+			Set(animated, "_animatedGUIGroup", group);
+			Set(animated, "_duration", duration);
+			animatedArr.SetValue(animated, i);
+		}
 		Set(tutorials, "_animatedTutorialArr", animatedArr);
 
 		// the level's triggers
@@ -132,36 +138,7 @@ public static partial class Scenes
 		Trigger<TriggerSecretFound>("TriggerSecretFound", SecretPosition);
 		Set(Trigger<TutorialTrigger>("TutorialTriggerFireWall", TutorialTriggerPosition), "_tutorialPopup", TutorialPopup.FireWall);
 		Trigger<EndLevelTrigger>("EndLevelTrigger", EndPosition);
-	}
-
-	public static readonly Vector3 PortalPosition = new Vector3(-20f, 0f, 20f), DefendPointPosition = new Vector3(-20f, 0f, 10f),
-		WavesBeginPosition = new Vector3(-10f, 0f, 10f);
-
-	// What a defend level adds: the pathfinding graph, a spawn portal whose first wave is one creep, the
-	// point to defend and the trigger that lets the waves begin.
-	public static SpawnPortal BuildDefend()
-	{
-		Add<AstarPath>(new GameObject("AstarPath"));
-		var minion = Creep("Minion", Vector3.zero);
-		Engine.Prefab(minion.gameObject);
-		var go = new GameObject("SpawnPortal", typeof(BoxCollider)) { layer = ActorLayer };
-		go.transform.position = PortalPosition;
-		var spawnPoint = Child(go, "SpawnPoint");
-		spawnPoint.transform.localPosition = new Vector3(0f, 0f, -2f);
-		var portal = go.AddComponent<SpawnPortal>();
-		Set(portal, "_spawnPointGO", spawnPoint);
-		Set(portal, "_localMaxMinionsPerPowerLevelArr", new[] { 4 });
-		Set(portal, "_portalHealthPerPowerLevelArr", new[] { 200f });
-		foreach (string minionArr in new[] { "Health", "Damage", "SpeedMult" })
-		{
-			Set(portal, "_minionGlobalOverride" + minionArr + "PerPowerLevel", true);
-			Set(portal, "_minion" + minionArr + "PerPowerLevelArr", new[] { minionArr == "Health" ? 50f : minionArr == "Damage" ? 5f : 1f });
-		}
-		Set(portal, "_wave01", new[] { minion.gameObject });
-		Set(portal, "_wave01DelaysArr", new[] { 0.5f });
-		Trigger<DefendPointTrigger>("DefendPointTrigger", DefendPointPosition);
-		Trigger<DefendWavesBeginTrigger>("DefendWavesBeginTrigger", WavesBeginPosition);
-		return portal;
+		BuildLevelObjects();
 	}
 
 	static void BuildPauseMenu(GUIActivateDeactivateInGame gui, GameObject hud)

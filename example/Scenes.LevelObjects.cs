@@ -1,23 +1,50 @@
-// The objects a level places besides its actors: the walk graph, power-ups, breakables, boulders,
-// traps, spawn portals, chests, the loot's pick-ups, aggro groups and orbiting platforms; each built
-// with the serialized fields its scene or prefab holds. Build them inside Engine.Deferred, as a scene
-// load does, so that Awake sees them set.
+// The objects the in-game level places besides its hero, creeps and triggers, each once, along a detour
+// south of the start and out of reach of it: the walk graph, power-up, breakable and tree, boulders,
+// trap, the spawn portal with the defend point and its waves' trigger, chest, aggro group, orbiting
+// platform, the camera zone, music, announcement and cut-scene triggers, the tap-to-move and fire ball
+// hold tutorials, and the group whose creeps' deaths complete the level; each built with the serialized
+// fields its scene or prefab holds.
 using System;
 using Pathfinding;
 using UnityEngine;
 
 public static partial class Scenes
 {
-	// The level's walk graph: a grid of nodes of 1 m around the origin.
-	public static AstarPath Graph(int size = 100)
+	public static readonly Vector3 PortalPosition = new Vector3(-40f, 0f, -40f), DefendPointPosition = new Vector3(-40f, 0f, -30f),
+		WavesBeginPosition = new Vector3(-28f, 0f, -30f);
+
+	static void BuildLevelObjects()
 	{
 		var astar = Add<AstarPath>(new GameObject("A*"));
-		astar.graphs = new NavGraph[] { new GridGraph(size, size, 1f, Vector3.zero) };
-		return astar;
+		astar.graphs = new NavGraph[] { new GridGraph(100, 100, 1f, Vector3.zero) };
+
+		Set(Trigger<TutorialTrigger>("TutorialTriggerTapToMove", new Vector3(0f, 0f, -20f)), "_tutorialPopup", TutorialPopup.TapToMove);
+		Set(Trigger<TutorialTrigger>("TutorialTriggerFireBallHold", new Vector3(-10f, 0f, -20f)), "_tutorialPopup", TutorialPopup.FireBallHold);
+		Solid("FireBallHoldTarget", new Vector3(-10f, 1f, -28f), new Vector3(1f, 2f, 1f)).AddComponent<FireBallHoldAnimatedKnockBackChecker>();
+		PowerUp("Armor", 50f, 3f, new Vector3(10f, 0f, -20f));
+		Chest(new Vector3(20f, 0f, -20f), 2, 1);
+		Breakable(new Vector3(19.5f, 0f, -21.5f), ImpactOnGraph.Obstacle, 20f);
+		Tree(new Vector3(30f, 0f, -30f), ImpactOnGraph.Obstacle, 25f);
+		Pedestal(Boulder("Boulder", new Vector3(0f, 0f, -40f), "OnDamage", 20f));
+		Boulder("LurkingBoulder", new Vector3(-20f, 0f, -45f), "TargetInRange", 0f);
+		BoulderSpawner(new Vector3(-45f, 0f, 40f), 2f);
+		Trap(new Vector3(40f, 0f, -25f), TrapTimedAttackType.GenericProjectile);
+		Portal();
+		AggroGroup(Creep("GroupCreep", new Vector3(25f, 0f, 30f)), Creep("GroupCreep", new Vector3(35f, 0f, 35f)));
+		Platform(new Vector3(40f, 0.5f, 10f), 90f);
+		var rider = Creep("Rider", new Vector3(43f, 1f, 10f));
+		rider.AggroRange = 8f;
+		Set(rider, "_ragDollPrefab", RagDoll());
+
+		CameraZone(new Vector3(10f, 0f, 25f));
+		Set(Trigger<MusicTrigger>("MusicTrigger", new Vector3(-10f, 0f, 25f)), "_backGroundMusic", BackGroundMusic.BossFightJackal);
+		Set(Trigger<TriggerAnnouncement>("TriggerAnnouncement", new Vector3(20f, 0f, -10f)), "_announcementText", "The bridge is out");
+		Trigger<CutSceneTrigger>("CutSceneTrigger", new Vector3(0f, 0f, 25f));
+		Set(Add<LevelCompleteGroup>(new GameObject("BossGroup")), "_levelCompleteNPCArr", UnityEngine.Object.FindObjectsOfType<NPCGeneric>());
 	}
 
 	// Sets a serialized field of an enum type the class keeps private, by the value's name.
-	public static void SetEnum(object target, string field, string value)
+	static void SetEnum(object target, string field, string value)
 	{
 		Type type = Get<object>(target, field).GetType();
 		Set(target, field, Enum.Parse(type, value));
@@ -40,76 +67,62 @@ public static partial class Scenes
 		return go;
 	}
 
-	public static PowerUpGeneric PowerUp(string buffType, float bonus, float duration, Vector3 position)
+	static void PowerUp(string buffType, float bonus, float duration, Vector3 position)
 	{
 		var powerUp = Add<PowerUpGeneric>(Trigger("PowerUp" + buffType, position + Vector3.up, 0.5f));
 		SetEnum(powerUp, "buffType", buffType);
 		Set(powerUp, "_bonus", bonus);
 		Set(powerUp, "_duration", duration);
-		return powerUp;
 	}
 
-	// An aura as the actor's equipment puts it on: a trigger sphere riding on the actor.
-	public static T Aura<T>(Actor actor, float radius) where T : AuraGeneric
+	// The wielder's weapon: a trigger box held before it, solid only while it is swung.
+	static void MeleeWeapon(NPCGeneric wielder)
 	{
-		var go = Trigger(typeof(T).Name, actor.transform.position + Vector3.up, radius);
-		go.transform.parent = actor.transform;
-		var aura = go.AddComponent<T>();
-		aura.Actor = actor;
-		aura.DamageMultPerPowerLevelArr = new[] { 1f };
-		return aura;
-	}
-
-	// The wielder's weapon: a trigger box held before it.
-	public static KnockBackMeleeAttackWeapon MeleeWeapon(Actor wielder)
-	{
-		var go = new GameObject("Weapon");
-		go.transform.parent = wielder.transform;
+		var go = Child(wielder.gameObject, "Weapon");
 		go.transform.localPosition = new Vector3(0f, 1f, 1.5f);
 		var box = go.AddComponent<BoxCollider>();
 		box.size = new Vector3(3f, 2f, 2f);
 		box.isTrigger = true;
-		return go.AddComponent<KnockBackMeleeAttackWeapon>();
+		box.enabled = false;
+		Set(wielder, "_meleeWeapon", go.AddComponent<KnockBackMeleeAttackWeapon>());
 	}
 
-	// A barrel or crate: a box with a kinematic body that marks the graph while it stands.
-	public static BreakableNoReplace Breakable(Vector3 position, ImpactOnGraph impact, float damageToBreak)
+	// A barrel: a box with a kinematic body that marks the graph while it stands.
+	static void Breakable(Vector3 position, ImpactOnGraph impact, float damageToBreak)
 	{
 		var go = Solid("Breakable", position + Vector3.up * 0.5f, Vector3.one);
 		go.AddComponent<Rigidbody>();
 		var breakable = go.AddComponent<BreakableNoReplace>();
 		Set(breakable, "_initialImpactOnGraph", impact);
 		Set(breakable, "_damageRequiredToBreak", damageToBreak);
-		return breakable;
 	}
 
-	// A tree standing whole until it breaks into its fallen trunk (the BreakablePost prefab).
-	// A trunk that stays is an obstacle on the graph where it lies.
-	public static BreakablePre Tree(Vector3 position, ImpactOnGraph impact, float onHitDamage, bool fadeOut)
+	// A tree standing whole until it breaks into its fallen trunk (the BreakablePost prefab), which stays
+	// as an obstacle on the graph where it lies.
+	static void Tree(Vector3 position, ImpactOnGraph impact, float onHitDamage)
 	{
 		var post = Engine.Prefab(new GameObject("Trunk", typeof(BoxCollider), typeof(Rigidbody)));
 		((BoxCollider)post.collider).size = new Vector3(1f, 4f, 1f);
 		((BoxCollider)post.collider).center = Vector3.up * 2f;
 		Set(post.AddComponent<BreakablePost>(), "_useSecondaryColliderMassive", false);
-		if (!fadeOut) post.AddComponent<HandleGraphAndRushKnockBack>();
+		post.AddComponent<HandleGraphAndRushKnockBack>();
 		var go = Solid("Tree", position, new Vector3(1f, 4f, 1f));
 		((BoxCollider)go.collider).center = Vector3.up * 2f;
 		var tree = go.AddComponent<BreakablePre>();
 		Set(tree, "_breakablePostPrefab", post);
 		Set(tree, "_initialImpactOnGraph", impact);
 		Set(tree, "_onHitDamage", onHitDamage);
-		Set(tree, "_fadeOutAfterBreak", fadeOut);
+		Set(tree, "_fadeOutAfterBreak", false);
 		Set(tree, "_breakOnDamage", true);
 		Set(tree, "_damageToBreak", 10f);
 		Set(tree, "_useKnockBackForcesFromImpact", true);
 		Set(tree, "_postBreakImpactOnGraphImmoveables", ImpactOnGraph.Obstacle);
-		return tree;
 	}
 
 	// A boulder on the boulder layer, with the trigger that finds what it rolls into.
-	public static RollingBoulder Boulder(Vector3 position, string initiateCondition, float damage)
+	static RollingBoulder Boulder(string name, Vector3 position, string initiateCondition, float damage)
 	{
-		var go = new GameObject("Boulder") { layer = 15 };
+		var go = new GameObject(name) { layer = 15 };
 		go.transform.position = position + Vector3.up;
 		go.AddComponent<SphereCollider>().radius = 1f;
 		go.AddComponent<Rigidbody>();
@@ -127,27 +140,25 @@ public static partial class Scenes
 		return boulder;
 	}
 
-	public static RollingBoulderPedestal Pedestal(RollingBoulder boulder)
+	static void Pedestal(RollingBoulder boulder)
 	{
 		var go = Solid("Pedestal", boulder.transform.position - Vector3.up, new Vector3(2f, 0.2f, 2f));
-		var pedestal = go.AddComponent<RollingBoulderPedestal>();
-		Set(pedestal, "_rollingBoulder", boulder);
-		return pedestal;
+		Set(go.AddComponent<RollingBoulderPedestal>(), "_rollingBoulder", boulder);
 	}
 
-	public static RollingBoulderSpawner BoulderSpawner(Vector3 position, float interval)
+	static void BoulderSpawner(Vector3 position, float interval)
 	{
-		var prefab = Boulder(position, "OnDamage", 0f).gameObject;
+		var prefab = Boulder("SpawnedBoulder", position, "OnDamage", 0f).gameObject;
 		Engine.Prefab(prefab);
 		var spawner = Add<RollingBoulderSpawner>(new GameObject("BoulderSpawner"));
 		spawner.transform.position = position + Vector3.up;
 		Set(spawner, "_boulderPrefab", prefab);
 		Set(spawner, "_spawnInterval", interval);
-		return spawner;
 	}
 
-	// A trap post: an actor of the creeps' team that attacks the nearest enemy in range.
-	public static TrapTimedAttack Trap(Vector3 position, TrapTimedAttackType attackType, bool targettable)
+	// A trap post: an actor of the creeps' team that attacks the nearest enemy in range (10 m: the range is
+	// taken as a squared one); targettable, so that the level's enemies can all be killed.
+	static void Trap(Vector3 position, TrapTimedAttackType attackType)
 	{
 		var go = new GameObject("Trap") { layer = ActorLayer };
 		go.transform.position = position;
@@ -163,64 +174,60 @@ public static partial class Scenes
 		Set(trap, "_friendlyFire", false);
 		Set(trap, "_damagePerPowerLevelArr", new[] { 10f });
 		Set(trap, "_healthPerPowerLevelArr", new[] { 50f });
-		Set(trap, "_invincibleUntargettable", !targettable);
-		return trap;
+		Set(trap, "_invincibleUntargettable", false);
 	}
 
-	// A portal that spawns the creep prefab at its spawn point.
-	public static SpawnPortal Portal(Vector3 position, int maxMinions, float cooldown)
+	// The spawn portal: it spawns the creep prefab at its spawn point toward the hero who comes near, and,
+	// the level holding a defend point, its waves make for that point once the hero walks into the waves'
+	// trigger; its creeps turn only on an enemy close by.
+	static void Portal()
 	{
 		var minion = Creep("Minion", Vector3.zero);
 		Engine.Prefab(minion.gameObject);
-		var go = new GameObject("Portal") { layer = ActorLayer };
-		go.transform.position = position;
+		var go = new GameObject("SpawnPortal") { layer = ActorLayer };
+		go.transform.position = PortalPosition;
 		((BoxCollider)go.AddComponent(typeof(BoxCollider))).size = new Vector3(2f, 3f, 2f);
 		var spawnPoint = Child(go, "SpawnPoint");
-		spawnPoint.transform.localPosition = new Vector3(0f, 0f, -2.5f);
+		spawnPoint.transform.localPosition = new Vector3(0f, 0f, 2f);
 		var portal = go.AddComponent<SpawnPortal>();
 		Set(portal, "_npcsToSpawnPrefabs", new[] { minion.gameObject });
 		Set(portal, "_spawnPointGO", spawnPoint);
-		Set(portal, "_spawnCooldown", cooldown);
-		Set(portal, "_spawnAggroRange", 20f);
-		Set(portal, "_localMaxMinionsPerPowerLevelArr", new[] { maxMinions });
+		Set(portal, "_spawnCooldown", 0.5f);
+		Set(portal, "_spawnAggroRange", 15f);
+		Set(portal, "_minionAggroRange", 8f);
+		Set(portal, "_localMaxMinionsPerPowerLevelArr", new[] { 2 });
 		Set(portal, "_portalHealthPerPowerLevelArr", new[] { 100f });
-		Set(portal, "_minionGlobalOverrideHealthPerPowerLevel", true);
+		foreach (string minionArr in new[] { "Health", "Damage", "SpeedMult" })
+		{
+			Set(portal, "_minionGlobalOverride" + minionArr + "PerPowerLevel", true);
+		}
 		Set(portal, "_minionHealthPerPowerLevelArr", new[] { 40f, 80f });
-		Set(portal, "_minionGlobalOverrideDamagePerPowerLevel", true);
 		Set(portal, "_minionDamagePerPowerLevelArr", new[] { 5f });
-		Set(portal, "_minionGlobalOverrideSpeedMultPerPowerLevel", true);
 		Set(portal, "_minionSpeedMultPerPowerLevelArr", new[] { 1f });
 		Set(portal, "_wave01", new[] { minion.gameObject, minion.gameObject });
 		Set(portal, "_wave01DelaysArr", new[] { 0.5f, 1f });
-		return portal;
+		Set(portal, "_wave02", new[] { minion.gameObject });
+		Set(portal, "_wave02DelaysArr", new[] { 0.5f });
+		Trigger<DefendPointTrigger>("DefendPointTrigger", DefendPointPosition);
+		Trigger<DefendWavesBeginTrigger>("DefendWavesBeginTrigger", WavesBeginPosition);
 	}
 
-	// A defend level's point the creeps go for, and the trigger the hero walks into to begin the waves.
-	public static DefendPointTrigger DefendPoint(Vector3 position)
+	static void Chest(Vector3 position, int goldHeaps, int items)
 	{
-		return Add<DefendPointTrigger>(Trigger("DefendPoint", position, 1f));
-	}
-	public static DefendWavesBeginTrigger WavesBegin(Vector3 position)
-	{
-		return Add<DefendWavesBeginTrigger>(Trigger("DefendWavesBegin", position, 1f));
-	}
-
-	public static Chest Chest(Vector3 position, int goldHeaps, int items)
-	{
-		var go = Trigger("Chest", position + Vector3.up * 0.5f, 0.6f);
-		var chest = go.AddComponent<Chest>();
+		var chest = Trigger("Chest", position + Vector3.up * 0.5f, 0.6f).AddComponent<Chest>();
 		Set(chest, "_numGoldHeapsToDrop", goldHeaps);
 		Set(chest, "_numItemsToDrop", items);
-		return chest;
 	}
 
 	// The player's ItemHandler as the start menu leaves it: its items, and the pick-ups that drop. A
 	// pick-up's sparkle and its zoom to the HUD are effects; the zoom's clip calls the pick-up back.
-	public static ItemHandler Loot(params string[] itemNames)
+	// Kept from level to level, it gets the level's items once.
+	static ItemHandler Loot(params string[] itemNames)
 	{
 		var handler = UnityEngine.Object.FindObjectOfType<ItemHandler>() ?? Add<ItemHandler>(new GameObject("ItemHandler"));
 		foreach (string itemName in itemNames)
 		{
+			if (handler.transform.Find(itemName) != null) continue;
 			var item = Add<Item>(Child(handler.gameObject, itemName));
 			Set(item, "_name", itemName);
 			Set(item, "_uiSprite", Add<UISprite>(Child(item.gameObject, "Icon")));
@@ -245,17 +252,19 @@ public static partial class Scenes
 		return go;
 	}
 
-	// The HUD's loot display: the level's gold and the items picked up.
-
-	public static AggroGroup AggroGroup(params NPCGeneric[] members)
+	static void AggroGroup(params NPCGeneric[] members)
 	{
 		var group = new GameObject("AggroGroup");
-		foreach (NPCGeneric member in members) member.transform.parent = group.transform;
-		return group.AddComponent<AggroGroup>();
+		foreach (NPCGeneric member in members)
+		{
+			member.AggroRange = 8f;
+			member.transform.parent = group.transform;
+		}
+		group.AddComponent<AggroGroup>();
 	}
 
 	// A kinematic platform turning about its centre, marking the graph where it lies.
-	public static OrbitingPlatform Platform(Vector3 position, float degreesPerSecond)
+	static void Platform(Vector3 position, float degreesPerSecond)
 	{
 		var go = Solid("Platform", position, new Vector3(8f, 1f, 8f), TerrainLayer);
 		go.AddComponent<Rigidbody>().isKinematic = true;
@@ -263,11 +272,10 @@ public static partial class Scenes
 		Set(platform, "rotationDirectonSpeed", new Vector3(0f, degreesPerSecond, 0f));
 		Set(platform, "_rbToOrbit", go.rigidbody);
 		Set(platform, "_graphColliderArr", new[] { (BoxCollider)go.collider });
-		return platform;
 	}
 
 	// A ragdoll prefab: a pelvis and a chest with bodies, as RagDollCreatorCustom makes them.
-	public static GameObject RagDoll()
+	static GameObject RagDoll()
 	{
 		var go = Engine.Prefab(new GameObject("RagDoll"));
 		var control = go.AddComponent<RagDollControl>();
@@ -281,5 +289,20 @@ public static partial class Scenes
 		chest.AddComponent<Rigidbody>();
 		control.Chest = chest;
 		return go;
+	}
+
+	// A camera zone: inside it the camera moves from the zone's zero point to a nearer view, and back to the
+	// hero's usual view (the main camera's offset) on leaving.
+	static void CameraZone(Vector3 position)
+	{
+		var trigger = Trigger<CameraMiniTransitionTrigger>("CameraZone", position);
+		trigger.transform.parent = new GameObject("CameraZoneParent").transform;
+		Transform zero = Child(trigger.gameObject, "Zero").transform, near = Child(trigger.gameObject, "Near").transform;
+		Transform back = Child(trigger.gameObject, "Back").transform;
+		near.position = zero.position + new Vector3(0f, 6f, -4f);
+		back.position = zero.position + new Vector3(0f, 12f, -10f);
+		Set(trigger, "_zeroPosition", zero);
+		Set(trigger, "_newPosition", near);
+		Set(trigger, "_returnPosition", back);
 	}
 }

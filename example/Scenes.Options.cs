@@ -1,7 +1,6 @@
 // The options and services pieces of the menus, built from the game's classes: the start menu's options panel
 // (volume sliders, tutorials and stutter toggles, Google Play Games sign-in with its Play Games button and
-// popout, Game Center, legal notice, rate us, reset data, save testing), and in the in-game scene the level
-// complete screen with its post-score popup and the pause menu with its screenshot popup.
+// popout, Game Center, legal notice, rate us, reset data, save testing).
 using UnityEngine;
 
 public static partial class Scenes
@@ -78,11 +77,5 @@ public static partial class Scenes
 		var toggle = Add<T>(go);
 		Set(toggle, "_onOffLabel", label);
 		Set(toggle, "_uiLocalize", Add<UILocalize>(label.gameObject));
-	}
-
-	// Into the loaded in-game scene: the level ends when its creeps are dead (LevelCompleteGroup).
-	public static void OptionsInGame()
-	{
-		Engine.Deferred(() => Set(Add<LevelCompleteGroup>(new GameObject("LevelCompleteGroup")), "_levelCompleteNPCArr", Object.FindObjectsOfType<NPCGeneric>()));
 	}
 }

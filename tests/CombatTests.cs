@@ -2,7 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The in-game scene, with its hero at the origin and two creeps ahead of it.
+// The in-game scene the program loads, with its hero at the origin, two creeps ahead of it and the
+// level's objects out of their reach.
 public abstract class InLevel : Play
 {
 	protected HeroControl Hero;
@@ -10,19 +11,35 @@ public abstract class InLevel : Play
 
 	protected InLevel()
 	{
+		Load(() => { });
+	}
+
+	// The level loaded, tune changing its objects' settings before they wake (as another level's scene would hold them).
+	protected void Load(System.Action tune)
+	{
+		Engine.SceneBuilder = name => { Scenes.Build(name); if (name == Scenes.InGame) tune(); };
 		Engine.LoadLevel(Scenes.InGame);
 		Engine.Step();
 		Hero = HeroControl.Instance;
-		Creeps = Object.FindObjectsOfType<NPCGeneric>();
+		Creeps = Named<NPCGeneric>("Creep");
 	}
 
 	protected NPCGeneric Creep { get { return Creeps[0]; } }
+	protected NPCGeneric OtherCreep { get { return Creeps[1]; } }
 
 	protected void CastFireball(Vector3 at, float channelFraction, float maxDistance = 50f)
 	{
 		SpellController.Instance.CastFireball(new DataPackFireball(Hero, Hero, Hero, Hero.EnemyTeams, Hero.TotalDamage, 1f, DamageType.fire,
 			Hero, Hero.GetCastPosition(), at, channelFraction, maxDistance, false));
 	}
+
+	protected void Walk(Vector3 position) { Hero.transform.position = position; Engine.Run(0.1f); }
+	protected static void RunUntil(System.Func<bool> done, float seconds) { for (float t = 0f; t < seconds && !done(); t += 0.02f) Engine.Step(); }
+	protected static T[] Named<T>(string name) where T : Component { return All<T>().Where(c => c.name == name).ToArray(); }
+	protected static Vector3 Position(string name) { return GameObject.Find(name).transform.position; }
+	protected static bool Walkable(Vector3 position) { return AstarPath.active.GetNearest(position, null).node.walkable; }
+	protected static void Hit(ITakeDamage target, float damage) { target.TakeDamage(HeroControl.Instance, damage, DamageType.normal, HeroControl.Instance, Vector3.zero); }
+	protected static T[] All<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
 }
 
 public class CombatTests : InLevel
@@ -116,6 +133,7 @@ public class MoreSpellTests : InLevel
 	public void AnExplosionGrowsIntoTheCreepsAndDamagesEnemiesOnly()
 	{
 		Hero.transform.position = new Vector3(1f, 0f, 12f);
+		Creeps[0].AggroRange = Creeps[1].AggroRange = 0f;
 		SpellController.Instance.CastDelayedExplosion(new DataPackGenericExplosion(Hero, Hero, Hero, Hero.EnemyTeams, 40f, 1f, DamageType.normal,
 			new Vector3(0f, 1f, 13f), 10f, 6f));
 		Engine.Run(1f);
@@ -286,5 +304,37 @@ public class ColliderInfoTests : InLevel
 		var ground = new ColliderInfo(GameObject.Find("Ground").collider);
 		Assert.Null(ground.ITakeDamage);
 		Assert.Null(ground.IKnockBackable);
+	}
+}
+
+public class KnockBackTests : InLevel
+{
+	[Fact]
+	public void AKnockedBackCreepRecoversAndWalksAgainItsLabelGoesAndAnImmuneHeroStandsFast()
+	{
+		var label = Scenes.Child(Scenes.Child(Creep.gameObject, "LabelAnchor"), "CreepLabel").AddComponent<HoveringLabel>();
+		Scenes.Set(label, "_actor", Creep);
+		Creep.CurrentTarget = Hero;
+		Engine.Step();
+		Creep.GetKnockedBack(Hero.transform.position, 10f, 2f);
+		Assert.Equal(ActorState.BeingKnockedBack, Creep.State);
+		Engine.Step();
+		Assert.True(label == null);
+		RunUntil(() => Creep.State != ActorState.BeingKnockedBack, 3f);
+		Assert.Equal(ActorState.RecoveringFromKnockBack, Creep.State);
+		Vector3 landed = Creep.transform.position;
+		Engine.Run(0.4f);
+		Assert.InRange(Vector3.Distance(landed, Creep.transform.position), 0f, 0.1f);
+		Engine.Run(0.3f);
+		Assert.Equal(ActorState.Moving, Creep.State);
+		Assert.True(Creep.transform.position.z < landed.z);
+
+		// an item's knock-back immunity: nothing knocks the hero back
+		Hero.GrantKnockBackImmunity();
+		Vector3 standing = Hero.transform.position;
+		Hero.GetKnockedBack(Creep.transform.position, 10f, 2f);
+		Engine.Run(0.2f);
+		Assert.Equal(ActorState.Idle, Hero.State);
+		Assert.Equal(standing, Hero.transform.position);
 	}
 }

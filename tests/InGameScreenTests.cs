@@ -8,8 +8,7 @@ public class InGameScreenTests : InLevelWithGUI
 	[Fact]
 	public void ACutSceneTriggerPlaysTheIntroUntilItIsSkipped()
 	{
-		Vector3 gate = new Vector3(10f, 0f, 10f);
-		Scenes.Trigger<CutSceneTrigger>("CutSceneTrigger", gate);
+		Vector3 gate = Position("CutSceneTrigger");
 		Creep.CurrentTarget = Hero;
 		Walk(gate);
 		Vector3 creepAt = Creep.transform.position;
@@ -32,8 +31,7 @@ public class InGameScreenTests : InLevelWithGUI
 		AudioSource music = Object.FindObjectOfType<SoundsController>().GetComponent<AudioSource>();
 		Assert.True(music.isPlaying && music.loop);
 		Assert.Equal("levelMusic", music.clip.name);
-		Vector3 lair = new Vector3(10f, 0f, 10f);
-		Scenes.Set(Scenes.Trigger<MusicTrigger>("MusicTrigger", lair), "_backGroundMusic", BackGroundMusic.BossFightJackal);
+		Vector3 lair = Position("MusicTrigger");
 		GameObject wind = GameObject.Find("SoundAmbientWind");
 		Walk(lair);
 		Assert.Equal("bossFightMusic", music.clip.name);
@@ -90,8 +88,7 @@ public class InGameScreenTests : InLevelWithGUI
 	[Fact]
 	public void TheAnimatedFingerAndThePowerLevelSplashesPlayAndClose()
 	{
-		Vector3 tapHere = new Vector3(10f, 0f, -10f), powerUp = new Vector3(-10f, 0f, -10f);
-		Scenes.Set(Scenes.Trigger<TutorialTrigger>("TapToMoveTutorial", tapHere), "_tutorialPopup", TutorialPopup.TapToMove);
+		Vector3 tapHere = Position("TutorialTriggerTapToMove"), powerUp = new Vector3(-10f, 0f, -10f);
 		Scenes.Set(Scenes.Trigger<TutorialTrigger>("PowerLevelTutorial", powerUp), "_tutorialPopup", TutorialPopup.PowerLevel);
 		Walk(tapHere);
 		Assert.True(Shown("TutorialTapToMoveAnimated") && TutorialsController.Instance.AnimatedTutorialActive);
@@ -105,21 +102,24 @@ public class InGameScreenTests : InLevelWithGUI
 		Click("ButtonPowerLevelSplashOk1");
 		Assert.False(Shown("PowerLevelTutorialSplash1"));
 		Assert.Equal(1f, Time.timeScale);
+
+		// the fire ball hold tutorial lasts until a held fire ball knocks its target back, and rewards the hero
+		Walk(Position("TutorialTriggerFireBallHold"));
+		Engine.Run(2f);
+		Assert.True(Shown("TutorialFireBallHoldAnimated"));
+		float power = Hero.Power;
+		CastFireball(Position("FireBallHoldTarget"), 0.5f);
+		Engine.Run(1f);
+		Assert.False(Shown("TutorialFireBallHoldAnimated") || Shown("FireBallHoldTarget"));
+		Assert.Equal(power + TutorialsController.Instance.FireBallHoldTutorialReward, Hero.Power);
+		Assert.Equal("Tutorial Complete!", Text("BannerMainLabel"));
 	}
 
 	[Fact]
 	public void CameraZonesMoveTheCameraFarGroupsSleepTheGUIScalesAndTheScreenFlashes()
 	{
 		Transform cam = Camera.main.transform;
-		Vector3 zone = new Vector3(10f, 0f, 10f), offset = cam.position - Hero.transform.position;
-		var trigger = Scenes.Trigger<CameraMiniTransitionTrigger>("CameraZone", zone);
-		trigger.transform.parent = new GameObject("CameraZoneParent").transform;
-		Transform zero = Scenes.Child(trigger.gameObject, "Zero").transform, near = Scenes.Child(trigger.gameObject, "Near").transform;
-		near.position = zero.position + new Vector3(0f, 6f, -4f);
-		Scenes.Set(trigger, "_zeroPosition", zero);
-		Scenes.Set(trigger, "_newPosition", near);
-		Scenes.Set(trigger, "_returnPosition", Scenes.Child(trigger.gameObject, "Back").transform);
-		Scenes.Get<Transform>(trigger, "_returnPosition").position = zero.position + offset;
+		Vector3 zone = Position("CameraZone"), offset = cam.position - Hero.transform.position;
 		Walk(zone);
 		Engine.Run(1.1f);
 		Assert.Equal(new Vector3(0f, 6f, -4f), cam.position - Hero.transform.position);
@@ -203,11 +203,8 @@ public class InGameScreenTests : InLevelWithGUI
 	[Fact]
 	public void InDefendModeTheWavesBeginAtTheirTriggerAndCreepsReachingThePointCostTheHeroALife()
 	{
-		SpawnPortal portal = null;
-		Engine.SceneBuilder = name => { Scenes.Build(name); portal = Scenes.BuildDefend(); };
-		Engine.LoadLevel(Scenes.InGame);
+		SpawnPortal portal = Object.FindObjectOfType<SpawnPortal>();
 		Engine.Run(2f);
-		Hero = HeroControl.Instance;
 		Assert.Null(GameObject.Find("Minion(Clone)"));
 		Walk(Scenes.WavesBeginPosition);
 		Engine.Run(0.5f);
@@ -218,8 +215,18 @@ public class InGameScreenTests : InLevelWithGUI
 		Engine.Run(2f);
 		Assert.Equal(ActorState.Idle, Hero.State);
 
+		// the next wave waits for this one's creeps only (the level's own creeps live on); after the last, none come
+		foreach (NPCGeneric waveCreep in Named<NPCGeneric>("Minion(Clone)")) Hit(waveCreep, 1000f);
+		Engine.Run(3.7f);
+		Assert.Single(Named<NPCGeneric>("Minion(Clone)"), m => m.State != ActorState.Corpse);
+		Assert.True(Creeps[0].State != ActorState.Corpse && Creeps[1].State != ActorState.Corpse);
+		foreach (NPCGeneric waveCreep in Named<NPCGeneric>("Minion(Clone)")) Hit(waveCreep, 1000f);
+		Walk(Scenes.PortalPosition + new Vector3(7f, 0f, 0f));
+		Engine.Run(6f);
+		Assert.DoesNotContain(Named<NPCGeneric>("Minion(Clone)"), m => m.State != ActorState.Corpse);
+
 		portal.TakeDamage(Hero, 50f, DamageType.normal, Hero, Hero.transform.position);
 		Engine.Step();
-		Assert.Equal(0.75f, GameObject.Find("HealthBarControl").transform.localScale.x);
+		Assert.Equal(0.5f, GameObject.Find("HealthBarControl").transform.localScale.x);
 	}
 }

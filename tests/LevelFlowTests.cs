@@ -6,7 +6,6 @@ public abstract class InLevelWithGUI : InLevel
 {
 	protected LevelControlInGame Level { get { return LevelControlInGame.Instance; } }
 
-	protected void Walk(Vector3 position) { Hero.transform.position = position; Engine.Run(0.1f); }
 	protected static void Kill(Actor actor, Actor by) { actor.TakeDamage(by, 100f, DamageType.normal, by, actor.transform.position); }
 
 	// The hero dies (once its revival's invincibility is over); what it is a while later.
@@ -27,10 +26,20 @@ public abstract class InLevelWithGUI : InLevel
 		return items;
 	}
 
+	// The level's other enemies go, killed by one another: the hero gains nothing from them.
+	protected void KillTheOtherEnemies()
+	{
+		foreach (Actor enemy in ActorListController.Instance.GetActorArr(Hero.EnemyTeams))
+		{
+			enemy.TakeDamage(enemy, 1000f, DamageType.normal, enemy, enemy.transform.position);
+		}
+	}
+
 	protected void CompleteTheLevel()
 	{
 		Kill(Creeps[0], Hero);
 		Kill(Creeps[1], Hero);
+		KillTheOtherEnemies();
 		Walk(Scenes.EndPosition);
 		Engine.Run(1.1f);
 	}
@@ -51,6 +60,21 @@ public class LevelFlowTests : InLevelWithGUI
 		// two lives: the first death costs one and the hero is back, the second shows the death screen
 		Assert.Equal(ActorState.Idle, Die());
 		Assert.Equal(ActorState.Corpse, Die());
+		Assert.True(Shown("DeathGroup"));
+	}
+
+	[Fact]
+	public void ACreepsStrikesKillTheHeroTwiceAndWithItsLivesGoneTheDeathScreenShows()
+	{
+		int deaths = 0;
+		Hero.OnDeath += hero => deaths++;
+		SaveLoadHandler.Instance.TutorialsOn = false; // knocked back, the hero would land in the tutorials' triggers
+		Creep.AggroRange = 50f;
+		Engine.Run(5f);
+		Assert.True(Hero.CurrentHealth < Hero.TotalHealth);
+		RunUntil(() => Shown("DeathGroup"), 90f);
+		Assert.Equal(2, deaths);
+		Assert.Equal(ActorState.Corpse, Hero.State);
 		Assert.True(Shown("DeathGroup"));
 	}
 
@@ -150,9 +174,10 @@ public class LevelFlowTests : InLevelWithGUI
 		Walk(Scenes.EndPosition);
 		Engine.Run(2f);
 		Assert.False(Shown("LevelCompleteGroup"));
+		Walk(Vector3.zero);
 		Kill(Creeps[0], Hero);
 		Kill(Creeps[1], Hero);
-		Walk(Vector3.zero);
+		KillTheOtherEnemies();
 		Walk(Scenes.EndPosition);
 		Engine.Run(0.5f);
 		Assert.False(Shown("LevelCompleteGroup"));
@@ -170,11 +195,11 @@ public class LevelFlowTests : InLevelWithGUI
 	[Fact]
 	public void LevelCompleteGroupCompletesTheLevelOnceItsCreepsAreDead()
 	{
-		Scenes.Set(new GameObject("BossGroup").AddComponent<LevelCompleteGroup>(), "_levelCompleteNPCArr", Creeps);
-		Kill(Creeps[0], Hero);
+		NPCGeneric[] group = Scenes.Get<NPCGeneric[]>(Object.FindObjectOfType<LevelCompleteGroup>(), "_levelCompleteNPCArr");
+		for (int i = 1; i < group.Length; i++) Kill(group[i], Hero);
 		Engine.Run(3f);
 		Assert.False(Shown("LevelCompleteGroup"));
-		Kill(Creeps[1], Hero);
+		Kill(group[0], Hero);
 		Engine.Run(1.5f);
 		Assert.False(Shown("LevelCompleteGroup"));
 		Engine.Run(0.6f);
@@ -192,21 +217,21 @@ public class LevelFlowTests : InLevelWithGUI
 		Assert.Equal(new[] { Scenes.Loader, Scenes.InGame }, loaded);
 		Assert.Equal(1f, Time.timeScale);
 		Hero = HeroControl.Instance;
-		Creeps = Object.FindObjectsOfType<NPCGeneric>();
+		Creeps = Named<NPCGeneric>("Creep");
 		Die();
 		Die();
 		Click("ButtonRestartLevel");
 		Engine.Run(0.1f);
 		Assert.Equal(new[] { Scenes.Loader, Scenes.InGame, Scenes.Loader, Scenes.InGame }, loaded);
 		Assert.Equal(ActorState.Idle, HeroControl.Instance.State);
+		Assert.Single(ItemHandler.Instance.GetComponentsInChildren<Item>()); // the kept ItemHandler holds the level's potion once
 	}
 
 	[Fact]
 	public void SecretsFoundOfTheLevelsTotalAndAnnouncementsPopOnce()
 	{
-		Vector3 second = new Vector3(-20f, 0f, 10f), bridge = new Vector3(10f, 0f, -10f);
+		Vector3 second = new Vector3(-20f, 0f, 10f), bridge = Position("TriggerAnnouncement");
 		Scenes.Trigger<TriggerSecretFound>("SecondSecret", second);
-		Scenes.Set(Scenes.Trigger<TriggerAnnouncement>("Announcement", bridge), "_announcementText", "The bridge is out");
 		Walk(Scenes.SecretPosition);
 		Assert.Equal("Secret Found!", Text("PopupTextLabel"));
 		Walk(bridge);

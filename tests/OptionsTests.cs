@@ -13,7 +13,7 @@ public class OptionsTests : Play
 		Engine.SceneBuilder = name =>
 		{
 			if (name == Scenes.StartMenu) { Scenes.OptionsStartMenu(); Shop(); }
-			else { Scenes.Build(name); if (name == Scenes.InGame) Scenes.OptionsInGame(); }
+			else Scenes.Build(name);
 		};
 	}
 
@@ -164,9 +164,9 @@ public class OptionsTests : Play
 		Assert.Equal(new[] { "showAchievements" }, GameCenter.Requests);
 
 		PlayTheLevel();
-		Assert.Equal("40", Text("LabelScore"));
+		Assert.Equal("100", Text("LabelScore"));
 		Click("ButtonPostScoreFaceBook");
-		Assert.Equal("Score: 40 Rank: 1", Facebook.Requests.Single().message);
+		Assert.Equal("Score: 100 Rank: 1", Facebook.Requests.Single().message);
 		Assert.False(Shown("PostScoreAchievementGroup"));
 
 		Click("ButtonPause");

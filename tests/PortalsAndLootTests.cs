@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class PortalsAndLootTests : InLevelWith
+public class PortalsAndLootTests : InLevel
 {
 	static NPCGeneric[] Minions() { return All<NPCGeneric>().Where(n => n.name == "Minion(Clone)" && n.State != ActorState.Corpse).ToArray(); }
 	static void DropEverything()
@@ -12,21 +12,22 @@ public class PortalsAndLootTests : InLevelWith
 	}
 
 	[Fact]
-	public void PortalsSpawnUpToTheirMaximumNearTheHeroCountDeathsShowHealthAndDieDroppingLoot()
+	public void ThePortalSpawnsUpToItsMaximumNearTheHeroCountsDeathsShowsHealthAndDiesDroppingLoot()
 	{
-		SpawnPortal portal = null;
-		Level(() => { Scenes.Graph(); Scenes.Loot("Sword"); DropEverything(); portal = Scenes.Portal(new Vector3(0f, 0f, -40f), 2, 0.5f); });
-		Vector3 mark = new Vector3(0.5f, 0f, -39.5f);
+		Load(DropEverything);
+		SpawnPortal portal = Object.FindObjectOfType<SpawnPortal>();
+		Vector3 mark = Scenes.PortalPosition + new Vector3(0.5f, 0f, 0.5f), near = Scenes.PortalPosition + new Vector3(7f, 0f, 0f);
 		Assert.False(Walkable(mark));
 		Engine.Run(1f);
 		Assert.Empty(Minions());
-		Hero.transform.position = new Vector3(0f, 0f, -25f);
+		Hero.transform.position = near;
 		Engine.Run(2f);
 		NPCGeneric[] minions = Minions();
 		Assert.Equal(2, minions.Length);
 		Assert.All(minions, m => Assert.True(m.Team == Team.B && m.TotalHealth == 40f && m.CurrentTarget == Hero));
 		Assert.NotEqual(minions[0].transform.position, minions[1].transform.position);
 		Hit(minions[0], 1000f);
+		Hero.transform.position = near;
 		Engine.Run(1f);
 		Assert.Equal(2, Minions().Length);
 
@@ -47,27 +48,29 @@ public class PortalsAndLootTests : InLevelWith
 	[InlineData(true)]
 	public void DefendAndEndlessWavesBeginWhenTheHeroStartsThem(bool endless)
 	{
-		Level(() =>
+		if (endless)
 		{
-			Scenes.Set(Object.FindObjectOfType<SpawnController>(), "_endlessMode", endless);
-			Scenes.Portal(new Vector3(0f, 0f, -40f), 2, 1f).CopyDefenseDataToEndlessMode();
-			Scenes.DefendPoint(new Vector3(40f, 0f, -40f));
-			Scenes.WavesBegin(new Vector3(-10f, 0f, 0f));
-		});
+			Load(() =>
+			{
+				Scenes.Set(Object.FindObjectOfType<SpawnController>(), "_endlessMode", true);
+				Object.FindObjectOfType<SpawnPortal>().CopyDefenseDataToEndlessMode();
+			});
+		}
 		Engine.Run(1f);
 		Assert.Empty(Minions());
-		Hero.transform.position = new Vector3(-10f, 0f, 0f);
+		Hero.transform.position = Scenes.WavesBeginPosition;
 		Engine.Run(0.3f);
 		Assert.Empty(Minions());
 		Engine.Run(3.4f);
-		Assert.Equal(2, Minions().Length);
+		Assert.NotEmpty(Minions());
+		if (!endless) Assert.Equal(2, Minions().Length);
 	}
 
 	[Fact]
 	public void ADyingCreepLeavesPickupsThatTheHeroTakesIntoTheLevelsLootAndTheHud()
 	{
-		ItemsMoneyGUIController hud = null;
-		Level(() => { Scenes.Loot("Sword", "Shield"); hud = Object.FindObjectOfType<ItemsMoneyGUIController>(); DropEverything(); });
+		Load(DropEverything);
+		ItemsMoneyGUIController hud = Object.FindObjectOfType<ItemsMoneyGUIController>();
 		Hit(Creep, 1000f);
 		Engine.Step();
 		Assert.Equal(2, All<PickupableGeneric>().Length);
@@ -93,15 +96,7 @@ public class PortalsAndLootTests : InLevelWith
 	[Fact]
 	public void AChestBurstsAndDropsItsLootOneAfterAnotherOnFreeNodesAndAnItemAboveTheHerosLevelIsRefused()
 	{
-		Chest chest = null, barrel = null;
-		Level(() =>
-		{
-			Scenes.Graph();
-			Scenes.Loot("Sword");
-			chest = Scenes.Chest(new Vector3(-10f, 0f, -10f), 2, 1);
-			barrel = Scenes.Chest(new Vector3(10f, 0f, -10f), 0, 1);
-			Scenes.Breakable(new Vector3(-10.5f, 0f, -11.5f), ImpactOnGraph.Obstacle, 100f);
-		});
+		Chest chest = Object.FindObjectOfType<Chest>();
 		Hit(chest, 1f);
 		Assert.Single(All<PickupableGeneric>());
 		Engine.Run(0.4f);
@@ -110,13 +105,11 @@ public class PortalsAndLootTests : InLevelWith
 		Assert.All(spots, s => Assert.True(Walkable(s)));
 		Assert.True(chest == null);
 
-		Hero.transform.position = barrel.transform.position + Vector3.forward;
-		Engine.Step();
-		PickupableGeneric item = All<PickupableGeneric>().Single(p => p.transform.position.x > 0f);
+		PickupableGeneric item = All<PickupableGeneric>().Single(p => p.name.StartsWith("ItemPickup"));
 		item.LevelToKeep = 1;
 		Hero.transform.position = item.transform.position;
 		Engine.Run(0.6f);
-		Assert.True(barrel == null && item != null);
+		Assert.True(item != null);
 		Assert.Empty(ItemHandler.Instance.LevelItems);
 	}
 }

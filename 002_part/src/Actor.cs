@@ -22,6 +22,8 @@ IDamagePopupOnOffSettable
 	protected float _armorHalfWayPoint = 100f;
 	[SerializeField]
 	protected bool _knockBackImmune;
+	[SerializeField]
+	protected float _knockBackRecoveryTime = 0.5f;
 
 	// INTERNAL
 	protected int _powerLevel;
@@ -63,6 +65,7 @@ IDamagePopupOnOffSettable
 	private Rigidbody _platformRidden;
 	private Vector3 _platformPosition;
 	private Quaternion _platformRotation;
+	private float _knockBackRecoveredTime;
 
 	#region properties
 	public Team Team { get { return _team; } set { _team = value; } }
@@ -126,7 +129,22 @@ IDamagePopupOnOffSettable
 	protected virtual void FixedUpdate()
 	{
 		RideMovingPlatform();
+		RecoverFromKnockBack();
 		EndFixedUpdateMoving();
+	}
+
+	// Knocked back, the actor is pushed until the push has run out, then recovers for a moment and is idle.
+	private void RecoverFromKnockBack()
+	{
+		if (_state == ActorState.BeingKnockedBack && rigidbody.velocity.sqrMagnitude < 0.01f)
+		{
+			AttemptState(ActorState.RecoveringFromKnockBack);
+			_knockBackRecoveredTime = Time.time + _knockBackRecoveryTime;
+		}
+		else if (_state == ActorState.RecoveringFromKnockBack && Time.time >= _knockBackRecoveredTime)
+		{
+			AttemptState(ActorState.Idle);
+		}
 	}
 
 	// Standing on a moving platform (MovingPlatformRB, set by the platform), the actor is carried by the
@@ -319,9 +337,13 @@ IDamagePopupOnOffSettable
 
 	public virtual void GetKnockedBack(Vector3 origin, float knockBackVelocity, float yPower, ICanKnockBack iCanKnockBack = null)
 	{
-		if (ActorStateChecker.IsCorpseOrInCorpseTransition(this) || rigidbody == null)
+		if (ActorStateChecker.IsCorpseOrInCorpseTransition(this) || rigidbody == null || _knockBackImmune)
 		{
 			return;
+		}
+		if (HoveringLabel != null)
+		{
+			HoveringLabel.KnockedBack();
 		}
 		Vector3 direction = transform.position - origin;
 		direction.y = 0f;
@@ -601,6 +623,7 @@ IDamagePopupOnOffSettable
 			case ActorState.BeingRessurected:
 			case ActorState.Frozen:
 			case ActorState.BeingKnockedBack:
+			case ActorState.RecoveringFromKnockBack:
 			case ActorState.BeingTossed:
 			case ActorState.BeingHooked:
 				return false;

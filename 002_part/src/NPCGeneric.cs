@@ -1,8 +1,11 @@
 using UnityEngine;
+using System.Collections;
 
 /*
  *  A creep: its health and damage come from its power level (set by its spawn portal or in the scene),
- *  it chases its target when aggroed, can be hooked, tossed and knocked back, and leaves a corpse.
+ *  it chases its target when aggroed and swings its melee weapon at it within reach, can be hooked, tossed
+ *  and knocked back, and leaves a corpse. In defend mode it makes for the defend point, turning on an enemy
+ *  that comes within its aggro range.
  */
 
 public class NPCGeneric : Actor, IPowerLevelSettable, ICreepDamageMultable, ICreepHealthMultable, ICorpseDisappearTimeSettable,
@@ -35,6 +38,21 @@ ILiveDespiteLifeLostSettable, ITossable, IHookable, IAggroGroupMember, IResurrec
 	// The ragdoll (a RagDollControl) that takes the creep's place when it dies with ragdolls on.
 	[SerializeField]
 	private GameObject _ragDollPrefab;
+	// The melee weapon, its trigger enabled only for the swing, swung at a target within reach.
+	[SerializeField]
+	private KnockBackMeleeAttackWeapon _meleeWeapon;
+	[SerializeField]
+	private float _meleeReach = 2f;
+	[SerializeField]
+	private float _meleeWindUpTime = 0.4f;
+	[SerializeField]
+	private float _meleeSwingTime = 0.3f;
+	[SerializeField]
+	private float _meleeCoolDown = 1f;
+	[SerializeField]
+	private float _meleeKnockBackPower = 8f;
+	[SerializeField]
+	private float _meleeKnockBackYPower = 2f;
 
 	// INTERNAL
 	private float _creepHealthMult = 1f;
@@ -48,6 +66,7 @@ ILiveDespiteLifeLostSettable, ITossable, IHookable, IAggroGroupMember, IResurrec
 	private bool _defendMode;
 	private Vector3 _defendPoint;
 	private ItemHandler _itemHandler;
+	private float _nextMeleeTime;
 
 	#region properties
 	public CreepArchetype CreepArchetype { get { return _archetype; } }
@@ -86,11 +105,11 @@ ILiveDespiteLifeLostSettable, ITossable, IHookable, IAggroGroupMember, IResurrec
 
 	protected override void Update()
 	{
-		if (_cutSceneMode || !HasControlOverSelf())
+		if (_cutSceneMode || !HasControlOverSelf() || _state == ActorState.BeginningMeleeAttack || _state == ActorState.KnockBackMeleeAttack)
 		{
 			return;
 		}
-		if (!_defendMode && !ActorStateChecker.IsInTargetableState(CurrentTarget))
+		if (!ActorStateChecker.IsInTargetableState(CurrentTarget))
 		{
 			LookForTarget();
 		}
@@ -113,6 +132,39 @@ ILiveDespiteLifeLostSettable, ITossable, IHookable, IAggroGroupMember, IResurrec
 			transform.LookAt(destination);
 			transform.position = Vector3.MoveTowards(transform.position, destination, _moveSpeed * FromPowerLevel(_speedMultPerPowerLevelArr) * _constrainedSpeedBuffTotal * Time.deltaTime);
 			AttemptState(ActorState.Moving);
+		}
+		if (_meleeWeapon != null && ActorStateChecker.IsInTargetableState(CurrentTarget) && Time.time >= _nextMeleeTime
+			&& (destination - transform.position).sqrMagnitude <= _meleeReach * _meleeReach)
+		{
+			transform.LookAt(destination);
+			StartCoroutine(MeleeAttackCR());
+		}
+	}
+
+	// The swing: a wind-up, then the weapon strikes what it meets for the creep's damage, knocking it back.
+	private IEnumerator MeleeAttackCR()
+	{
+		_nextMeleeTime = Time.time + _meleeWindUpTime + _meleeSwingTime + _meleeCoolDown;
+		AttemptState(ActorState.BeginningMeleeAttack);
+		yield return new WaitForSeconds(_meleeWindUpTime);
+		if (this == null || _state != ActorState.BeginningMeleeAttack)
+		{
+			yield break;
+		}
+		AttemptState(ActorState.KnockBackMeleeAttack);
+		_meleeWeapon.SetToActive(true, new DataPackKnockBackMeleeAttack(this, this, this, EnemyTeams, TotalDamage, 1f, DamageType.normal,
+			_meleeKnockBackPower, _meleeKnockBackYPower, transform.position));
+		_meleeWeapon.collider.enabled = true;
+		yield return new WaitForSeconds(_meleeSwingTime);
+		if (this == null)
+		{
+			yield break;
+		}
+		_meleeWeapon.collider.enabled = false;
+		_meleeWeapon.SetToActive(false, null);
+		if (_state == ActorState.KnockBackMeleeAttack)
+		{
+			AttemptState(ActorState.Idle);
 		}
 	}
 

@@ -3,10 +3,10 @@ using System.Collections;
 
 /*
  *  Defend mode: once the waves may begin, every spawn portal sends its next wave; a wave is over when
- *  the portals have nothing left to spawn for it and its minions are dead, and the next follows after
- *  a pause, until no portal has anything for the next wave (in endless mode the waves never run out).
- *  Only so many defend minions are alive at once. Besides the waves, the portals spawn when the hero
- *  comes near.
+ *  the portals have nothing left to spawn for it and the creeps they spawned are dead, and the next
+ *  follows after a pause, until no portal has anything for the next wave (in endless mode the waves never
+ *  run out). Only so many of the portals' creeps are alive at once. Until the waves begin, the portals
+ *  spawn when the hero comes near; once begun, only the waves spawn, and after the last nothing more.
  */
 
 public class SpawnController : MonoBehaviour
@@ -49,11 +49,11 @@ public class SpawnController : MonoBehaviour
 	}
 
 	// The portals of the hero's enemies spawn toward the hero once it is in their range (each portal
-	// keeps to its cooldown and its maximum of minions); in defend mode the waves do the spawning.
+	// keeps to its cooldown and its maximum of minions); once the defend waves have begun, they do the spawning.
 	void Update()
 	{
 		HeroControl hero = HeroControl.Instance;
-		if (hero == null || _defendMode)
+		if (hero == null || _wavesBegun)
 		{
 			return;
 		}
@@ -137,18 +137,13 @@ public class SpawnController : MonoBehaviour
 		return CountDefendMinionsAlive() > 0;
 	}
 
-	// The hero's living enemies that walk (portals and traps aside).
+	// The living creeps the portals spawned (the level's other creeps aside).
 	private int CountDefendMinionsAlive()
 	{
-		HeroControl hero = HeroControl.Instance;
-		Team enemyTeams = hero != null ? hero.EnemyTeams : Team.B;
 		int count = 0;
-		foreach (Actor actor in ActorListController.Instance.GetActorArr(enemyTeams))
+		foreach (SpawnPortal portal in ActorListController.Instance.GetPortalArr(Team.All))
 		{
-			if (actor is NPCGeneric && !ActorStateChecker.IsCorpseOrInCorpseTransition(actor))
-			{
-				count++;
-			}
+			count += portal.LocalMinionCount;
 		}
 		return count;
 	}

@@ -199,6 +199,11 @@ IPowerLevelUpdatable
     private float _endlessWaveHealthMultAddition = 1.0f;
     private float _endlessWaveDamageMultAddition = 2.3f;
 
+    public int LocalMinionCount
+    {
+        get { return _localMinionList.Count; }
+    }
+
     public float[] Wave01DelaysArr
     {
         get { return _wave01DelaysArr; }
