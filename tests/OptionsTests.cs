@@ -16,7 +16,6 @@ public class OptionsTests : Play
 	void Restart()
 	{
 		StartGame();
-		Engine.SceneBuilder = name => { Scenes.Build(name); if (name == Scenes.InGame) Scenes.OptionsInGame(); };
 	}
 
 	// The level played to its end: its creeps killed by the hero, then the level complete screen.
@@ -153,9 +152,9 @@ public class OptionsTests : Play
 		Assert.Equal(new[] { "showAchievements" }, GameCenter.Requests);
 
 		PlayTheLevel();
-		Assert.Equal("40", Text("LabelScore"));
+		Assert.Equal("100", Text("LabelScore"));
 		Click("ButtonPostScoreFaceBook");
-		Assert.Equal("Score: 40 Rank: 1", Facebook.Requests.Single().message);
+		Assert.Equal("Score: 100 Rank: 1", Facebook.Requests.Single().message);
 		Assert.False(Shown("PostScoreAchievementGroup"));
 
 		Click("ButtonPause");
