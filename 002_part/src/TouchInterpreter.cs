@@ -75,9 +75,9 @@ public class TouchInterpreter : MonoBehaviour
 	private void InterpretTouch(HeroControl hero, Touch touch)
 	{
 		Vector3 groundPoint;
-		Actor enemy = FindTouched(hero, touch.position, out groundPoint);
 		if (touch.phase == TouchPhase.Moved)
 		{
+			FindTouched(hero, touch.position, out groundPoint);
 			_draggedPointQueue.Enqueue(groundPoint);
 		}
 		// the fire wall is laid along the dragged points from the first on, once it has a way to go
@@ -95,6 +95,7 @@ public class TouchInterpreter : MonoBehaviour
 			return;
 		}
 		_fingerId = -1;
+		Actor enemy = FindTouched(hero, touch.position, out groundPoint);
 		Vector3 target = enemy != null ? enemy.GetEyePosition() : groundPoint + Vector3.up * (hero.GetCastPosition().y - hero.GetFeetPosition().y);
 		if (_fireWall)
 		{
