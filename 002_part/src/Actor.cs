@@ -408,7 +408,17 @@ IDamagePopupOnOffSettable
 		{
 			return;
 		}
-		_powerGivenOnDeath = powerGivenOnDeathPerPowerLevelArr[Mathf.Clamp(_powerLevel, 0, powerGivenOnDeathPerPowerLevelArr.Length - 1)];
+		_powerGivenOnDeath = FromPowerLevel(powerGivenOnDeathPerPowerLevelArr);
+	}
+
+	// The entry for the actor's power level (the last one past the array's end); whenNone for no entries.
+	protected float FromPowerLevel(float[] perPowerLevelArr, float whenNone = 0f)
+	{
+		if (perPowerLevelArr == null || perPowerLevelArr.Length == 0)
+		{
+			return whenNone;
+		}
+		return perPowerLevelArr[Mathf.Clamp(_powerLevel, 0, perPowerLevelArr.Length - 1)];
 	}
 
 	public void SetScoreGivenOnDeath(float scoreGivenOnDeath)

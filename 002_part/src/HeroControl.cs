@@ -124,8 +124,7 @@ ICanPickupGold, ICanPickupItems, ICanMove
 		Vector3 toDestination = _moveDestination - transform.position;
 		toDestination.y = 0f;
 		LevelControlInGame levelControlInGame = LevelControlInGame.Instance;
-		float[] speedMultArr = levelControlInGame.HeroSpeedMultFromPowerLevelArr;
-		float speedMult = speedMultArr != null && speedMultArr.Length > 0 ? speedMultArr[Mathf.Clamp(_powerLevel, 0, speedMultArr.Length - 1)] : 1f;
+		float speedMult = FromPowerLevel(levelControlInGame.HeroSpeedMultFromPowerLevelArr, 1f);
 		float speed = levelControlInGame.HeroBaseMoveSpeed * speedMult * _constrainedSpeedBuffTotal * Time.deltaTime;
 		float yVelocity = Mathf.Min(0f, rigidbody.velocity.y);
 		if (toDestination.magnitude <= speed * Time.deltaTime)

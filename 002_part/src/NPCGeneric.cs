@@ -94,15 +94,6 @@ ILiveDespiteLifeLostSettable, ITossable, IHookable, IAggroGroupMember, IResurrec
 		base.Initialize();
 	}
 
-	private float FromPowerLevel(float[] perPowerLevelArr)
-	{
-		if (perPowerLevelArr == null || perPowerLevelArr.Length == 0)
-		{
-			return 0f;
-		}
-		return perPowerLevelArr[Mathf.Clamp(_powerLevel, 0, perPowerLevelArr.Length - 1)];
-	}
-
 	protected override void Update()
 	{
 		if (_cutSceneMode || !HasControlOverSelf() || _state == ActorState.BeginningMeleeAttack || _state == ActorState.KnockBackMeleeAttack)
