@@ -1,10 +1,12 @@
 // The start: plays the Unity player's part. It loads the first scene, plays frames, answers
 // Application.LoadLevel by building the scene asked for, sends OnClick to the buttons named on the
 // command line and plays the touches given among them (Touches: tap:X,Y hold:X,Y drag:X1,Y1:X2,Y2 wait:S),
-// and prints the log, the language, the text of the active labels and each actor's health and position.
+// sets a slider named SliderName=value (0 to 1) as a drag does, and prints the log, the language, the text
+// of the active labels, the active sliders' values and each actor's health and position.
 // --language=NAME is the device's language (a SystemLanguage name; English when not given).
-//   dotnet run --project example -- [--no-obb] [--language=NAME] [ButtonName | touch ...]
+//   dotnet run --project example -- [--no-obb] [--language=NAME] [ButtonName | touch | SliderName=value ...]
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -33,6 +35,16 @@ public static class Program
 				if (!button.StartsWith("wait:")) Engine.Run(1f);
 				continue;
 			}
+			if (button.Contains('='))
+			{
+				string[] nameAndValue = button.Split('=');
+				GameObject sliderGO = GameObject.Find(nameAndValue[0]);
+				if (sliderGO == null || sliderGO.GetComponent<UISlider>() == null) { Debug.LogError("No active slider named " + nameAndValue[0]); return 1; }
+				Debug.Log("Slide " + button);
+				sliderGO.GetComponent<UISlider>().sliderValue = float.Parse(nameAndValue[1], CultureInfo.InvariantCulture); // sends OnSliderChange, as a drag does
+				Engine.Run(1f);
+				continue;
+			}
 			GameObject go = GameObject.Find(button);
 			if (go == null) { Debug.LogError("No active button named " + button); return 1; }
 			Debug.Log("Click " + button);
@@ -43,6 +55,8 @@ public static class Program
 		Console.WriteLine("Language: " + Localization.instance.currentLanguage);
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 			Console.WriteLine("Label " + label.name + ": " + label.text);
+		foreach (UISlider slider in UnityEngine.Object.FindObjectsOfType<UISlider>())
+			Console.WriteLine("Slider " + slider.name + ": " + slider.sliderValue.ToString(CultureInfo.InvariantCulture));
 		foreach (Actor actor in UnityEngine.Object.FindObjectsOfType<Actor>())
 			Console.WriteLine("Actor " + actor.name + ": health " + actor.CurrentHealth + "/" + actor.TotalHealth + " at " + actor.transform.position + ", " + actor.State + ", power " + actor.Power + " (level " + actor.PowerLevel + "), score " + actor.Score);
 		return 0;

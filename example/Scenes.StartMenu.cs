@@ -158,12 +158,14 @@ public static partial class Scenes
 		var costumeName = Label(costume, "LabelNameCostume", "");
 		Set(d, "_uiLabelNameCostume", costumeName);
 		Set(d, "_uiLabelNameCostumeLocalize", Add<UILocalize>(costumeName.gameObject));
+		var nonCostume = Child(go, "NonCostumeGroup");
 		Set(d, "_uiLabelNumPosessed", Label(go, "LabelNumPossessed", ""));
 		Set(d, "_uiLabelNumPosessedPrefix", Label(go, "LabelNumPossessedPrefix", ""));
-		Set(d, "_buttonEquipItem", Add<ButtonEquip>(LabelledChild(go, "ButtonEquip", "Equip")));
-		Set(d, "_buttonEquipCostume", Add<ButtonEquip>(LabelledChild(go, "ButtonEquipCostume", "Wear")));
-		Set(d, "_buttonUnEquipItem", Add<ButtonUnEquip>(LabelledChild(go, "ButtonUnEquip", "Unequip")));
-		Set(d, "_buttonUnEquipCostume", Add<ButtonUnEquip>(LabelledChild(go, "ButtonUnEquipCostume", "Take off")));
+		// the trade buttons of each kind sit in the group the display shows for that kind (costume or not)
+		Set(d, "_buttonEquipItem", Add<ButtonEquip>(LabelledChild(nonCostume, "ButtonEquip", "Equip")));
+		Set(d, "_buttonEquipCostume", Add<ButtonEquip>(LabelledChild(costume, "ButtonEquipCostume", "Wear")));
+		Set(d, "_buttonUnEquipItem", Add<ButtonUnEquip>(LabelledChild(nonCostume, "ButtonUnEquip", "Unequip")));
+		Set(d, "_buttonUnEquipCostume", Add<ButtonUnEquip>(LabelledChild(costume, "ButtonUnEquipCostume", "Take off")));
 		var sell = Add<ButtonSell>(Child(go, "ButtonSell"));
 		Set(d, "_labelSellItem", Label(sell.gameObject, "LabelSell", ""));
 		Set(d, "_buttonSell", sell);
@@ -215,7 +217,7 @@ public static partial class Scenes
 		Set(d, "_costumeGroup", costume);
 		Set(d, "_spriteCostumePic", Add<UISprite>(Child(costume, "SpriteCostumePic")));
 		Set(d, "_costumeItemInfoBackGround", Add<UISlicedSprite>(costume));
-		Set(d, "_nonCostumeGroup", Child(go, "NonCostumeGroup"));
+		Set(d, "_nonCostumeGroup", nonCostume);
 		return go;
 	}
 

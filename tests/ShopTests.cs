@@ -137,6 +137,11 @@ public class TradeTests : InStartMenu
 		Menu();
 		Click("ButtonShop");
 		Buy("ButtonShowShields", "Wooden Shield");
+		Menu(); // the menu again: an owned shield is the first item whose details open
+		Click("ButtonShop");
+		Click("ButtonShowShields");
+		Open("Wooden Shield");
+		Assert.True(Shown("ButtonEquip") && !Shown("ButtonEquipCostume") && !Shown("ButtonUnEquipCostume"));
 		Click("ButtonShowCostumes");
 		Open("Reaper");
 		Click("ButtonShowShields");
