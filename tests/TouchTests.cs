@@ -18,6 +18,9 @@ public class TouchTests : InLevelWithGUI
 		Engine.Run(1.5f);
 		Assert.Equal(ActorState.Idle, Hero.State);
 		Assert.True(Vector3.Distance(spot, Hero.transform.position) < 0.1f);
+		Touches.Tap(OnScreen(spot + Vector3.forward * 1.5f)); // just north of the hero: the touch's ray passes through it
+		Engine.Run(1f);
+		Assert.True(Vector3.Distance(spot + Vector3.forward * 1.5f, Hero.transform.position) < 0.1f);
 	}
 
 	[Fact]
@@ -43,6 +46,22 @@ public class TouchTests : InLevelWithGUI
 		Engine.Run(1f);
 		Assert.True(Creep.CurrentHealth < 100f - Hero.TotalDamage);
 		Assert.True(Creep.transform.position.z > 13f);
+		Assert.Equal(100f, OtherCreep.CurrentHealth); // 3.6 m away, beyond the explosion's sphere
+	}
+
+	[Fact]
+	public void AHeldPressOnAnObjectAimsTheFireBallAtIt()
+	{
+		BreakableNoReplace barrel = Object.FindObjectOfType<BreakableNoReplace>();
+		Walk(barrel.transform.position + new Vector3(0f, -0.5f, 5.5f));
+		Touches.Hold(OnScreen(barrel.transform.position));
+		Engine.Run(3f);
+		Assert.True(barrel == null);
+		Walk(Position("TutorialTriggerFireBallHold"));
+		Engine.Run(2f);
+		Touches.Hold(OnScreen(Position("FireBallHoldTarget")));
+		Engine.Run(1f);
+		Assert.Equal(100, ItemHandler.Instance.LevelGold);
 	}
 
 	[Fact]

@@ -17,6 +17,7 @@ public class TouchInterpreter : MonoBehaviour
 	private float _pressTime;
 	private bool _charging;
 	private bool _fireWall;
+	private bool _groundTouched; // the last touch's ray met the ground (or nothing), not an object on it
 	private Queue _draggedPointQueue;
 
 	private static TouchInterpreter _instance;
@@ -96,7 +97,7 @@ public class TouchInterpreter : MonoBehaviour
 		}
 		_fingerId = -1;
 		Actor enemy = FindTouched(hero, touch.position, out groundPoint);
-		Vector3 target = enemy != null ? enemy.GetEyePosition() : groundPoint + Vector3.up * (hero.GetCastPosition().y - hero.GetFeetPosition().y);
+		Vector3 target = enemy != null ? enemy.GetEyePosition() : !_groundTouched ? groundPoint : groundPoint + Vector3.up * (hero.GetCastPosition().y - hero.GetFeetPosition().y);
 		if (_fireWall)
 		{
 			hero.FinishFireWall();
@@ -118,12 +119,22 @@ public class TouchInterpreter : MonoBehaviour
 		}
 	}
 
-	// What the touch's ray from the main camera hits: an enemy in a targetable state, or a point on the ground.
+	// What the touch's ray from the main camera hits, passing through the hero (the hero shares the creeps'
+	// layer, so its own hits are left out as the energy beam leaves out its caster's): an enemy in a
+	// targetable state, or a point on the ground (terrain layer 11) or on an object.
 	private Actor FindTouched(HeroControl hero, Vector2 screenPosition, out Vector3 groundPoint)
 	{
-		RaycastHit hit;
+		RaycastHit hit = new RaycastHit();
 		Ray ray = Camera.main.ScreenPointToRay(new Vector3(screenPosition.x, screenPosition.y, 0f));
-		if (!Physics.Raycast(ray, out hit))
+		foreach (RaycastHit each in Physics.RaycastAll(ray))
+		{
+			if ((hit.collider == null || each.distance < hit.distance) && new ColliderInfo(each.collider).Actor != hero)
+			{
+				hit = each;
+			}
+		}
+		_groundTouched = hit.collider == null || hit.collider.gameObject.layer == 11;
+		if (hit.collider == null)
 		{
 			groundPoint = hero.GetFeetPosition();
 			return null;

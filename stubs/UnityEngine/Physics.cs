@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's physics, written for this project from the game's calls: colliders
 // are their world bounds (box, sphere, capsule); queries (OverlapSphere, Raycast, SphereCast) and the
-// trigger/collision messages of each physics step are computed from those bounds; rigidbodies
-// integrate velocity and gravity, rest on solid colliders below them and fall asleep once settled.
+// trigger/collision messages of each physics step are computed from those bounds (a sphere's contacts from
+// its sphere); rigidbodies integrate velocity and gravity, rest on solid colliders below them and fall asleep once settled.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,6 +51,8 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
 		internal override Bounds LocalBounds { get { return new Bounds(center, Vector3.one * radius * 2f); } }
+		internal Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
+		internal float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)); } }
 	}
 	public class CapsuleCollider : Collider
 	{
@@ -245,6 +247,17 @@ namespace UnityEngine
 			for (int i = 0; i < 3; i++) if (a.min[i] > b.max[i] || b.min[i] > a.max[i]) return false;
 			return true;
 		}
+		// A step's contacts: a sphere meets what lies within its radius of its centre (as OverlapSphere finds
+		// them), another sphere by the distance of their centres; other colliders meet where their bounds overlap.
+		static bool Overlap(Collider a, Collider b)
+		{
+			SphereCollider sphere = a as SphereCollider ?? b as SphereCollider;
+			if (sphere == null) return Overlap(a.bounds, b.bounds);
+			Collider other = sphere == a ? b : a;
+			float reach = sphere.WorldRadius + (other is SphereCollider ? ((SphereCollider)other).WorldRadius : 0f);
+			if (other is SphereCollider) return (((SphereCollider)other).WorldCenter - sphere.WorldCenter).sqrMagnitude <= reach * reach;
+			return other.bounds.SqrDistance(sphere.WorldCenter) <= reach * reach;
+		}
 		static long Key(Collider a, Collider b)
 		{
 			int x = a.GetInstanceID(), y = b.GetInstanceID();
@@ -265,7 +278,7 @@ namespace UnityEngine
 					Collider a = all[i], b = all[j];
 					if (!a.Live || !b.Live || a.attachedRigidbody == b.attachedRigidbody && a.attachedRigidbody != null) continue;
 					if (a.transform.root == b.transform.root && a.attachedRigidbody == null && b.attachedRigidbody == null && a.transform.IsChildOf(b.transform) | b.transform.IsChildOf(a.transform)) continue;
-					if (!Overlap(a.bounds, b.bounds)) continue;
+					if (!Overlap(a, b)) continue;
 					now[Key(a, b)] = new KeyValuePair<Collider, Collider>(a, b);
 				}
 			foreach (var pair in now)
