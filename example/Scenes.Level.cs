@@ -1,7 +1,7 @@
 // What the in-game scene holds besides the fighters: the cameras, the GUI (HUD, pause menu with its
-// options and help, death and level-complete screens, cut-scene parts, popups, banner, tutorials) and
-// the level's triggers (a checkpoint, a secret, a tutorial trigger and the end), built from the game's
-// classes with the serialized fields the scene file would hold.
+// options and help, death and level-complete screens, cut-scene parts, popups, banner, tutorials, the
+// hovering label over the first creep) and the level's triggers (a checkpoint, a secret, a tutorial
+// trigger and the end), built from the game's classes with the serialized fields the scene file would hold.
 using System.Reflection;
 using UnityEngine;
 
@@ -132,6 +132,12 @@ public static partial class Scenes
 			animatedArr.SetValue(animated, i);
 		}
 		Set(tutorials, "_animatedTutorialArr", animatedArr);
+		// the hovering label over the first creep (hung from a point above its head), with a hint to tap it
+		var labelPoint = Child(GameObject.Find("Creep"), "HoveringLabelPoint");
+		labelPoint.transform.localPosition = Vector3.up * 2.5f;
+		var hoveringLabel = Add<HoveringLabel>(Child(labelPoint, "HoveringLabel"));
+		Set(hoveringLabel, "_actor", labelPoint.transform.parent.GetComponent<Actor>());
+		Set(hoveringLabel, "_labelText", "Tap it to throw a fire ball");
 
 		// the level's triggers
 		Trigger<CheckPoint>("CheckPoint", CheckpointPosition);

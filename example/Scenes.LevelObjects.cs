@@ -31,8 +31,8 @@ public static partial class Scenes
 		Trap(new Vector3(40f, 0f, -25f), TrapTimedAttackType.GenericProjectile);
 		Portal();
 		AggroGroup(Creep("GroupCreep", new Vector3(25f, 0f, 30f)), Creep("GroupCreep", new Vector3(35f, 0f, 35f)));
-		Platform(new Vector3(40f, 0.5f, 10f), 90f);
-		var rider = Creep("Rider", new Vector3(43f, 1f, 10f));
+		Platform(new Vector3(40f, -0.3f, 10f), 90f);
+		var rider = Creep("Rider", new Vector3(43f, 0.2f, 10f));
 		rider.AggroRange = 8f;
 		Set(rider, "_ragDollPrefab", RagDoll());
 
@@ -263,7 +263,8 @@ public static partial class Scenes
 		group.AddComponent<AggroGroup>();
 	}
 
-	// A kinematic platform turning about its centre, marking the graph where it lies.
+	// A kinematic platform turning about its centre, its top a step above the ground (the hero steps onto
+	// it), marking the graph where it lies.
 	static void Platform(Vector3 position, float degreesPerSecond)
 	{
 		var go = Solid("Platform", position, new Vector3(8f, 1f, 8f), TerrainLayer);
@@ -291,18 +292,22 @@ public static partial class Scenes
 		return go;
 	}
 
-	// A camera zone: inside it the camera moves from the zone's zero point to a nearer view, and back to the
-	// hero's usual view (the main camera's offset) on leaving.
+	// A camera zone: inside it the camera moves from the zone's zero point to a nearer view looking at the
+	// hero, and back to the hero's usual view (the main camera's offset, rotation and field of view) on leaving.
 	static void CameraZone(Vector3 position)
 	{
 		var trigger = Trigger<CameraMiniTransitionTrigger>("CameraZone", position);
 		trigger.transform.parent = new GameObject("CameraZoneParent").transform;
 		Transform zero = Child(trigger.gameObject, "Zero").transform, near = Child(trigger.gameObject, "Near").transform;
 		Transform back = Child(trigger.gameObject, "Back").transform;
+		Camera main = Camera.main;
 		near.position = zero.position + new Vector3(0f, 6f, -4f);
-		back.position = zero.position + new Vector3(0f, 12f, -10f);
+		near.LookAt(zero.position + Vector3.up);
+		back.position = zero.position + main.transform.position - UnityEngine.Object.FindObjectOfType<HeroControl>().transform.position;
+		back.rotation = main.transform.rotation;
 		Set(trigger, "_zeroPosition", zero);
 		Set(trigger, "_newPosition", near);
 		Set(trigger, "_returnPosition", back);
+		Set(trigger, "_returnFov", main.fieldOfView);
 	}
 }

@@ -5,6 +5,8 @@ using Xunit;
 // The level's objects, met where the level places them.
 public class LevelObjectsTests : InLevel
 {
+	static Vector2 OnScreen(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
+
 	[Fact]
 	public void TheBarrelAndTheTreeMarkTheGraphWhileStandingAndBreakIntoWhatFallsHitsOnceAndStays()
 	{
@@ -102,7 +104,7 @@ public class LevelObjectsTests : InLevel
 		Engine.Run(1f);
 		Assert.All(members, m => Assert.Equal(Hero, m.CurrentTarget));
 		Assert.Empty(All<AggroGroup>());
-		Assert.InRange(Vector3.Distance(new Vector3(40f, 1f, 7f), rider.transform.position), 0f, 0.3f);
+		Assert.InRange(Vector3.Distance(new Vector3(40f, 0.2f, 7f), rider.transform.position), 0f, 0.3f);
 
 		Hit(rider, 1000f);
 		RagDollControl ragDoll = Object.FindObjectOfType<RagDollControl>();
@@ -110,5 +112,35 @@ public class LevelObjectsTests : InLevel
 		Assert.All(ragDoll.GetComponentsInChildren<Rigidbody>(), rb => Assert.True(rb.velocity.y > 0f));
 		Engine.Run(11f);
 		Assert.True(ragDoll == null);
+	}
+
+	[Fact]
+	public void LeavingTheCameraZoneGivesTheMainCameraItsOwnViewBackAndAGroundTapWalksTheHero()
+	{
+		Vector3 zone = Position("CameraZone");
+		Walk(zone + Vector3.back * 3f);
+		Touches.Tap(OnScreen(zone + Vector3.forward * 3f));
+		Engine.Run(3f);
+		Assert.Equal(60f, Camera.main.fieldOfView, 3);
+		Assert.Equal(50.2f, Camera.main.transform.eulerAngles.x, 1);
+		Touches.Tap(OnScreen(zone + Vector3.forward * 7f));
+		Engine.Run(1.5f);
+		Assert.True(Vector3.Distance(zone + Vector3.forward * 7f, Hero.transform.position) < 0.1f);
+	}
+
+	[Fact]
+	public void TheHeroStepsOntoThePlatformRidesItAndWalksOffIt()
+	{
+		Named<NPCGeneric>("Rider").Single().AggroRange = 0f;
+		Walk(new Vector3(32f, 0f, 10f));
+		Touches.Tap(OnScreen(new Vector3(37f, 0.2f, 10f)));
+		Engine.Run(2f);
+		Vector3 standing = Hero.transform.position;
+		Assert.Equal(0.2f, standing.y, 2);
+		Engine.Run(1f);
+		Assert.True(Vector3.Distance(standing, Hero.transform.position) > 2f); // carried round
+		Touches.Tap(OnScreen(new Vector3(30f, 0f, 10f)));
+		Engine.Run(4f);
+		Assert.True(Vector3.Distance(new Vector3(30f, 0f, 10f), Hero.transform.position) < 0.1f);
 	}
 }

@@ -148,11 +148,11 @@ IDamagePopupOnOffSettable
 	}
 
 	// Standing on a moving platform (MovingPlatformRB, set by the platform), the actor is carried by the
-	// platform's motion since the last physics step.
+	// platform's motion since the last physics step; walking, it goes by its own steps.
 	private void RideMovingPlatform()
 	{
 		Rigidbody platform = MovingPlatformRB;
-		if (platform != null && platform == _platformRidden)
+		if (platform != null && platform == _platformRidden && _state != ActorState.Moving)
 		{
 			Quaternion turn = platform.rotation * Quaternion.Inverse(_platformRotation);
 			transform.position = platform.position + turn * (transform.position - _platformPosition);

@@ -240,9 +240,10 @@ namespace UnityEngine
 		}
 		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Cast(ray, radius, maxDistance, layerMask).ToArray(); }
 
+		// Touching bounds overlap, within a rounding's width: a body lifted onto a floor rests on it.
 		static bool Overlap(Bounds a, Bounds b)
 		{
-			for (int i = 0; i < 3; i++) if (a.min[i] > b.max[i] || b.min[i] > a.max[i]) return false;
+			for (int i = 0; i < 3; i++) if (a.min[i] > b.max[i] + 1e-4f || b.min[i] > a.max[i] + 1e-4f) return false;
 			return true;
 		}
 		static long Key(Collider a, Collider b)
