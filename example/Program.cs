@@ -57,6 +57,8 @@ public static class Program
 			Console.WriteLine("Label " + label.name + ": " + label.text);
 		foreach (UISlider slider in UnityEngine.Object.FindObjectsOfType<UISlider>())
 			Console.WriteLine("Slider " + slider.name + ": " + slider.sliderValue.ToString(CultureInfo.InvariantCulture));
+		foreach (BreakableBase breakable in UnityEngine.Object.FindObjectsOfType<BreakableBase>())
+			Console.WriteLine("Breakable " + breakable.name + " at " + breakable.transform.position);
 		foreach (Actor actor in UnityEngine.Object.FindObjectsOfType<Actor>())
 			Console.WriteLine("Actor " + actor.name + ": health " + actor.CurrentHealth + "/" + actor.TotalHealth + " at " + actor.transform.position + ", " + actor.State + ", power " + actor.Power + " (level " + actor.PowerLevel + "), score " + actor.Score);
 		return 0;

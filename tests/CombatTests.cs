@@ -37,6 +37,7 @@ public abstract class InLevel : Play
 	protected static void RunUntil(System.Func<bool> done, float seconds) { for (float t = 0f; t < seconds && !done(); t += 0.02f) Engine.Step(); }
 	protected static T[] Named<T>(string name) where T : Component { return All<T>().Where(c => c.name == name).ToArray(); }
 	protected static Vector3 Position(string name) { return GameObject.Find(name).transform.position; }
+	protected static Vector2 OnScreen(Vector3 world) { Vector3 p = Camera.main.WorldToScreenPoint(world); return new Vector2(p.x, p.y); }
 	protected static bool Walkable(Vector3 position) { return AstarPath.active.GetNearest(position, null).node.walkable; }
 	protected static void Hit(ITakeDamage target, float damage) { target.TakeDamage(HeroControl.Instance, damage, DamageType.normal, HeroControl.Instance, Vector3.zero); }
 	protected static T[] All<T>() where T : Object { return Object.FindObjectsOfType<T>(); }

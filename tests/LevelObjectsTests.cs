@@ -5,8 +5,6 @@ using Xunit;
 // The level's objects, met where the level places them.
 public class LevelObjectsTests : InLevel
 {
-	static Vector2 OnScreen(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
-
 	[Fact]
 	public void TheBarrelAndTheTreeMarkTheGraphWhileStandingAndBreakIntoWhatFallsHitsOnceAndStays()
 	{

@@ -4,7 +4,6 @@ using Xunit;
 // The player's touches on the level the program loads, fed as the example feeds them.
 public class TouchTests : InLevelWithGUI
 {
-	static Vector2 OnScreen(Vector3 world) { Vector3 p = Camera.main.WorldToScreenPoint(world); return new Vector2(p.x, p.y); }
 	Vector2 CreepOnScreen { get { return OnScreen(Creep.transform.position + Vector3.up); } }
 
 	[Fact]

@@ -255,9 +255,10 @@ namespace UnityEngine
 			SphereCollider sphere = a as SphereCollider ?? b as SphereCollider;
 			if (sphere == null) return Overlap(a.bounds, b.bounds);
 			Collider other = sphere == a ? b : a;
-			float reach = sphere.WorldRadius + (other is SphereCollider ? ((SphereCollider)other).WorldRadius : 0f);
-			if (other is SphereCollider) return (((SphereCollider)other).WorldCenter - sphere.WorldCenter).sqrMagnitude <= reach * reach;
-			return other.bounds.SqrDistance(sphere.WorldCenter) <= reach * reach;
+			SphereCollider otherSphere = other as SphereCollider;
+			float reach = sphere.WorldRadius + (otherSphere != null ? otherSphere.WorldRadius : 0f);
+			float distance = otherSphere != null ? (otherSphere.WorldCenter - sphere.WorldCenter).sqrMagnitude : other.bounds.SqrDistance(sphere.WorldCenter);
+			return distance <= reach * reach;
 		}
 		static long Key(Collider a, Collider b)
 		{
