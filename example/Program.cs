@@ -2,7 +2,7 @@
 // Application.LoadLevel by building the scene asked for, sends OnClick to the buttons named on the
 // command line and plays the touches given among them (Touches: tap:X,Y hold:X,Y drag:X1,Y1:X2,Y2 wait:S),
 // sets a slider named SliderName=value (0 to 1) as a drag does, and prints the log, the language, the text
-// of the active labels, the active sliders' values and each actor's health and position.
+// of the active labels, the active sliders' values, the breakables still standing and each actor's health and position.
 // --language=NAME is the device's language (a SystemLanguage name; English when not given).
 //   dotnet run --project example -- [--no-obb] [--language=NAME] [ButtonName | touch | SliderName=value ...]
 using System;
@@ -39,9 +39,10 @@ public static class Program
 			{
 				string[] nameAndValue = button.Split('=');
 				GameObject sliderGO = GameObject.Find(nameAndValue[0]);
-				if (sliderGO == null || sliderGO.GetComponent<UISlider>() == null) { Debug.LogError("No active slider named " + nameAndValue[0]); return 1; }
+				UISlider slider = sliderGO == null ? null : sliderGO.GetComponent<UISlider>();
+				if (slider == null) { Debug.LogError("No active slider named " + nameAndValue[0]); return 1; }
 				Debug.Log("Slide " + button);
-				sliderGO.GetComponent<UISlider>().sliderValue = float.Parse(nameAndValue[1], CultureInfo.InvariantCulture); // sends OnSliderChange, as a drag does
+				slider.sliderValue = float.Parse(nameAndValue[1], CultureInfo.InvariantCulture); // sends OnSliderChange, as a drag does
 				Engine.Run(1f);
 				continue;
 			}

@@ -133,10 +133,11 @@ public static partial class Scenes
 		}
 		Set(tutorials, "_animatedTutorialArr", animatedArr);
 		// the hovering label over the first creep (hung from a point above its head), with a hint to tap it
-		var labelPoint = Child(GameObject.Find("Creep"), "HoveringLabelPoint");
+		var firstCreep = GameObject.Find("Creep");
+		var labelPoint = Child(firstCreep, "HoveringLabelPoint");
 		labelPoint.transform.localPosition = Vector3.up * 2.5f;
 		var hoveringLabel = Add<HoveringLabel>(Child(labelPoint, "HoveringLabel"));
-		Set(hoveringLabel, "_actor", labelPoint.transform.parent.GetComponent<Actor>());
+		Set(hoveringLabel, "_actor", firstCreep.GetComponent<Actor>());
 		Set(hoveringLabel, "_labelText", "Tap it to throw a fire ball");
 
 		// the level's triggers

@@ -17,7 +17,6 @@ public class TouchInterpreter : MonoBehaviour
 	private float _pressTime;
 	private bool _charging;
 	private bool _fireWall;
-	private bool _groundTouched; // the last touch's ray met the ground (or nothing), not an object on it
 	private Queue _draggedPointQueue;
 
 	private static TouchInterpreter _instance;
@@ -63,7 +62,7 @@ public class TouchInterpreter : MonoBehaviour
 				_charging = _fireWall = false;
 				_draggedPointQueue = new Queue();
 				Vector3 pressPoint;
-				FindTouched(hero, touch.position, out pressPoint);
+				FindTouched(hero, touch.position, out pressPoint, out _);
 				_draggedPointQueue.Enqueue(pressPoint);
 			}
 			else if (touch.fingerId == _fingerId)
@@ -78,7 +77,7 @@ public class TouchInterpreter : MonoBehaviour
 		Vector3 groundPoint;
 		if (touch.phase == TouchPhase.Moved)
 		{
-			FindTouched(hero, touch.position, out groundPoint);
+			FindTouched(hero, touch.position, out groundPoint, out _);
 			_draggedPointQueue.Enqueue(groundPoint);
 		}
 		// the fire wall is laid along the dragged points from the first on, once it has a way to go
@@ -96,8 +95,9 @@ public class TouchInterpreter : MonoBehaviour
 			return;
 		}
 		_fingerId = -1;
-		Actor enemy = FindTouched(hero, touch.position, out groundPoint);
-		Vector3 target = enemy != null ? enemy.GetEyePosition() : !_groundTouched ? groundPoint : groundPoint + Vector3.up * (hero.GetCastPosition().y - hero.GetFeetPosition().y);
+		bool onGround;
+		Actor enemy = FindTouched(hero, touch.position, out groundPoint, out onGround);
+		Vector3 target = enemy != null ? enemy.GetEyePosition() : onGround ? groundPoint + Vector3.up * (hero.GetCastPosition().y - hero.GetFeetPosition().y) : groundPoint;
 		if (_fireWall)
 		{
 			hero.FinishFireWall();
@@ -121,8 +121,8 @@ public class TouchInterpreter : MonoBehaviour
 
 	// What the touch's ray from the main camera hits, passing through the hero (the hero shares the creeps'
 	// layer, so its own hits are left out as the energy beam leaves out its caster's): an enemy in a
-	// targetable state, or a point on the ground (terrain layer 11) or on an object.
-	private Actor FindTouched(HeroControl hero, Vector2 screenPosition, out Vector3 groundPoint)
+	// targetable state, or a point on the ground (terrain layer 11, or nothing met: onGround) or on an object.
+	private Actor FindTouched(HeroControl hero, Vector2 screenPosition, out Vector3 groundPoint, out bool onGround)
 	{
 		RaycastHit hit = new RaycastHit();
 		Ray ray = Camera.main.ScreenPointToRay(new Vector3(screenPosition.x, screenPosition.y, 0f));
@@ -133,7 +133,7 @@ public class TouchInterpreter : MonoBehaviour
 				hit = each;
 			}
 		}
-		_groundTouched = hit.collider == null || hit.collider.gameObject.layer == 11;
+		onGround = hit.collider == null || hit.collider.gameObject.layer == 11;
 		if (hit.collider == null)
 		{
 			groundPoint = hero.GetFeetPosition();
