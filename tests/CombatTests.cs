@@ -177,6 +177,16 @@ public class MoreSpellTests : InLevel
 	[Fact]
 	public void TheHookPullsACreepBackToTheHero()
 	{
+		// back to a frozen hero, a hook that caught nothing still gives the weapon back
+		BuffsController.Instance.ApplyFrozenBuff(2f, Hero, Team.All, Vector3.forward);
+		SpellController.Instance.CastHook(new DataPackHook(Hero, Hero, Hero, Hero.EnemyTeams, 10f, 1f, DamageType.normal, Vector3.right, 6f, 20f,
+			Hero, SoundsController.Instance, Hero.WeaponGO, AchievementsTracker.Instance));
+		Engine.Run(1f);
+		Assert.Equal(ActorState.Frozen, Hero.State);
+		Assert.Empty(Object.FindObjectsOfType<Hook>());
+		Assert.True(Hero.WeaponGO.activeSelf);
+		Engine.Run(1.5f);
+
 		SpellController.Instance.CastHook(new DataPackHook(Hero, Hero, Hero, Hero.EnemyTeams, 10f, 1f, DamageType.normal, Vector3.forward, 15f, 20f,
 			Hero, SoundsController.Instance, Hero.WeaponGO, AchievementsTracker.Instance));
 		Engine.Run(0.7f);

@@ -175,6 +175,9 @@ public class InGameScreenTests : InLevelWithGUI
 		Engine.Run(2f);
 		Assert.False(Shown("LabelGeneric"));
 		Assert.Equal(0f, Time.timeScale);
+		AppropriateAlertSender.CreateAppropriateAlert("Saved");
+		Click("ButtonAlertOK");
+		Assert.Equal(0f, Time.timeScale);
 		Click("TutorialFromTriggerOKButtonGO");
 
 		Hero.TakeDamage(Creep, 20f, DamageType.normal, Creep, Creep.transform.position);

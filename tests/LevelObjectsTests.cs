@@ -65,11 +65,23 @@ public class LevelObjectsTests : InLevel
 		Load(() => Scenes.Set(Object.FindObjectOfType<TrapTimedAttack>(), "_attackType", attackType));
 		TrapTimedAttack trap = Object.FindObjectOfType<TrapTimedAttack>();
 		Hero.transform.position = trap.transform.position + new Vector3(0f, 0f, 6f);
+		OtherCreep.AggroRange = 0f;
+		OtherCreep.transform.position = trap.transform.position + new Vector3(1.5f, 0f, 6f); // the trap's own team, beside the hero
 		Engine.Run(0.4f);
 		Assert.Equal(100f, Hero.CurrentHealth);
 		Assert.Equal(Hero, trap.CurrentTarget);
 		Engine.Run(1.6f);
 		Assert.True(Hero.CurrentHealth < 95f);
+		Assert.Equal(100f, OtherCreep.CurrentHealth);
+		if (attackType == TrapTimedAttackType.EnergyBeam)
+		{
+			Hero.transform.position += new Vector3(0f, 0f, 30f); // out of range: the trap loses its target while its beam is on, then dies
+			Engine.Run(1f);
+			Assert.Equal(ActorState.FinishingEnergyBeam, trap.State);
+			Hit(trap, 1000f);
+			Engine.Step();
+			Assert.True(trap == null);
+		}
 		if (attackType != TrapTimedAttackType.GenericProjectile) return;
 		Assert.Equal(90f, Hero.CurrentHealth);
 		Engine.Run(1.5f);

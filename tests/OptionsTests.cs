@@ -79,6 +79,14 @@ public class OptionsTests : Play
 		Assert.Contains(Debug.Lines, l => l.StartsWith("GooglePlayGameServicesHandler: ResetCloudData"));
 		Assert.Equal(new[] { 500, 20, 0, 0 }, new[] { shop.Coins, shop.Diamonds, shop.PowerBoosts, sword.NumPossessed });
 		Assert.False(PlayerPrefs.HasKey("HighestScore" + Scenes.InGame));
+
+		// what an older version saved is wiped at the next start, which saves its own version
+		PlayerPrefs.SetInt("HighestLevelCompleted", 1);
+		PlayerPrefs.SetFloat("Version", 0.03f);
+		PlayerPrefs.Save();
+		Restart();
+		Assert.False(PlayerPrefs.HasKey("HighestLevelCompleted"));
+		Assert.Equal(0.04f, PlayerPrefs.GetFloat("Version", -1f));
 	}
 
 	[Fact]

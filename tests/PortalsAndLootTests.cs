@@ -53,8 +53,11 @@ public class PortalsAndLootTests : InLevel
 			Load(() =>
 			{
 				Scenes.Set(Object.FindObjectOfType<SpawnController>(), "_endlessMode", true);
-				Object.FindObjectOfType<SpawnPortal>().CopyDefenseDataToEndlessMode();
+				SpawnPortal defending = Object.FindObjectOfType<SpawnPortal>();
+				Scenes.Set(defending, "_wave10", Scenes.Get<GameObject[]>(defending, "_wave02"));
+				defending.CopyDefenseDataToEndlessMode();
 			});
+			Assert.Equal(3, Object.FindObjectOfType<SpawnPortal>().EndlessModeWavesLength);
 		}
 		Engine.Run(1f);
 		Assert.Empty(Minions());

@@ -20,6 +20,10 @@ public class StartTests : Play
 	{
 		Assert.Equal(new Vector3(1f, 2f, 3f), StringParser.StringToVector3("(1,2,3)"));
 		Assert.Equal(new Vector3(-1f, -1f, -1f), StringParser.StringToVector3("(1,x,3)"));
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE"); // a decimal comma
+		try { Assert.Equal(new Vector3(1.5f, 2f, 3f), StringParser.StringToVector3("(1.5, 2.0, 3.0)")); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]
@@ -50,6 +54,11 @@ public class StartTests : Play
 			reader.WriteToLocalTextFile(download);
 			Assert.Equal(new[] { "sword,1,Essential,Item,Sword,2,Android", "lvl1,2,Essential,Level,Level One,1,Android", "lvl2,1,Essential,Level,Level Two,3,Android" },
 				File.ReadAllLines("Assets/AssetBundles/AssetBundleCheckListLocal.txt"));
+
+			// the server's checklist ends with a line break
+			new AssetBundleChecklistReader().LoadCompareCheckListsServerMode("lvl1,3,Essential,Level,Level One,1,Android\r\n", out download, out levelsReady, out levelsToDownload, out itemsReady);
+			Assert.Equal(new[] { "lvl1" }, download.Keys);
+			Assert.Equal(new[] { "sword" }, itemsReady.Keys);
 		}
 		finally { Directory.SetCurrentDirectory(old); }
 	}

@@ -22,7 +22,7 @@ public static class AccountManager
 		float version = GetKeyFloatNoBuffer( "Version", -1 );
 
 		// CAREFUL! Reinitialize if something has gone wrong, or if a key is renamed/removed!!!
-		if (force || (version != -1 && version > CURRENT_VERSION))
+		if (force || (version != -1 && version < CURRENT_VERSION))
 		{
 			if (force)
 			{
@@ -51,6 +51,11 @@ public static class AccountManager
 			AccountManager.LoadPurchases();
 
 			Debug.Log("saving version: " + CURRENT_VERSION.ToString());
+			SetKeyFloat("Version", CURRENT_VERSION);
+		}
+		else if (version == -1)
+		{
+			// a fresh install: nothing to reset, its version is saved
 			SetKeyFloat("Version", CURRENT_VERSION);
 		}
 

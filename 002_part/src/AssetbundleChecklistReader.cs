@@ -108,7 +108,7 @@ public class AssetBundleChecklistReader
 			}
 			catch
 			{
-			    Debug.LogError("couldn't parse platform enum- " + id + " :" + _idInfoDicServer[id][_indexPlatform] + ", fix me!");
+			    Debug.LogError("couldn't parse platform enum- " + id + " :" + string.Join(",", _idInfoDicServer[id]) + ", fix me!");
                 continue;
 			}
 

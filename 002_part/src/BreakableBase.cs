@@ -152,7 +152,7 @@ public class BreakableBase : MonoBehaviour, IBreakable, ICanFallDie, IDie, IKnoc
 			break;
 		}
 		
-		GUO.requiresFloodFill = false;
+		GUO.requiresFloodFill = _initialImpactOnGraph == ImpactOnGraph.Obstacle;
 		GUO.updatePhysics = false;
 		AstarPath.active.UpdateGraphs(GUO);
 		
@@ -168,7 +168,7 @@ public class BreakableBase : MonoBehaviour, IBreakable, ICanFallDie, IDie, IKnoc
 				GUO.setWalkability = true;
 				break;
 			}
-			GUO.requiresFloodFill = false;
+			GUO.requiresFloodFill = _initialImpactOnGraph == ImpactOnGraph.Obstacle;
 			GUO.updatePhysics = false;
 			AstarPath.active.UpdateGraphs(GUO);
 		}

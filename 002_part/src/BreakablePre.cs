@@ -223,6 +223,7 @@ public class BreakablePre : MonoBehaviour, IBreakable, ICanFallDie, IDie, IKnock
 			break;
 			
 			case(ImpactOnGraph.Obstacle):
+			guo.requiresFloodFill = true;
 			guo.modifyWalkability = true;
 			guo.setWalkability = true;
 			break;
@@ -241,6 +242,7 @@ public class BreakablePre : MonoBehaviour, IBreakable, ICanFallDie, IDie, IKnock
 				break;
 			
 			case(ImpactOnGraph.Obstacle):
+				guo.requiresFloodFill = true;
 				guo.modifyWalkability = true;
 				guo.setWalkability = true;
 				break;

@@ -25,21 +25,19 @@ public class CastGeneralKnockbackSphere : SpellGeneric
     
     private void CreateExplosion()
     {
-        RaycastHit hit;
-        hit = new RaycastHit();
-        if (Physics.SphereCast(this.transform.position, rad, new Vector3(0, 0, 0), out hit))
+        foreach (Collider hitCollider in Physics.OverlapSphere(this.transform.position, rad))
         {
-            Debug.Log(hit.collider.name);
-            ColliderInfo colliderInfo = new ColliderInfo(hit.collider);  
+            Debug.Log(hitCollider.name);
+            ColliderInfo colliderInfo = new ColliderInfo(hitCollider);  
             if (IsFriendlyActorOrCorpse(colliderInfo.Actor))
             {
-                return;
+                continue;
             }
             if(colliderInfo.ICanTeleportEvade != null)
             {
                 if (colliderInfo.ICanTeleportEvade.CheckExecuteTeleportEvade(_iCanCastSpells))
                 {
-                    return;
+                    continue;
                 }
             }             
             if (colliderInfo.IBreakable != null)

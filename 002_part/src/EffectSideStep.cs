@@ -35,7 +35,7 @@ public class EffectSideStep : MonoBehaviour {
 		if(_handEffectPrefab != null)
 		{
 			_leftHandEffect = Instantiate(_handEffectPrefab, leftHand.transform.position,leftHand.transform.rotation) as GameObject;
-			_rightHandEffect = _handEffectPrefab;
+			_rightHandEffect = Instantiate(_handEffectPrefab) as GameObject;
 			
 			_rightHandEffect.transform.position =rightHand.transform.position;
 			_rightHandEffect.transform.rotation =rightHand.transform.rotation;

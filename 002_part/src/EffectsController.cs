@@ -282,6 +282,11 @@ public class EffectsController : MonoBehaviour
         effect.transform.parent = RunTimeGUIParent.transform;
 
         HealthBar healthBar = effect.GetComponent<HealthBar> ();
+        if ( healthBar == null )
+        {
+            Destroy ( effect );
+            return null;
+        }
         healthBar.Actor = actor;
         healthBar.MainCam = MainCam;
         healthBar.GUICam = GUICam;

@@ -163,6 +163,9 @@ public class GenericAlertGroup : MonoBehaviour {
 		}//DelayThenFadeOutCR
 		
 		public void OKClicked(){
+				if(Time.timeScale == 0.01f){ //closed before its fade ended: the paused game stays paused
+					Time.timeScale = 0.0f;
+				}//if
 				Destroy(gameObject);
 		}//OKClicked
 	

@@ -84,8 +84,8 @@ public class Hook : SpellGeneric {
 				if( _iHookable != null ) { _iHookable.EndHookedStatus(); }
 				if( _iCanHook != null && _iCanHook.HasControlOverSelf() ) {  
 					_iCanHook.ExecuteHookFinishAttack( _iHookable ); 
-					_iCanHook.WeaponGO.SetActive( true );
 				}
+				if( _iCanHook != null ) { _iCanHook.WeaponGO.SetActive( true ); }
 				
 				Destroy ( _hookProjectileEffect );
 				Destroy ( _hookHandEffect );

@@ -37,6 +37,7 @@ public class ItemsMoneyGUIController : InGameItemButtonGridMaker {
 	{
 		NGUITools.SetActive(_gridItemIcons.gameObject, active);
 		_itemGridVisible = active;
+		UpdateLevelItems(_userVisibleItemsList.ToArray());
 	}
 
 	public void UpdateLevelItems(Item[] levelItemsArr)
@@ -47,9 +48,9 @@ public class ItemsMoneyGUIController : InGameItemButtonGridMaker {
 
 	public void AddToLevelItems(Item item)
 	{
+		_userVisibleItemsList.Add(item);
 		if (_itemGridVisible)
 		{
-			_userVisibleItemsList.Add(item);
 			Item[] temp = new Item[_userVisibleItemsList.Count];
 			_userVisibleItemsList.CopyTo(temp);
 			SetupItemsPickedUpButtons(temp, false);

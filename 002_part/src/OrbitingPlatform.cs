@@ -49,7 +49,7 @@ public class OrbitingPlatform : MonoBehaviour
         Quaternion deltaRotation = Quaternion.Euler( rotationDirectonSpeed * Time.deltaTime );
 
         // Apply the rotation to the current rotation
-        _rbToOrbit.MoveRotation( rigidbody.rotation * deltaRotation ); 
+        _rbToOrbit.MoveRotation( _rbToOrbit.rotation * deltaRotation ); 
     }
 
     #endregion

@@ -358,6 +358,16 @@ IEnumerator CurrentPopupsNoPositinoBindingCR(){
 		_currentPopupDamageHeal.PositionBoundToGenerator=false;
 		ReleasePopupDamageHeal();
 	}
+	if (_currentPopupGold!=null)
+	{
+		_currentPopupGold.PositionBoundToGenerator=false;
+		ReleasePopupGold();
+	}
+	if (_currentPopupItem!=null)
+	{
+		_currentPopupItem.PositionBoundToGenerator=false;
+		ReleasePopupItem();
+	}
 
 }
 }

@@ -1390,7 +1390,7 @@ IPowerLevelUpdatable
 	public void CopyDefenseDataToEndlessMode()
 	{
 		int wavesSize = 0;
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < 10; i++)
 		{
 			if (GetMinionArrFromWaveNum(i).Length > 0)
 			{
@@ -1400,7 +1400,7 @@ IPowerLevelUpdatable
 		_endlessModeInfo.Waves = new EndlessWave[wavesSize];
 		int waveIndex = -1;
 		// foreach wavenumber, get the array from it. 
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < 10; i++)
 		{
 			GameObject[] minionArr = GetMinionArrFromWaveNum(i);
 			// count it, making sure to increment as necessary only if not null

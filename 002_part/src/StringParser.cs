@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public static class StringParser
@@ -11,7 +12,7 @@ public static class StringParser
         string extractedString = vectorArray [0];
         float extractedFloat;
 
-        bool canParse = float.TryParse (extractedString, out extractedFloat);
+        bool canParse = float.TryParse (extractedString, NumberStyles.Float, CultureInfo.InvariantCulture, out extractedFloat);
         if (canParse) {
             result.x = extractedFloat;
         } else {
@@ -19,7 +20,7 @@ public static class StringParser
         }
 
         extractedString = vectorArray [1];
-        canParse = float.TryParse (extractedString, out extractedFloat);
+        canParse = float.TryParse (extractedString, NumberStyles.Float, CultureInfo.InvariantCulture, out extractedFloat);
         if (canParse) {
             result.y = extractedFloat;
         } else {
@@ -27,7 +28,7 @@ public static class StringParser
         }
 
         extractedString = vectorArray [2];
-        canParse = float.TryParse (extractedString, out extractedFloat);
+        canParse = float.TryParse (extractedString, NumberStyles.Float, CultureInfo.InvariantCulture, out extractedFloat);
         if (canParse) {
             result.z = extractedFloat;
         } else {

@@ -297,7 +297,7 @@ public class TrapTimedAttack : Actor, ICanCastSpells, ICanDropItemsAndGold, ICre
                     Vector3 temp = targetLocation;
                     temp.y = GetFeetPosition().y;
                     temp = (temp-GetFeetPosition()).normalized;
-                    DataPackCollossalMagicBlade dataPackBlade = new DataPackCollossalMagicBlade(this, this as ICanGainLosePower, this as ICanGetAScore, Team.All,
+                    DataPackCollossalMagicBlade dataPackBlade = new DataPackCollossalMagicBlade(this, this as ICanGainLosePower, this as ICanGetAScore, DetermineTeamToHit(_friendlyFire),
                                                                                                 _damagePerPowerLevelArr[0], _creepDamageMult, _damageType, _chopperLength, _chopperWidth,
                                                                                                 _chopperKnockBackVelocity, _chopperSwingTime, _chopperHasKnockBack,
                                                                                                 GetFeetPosition() + transform.forward, temp);
@@ -404,7 +404,7 @@ public class TrapTimedAttack : Actor, ICanCastSpells, ICanDropItemsAndGold, ICre
             return;
         }
 
-        if(State == ActorState.FinishingEnergyBeam)
+        if(State == ActorState.FinishingEnergyBeam && _spellControlEnergyBeam != null)
         {
             _spellControlEnergyBeam.TerminateBeam();
         }

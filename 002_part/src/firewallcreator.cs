@@ -67,7 +67,10 @@ public class FireWallCreator : MonoBehaviour
 		{
 		case FireWallType.Immediate:
 			while(_destinationList.Count > 0)
+			{
+				_currentDestination = (Vector3)_destinationList[0];
 				MoveAndCreateFlameWallSection();
+			}
 			break;
 		case FireWallType.Delayed:
 			if(!_instantiationCooldownOn)
@@ -90,6 +93,11 @@ public class FireWallCreator : MonoBehaviour
 
 			while(_sqrMag < (_instantiateDistance*_instantiateDistance))
 			{
+				if(_fireWallType == FireWallType.Immediate)
+				{
+					_destinationList.RemoveAt(0);
+					return;
+				}
 				if(_delayedLocationQueue.Count > 0)
 				{
 					_currentDestination = (Vector3)(_delayedLocationQueue.Dequeue());

@@ -80,7 +80,7 @@ public class FrostNova : SpellGeneric
 			else
 				_firstDamagePopupCreated = true;
 		}
-		if(colliderInfo.ITakeDamage != null)
+		if(colliderInfo.ITakeDamage != null && colliderInfo.IBreakable == null)
 			colliderInfo.ITakeDamage.TakeDamage(_iCanGainLosePower, _totalDamage, _damageType, _iCanGetAScore, transform.position);
 		if(colliderInfo.IHaveATeam != null)
 		{
