@@ -14,15 +14,17 @@ public static partial class Scenes
 	{
 		Set(settings, "_creepPowerGivenOnDeathArr", new[] { 60f });
 		Set(Get<object>(settings, "_lives"), "_livesPerDiamondUsed", 2);
+		var flyBy = new AnimationClip { name = "IntroFlyBy" };
+		flyBy.SetCurve("", typeof(Transform), "localPosition.z", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(3f, 30f)));
 		var intro = new CutSceneInfo { FadeInTimeBegin = 0.5f, BlackScreenDelayBegin = 0.5f, FadeOutTimeBegin = 0.5f, ColorBegin = Color.black,
 			FadeInTimeEnd = 0.5f, FadeOutTimeEnd = 0.5f, ColorEnd = Color.black, HasDialogue = true,
-			DialogueArr = new[] { "Beware the jackal", "Onwards" }, AnimationClip = new AnimationClip { name = "IntroFlyBy", length = 3f } };
+			DialogueArr = new[] { "Beware the jackal", "Onwards" }, AnimationClip = flyBy };
 		Get<CutSceneInfo[]>(settings, "_cutSceneInfoArr")[(int)CutScene.Intro] = intro;
 
 		var sounds = Add<SoundsController>(new GameObject("SoundsController"));
 		foreach (string clip in new[] { "_levelMusic", "_bossLeadInMusic", "_bossFightMusic", "_ambientWind" })
 		{
-			Set(sounds, clip, new AudioClip { name = clip.TrimStart('_'), length = 3f });
+			Set(sounds, clip, AudioClip.Create(clip.TrimStart('_'), 3 * 44100, 1, 44100, false, false));
 		}
 		Add<SoundLoopWind>(new GameObject("AmbientWind"));
 

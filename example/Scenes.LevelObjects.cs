@@ -243,7 +243,8 @@ public static partial class Scenes
 		var sparkle = Add<EffectItem>(Child(go, "Sparkle"));
 		var zoom = Engine.Prefab(new GameObject("ZoomToHud"));
 		zoom.AddComponent<EffectItem>();
-		var clip = new AnimationClip { name = "Pickup", length = 0.5f };
+		var clip = new AnimationClip { name = "Pickup" };
+		clip.SetCurve("", typeof(Transform), "localScale.x", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 0f)));
 		clip.AddEvent(new AnimationEvent { time = 0.5f, functionName = "GetPickedUpThenDestroy" });
 		zoom.AddComponent<Animation>().clip = clip;
 		var pickup = go.AddComponent<PickupableGeneric>();

@@ -109,7 +109,15 @@ namespace UnityEngine
 		}
 	}
 
-	public class AudioClip : Object { public float length; }
+	public class AudioClip : Object
+	{
+		public float length { get; private set; }
+		// A clip of lengthSamples samples at frequency a second; no sound is held.
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
+		{
+			return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+		}
+	}
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
@@ -125,9 +133,16 @@ namespace UnityEngine
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 	public class AnimationEvent { public float time; public string functionName; }
+	public struct Keyframe { public float time, value; public Keyframe(float time, float value) { this.time = time; this.value = value; } }
+	public class AnimationCurve { public Keyframe[] keys; public AnimationCurve(params Keyframe[] keys) { this.keys = keys; } }
 	public class AnimationClip : Object
 	{
-		public float length = 1f;
+		// As long as the last key of its curves; the curves themselves move nothing here.
+		public float length { get; private set; }
+		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
+		{
+			foreach (Keyframe key in curve.keys) length = Mathf.Max(length, key.time);
+		}
 		public WrapMode wrapMode;
 		public AnimationEvent[] events = new AnimationEvent[0];
 		public void AddEvent(AnimationEvent evt) { System.Array.Resize(ref events, events.Length + 1); events[events.Length - 1] = evt; }
