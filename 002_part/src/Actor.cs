@@ -435,10 +435,11 @@ IDamagePopupOnOffSettable
 
 	public virtual void LosePower(float powerLost, ICanGainLosePower iCanGainLosePower)
 	{
-		_power = Mathf.Max(0f, _power - powerLost);
+		float lost = Mathf.Min(_power, powerLost);
+		_power -= lost;
 		if (iCanGainLosePower != null)
 		{
-			iCanGainLosePower.GainPower(powerLost);
+			iCanGainLosePower.GainPower(lost);
 		}
 	}
 

@@ -24,7 +24,7 @@ public class BuffFrozen : BuffGenericInGame {
 
 			case(ApplyBuffResult.DontApply):
 			Destroy(gameObject);
-			break;
+			return;
 		}
 
 		e_Control_FrozenUnit = EffectsController.CreateEffectFozen(_iFreezable, Direction, _duration);

@@ -115,7 +115,8 @@ public class BuffsController : MonoBehaviour
             && iBurnableGeneric != null
             && !iBurnableGeneric.IsMirrorImageClone
             && iBurnableGeneric.ResurrectCaster as HeroControl == null
-            && !iBurnableGeneric.IsBuffInCollection ( BuffType.OnFire ) )
+            && !iBurnableGeneric.IsBuffInCollection ( BuffType.OnFire )
+            && ( iBurnable.Team & enemyTeams ) == iBurnable.Team )
         {
             _achievementsTracker.EnemiesOnFireIncrement ();
         }

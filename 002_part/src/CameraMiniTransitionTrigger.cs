@@ -27,7 +27,7 @@ public class CameraMiniTransitionTrigger : MonoBehaviour
 		if (this._returnToReturnPositionOnExit)
 		{
 			ColliderInfo colliderInfo = new ColliderInfo(collider);
-			if (colliderInfo.Actor as HeroControl == null)
+			if (colliderInfo.Actor as HeroControl == null || colliderInfo.Actor.IsMirrorImageClone)
 			{
 				return;
 			}

@@ -45,6 +45,10 @@ public class CameraObscuringObject : MonoBehaviour
 	{
 		for (int i = 0; i < this._refInts.Length; i++)
 		{
+			if (this._renderers[this._refInts[i]] == null)
+			{
+				continue;
+			}
 			if (this._fadeDirection[i] != -1)
 			{
 				this._fadeDirection[i] = -1;
@@ -91,6 +95,7 @@ public class CameraObscuringObject : MonoBehaviour
 		}
 		if (this._fadeDirection[arrayRef] == 1)
 		{
+			UnityEngine.Object.Destroy(this._renderers[this._refInts[arrayRef]].material);
 			this._renderers[this._refInts[arrayRef]].material = null;
 			this._renderers[this._refInts[arrayRef]].sharedMaterial = this._existingMats[arrayRef];
 			this._fadeDirection[arrayRef] = 0;

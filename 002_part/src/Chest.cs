@@ -181,7 +181,10 @@ public class Chest : MonoBehaviour, ICanDropItemsAndGold, IDie, ITakeDamage
         
         for(int i = 0; i < offsetsInWantedOrder.Length; ++i)
         {
-            neighbour = gg.nodes[firstNode.GetNodeIndex() + offsetsInWantedOrder[i]];
+            int neighbourIndex = firstNode.GetNodeIndex() + offsetsInWantedOrder[i];
+            if(neighbourIndex < 0 || neighbourIndex >= gg.nodes.Length)
+                continue; // beyond the graph's edge
+            neighbour = gg.nodes[neighbourIndex];
             if(neighbour.walkable)
             {
                 vectorArrayList.Add((Vector3)(neighbour.position));

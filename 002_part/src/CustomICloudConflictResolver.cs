@@ -190,15 +190,15 @@ public class CustomICloudConflictResolver : MonoBehaviour {
 					}
 				}
 				
-				if (targetType==typeof(float))
+				if (targetType==typeof(float) && outDicFloat.ContainsKey(listTotalKeys[i]))
 				{
 					Debug.Log("saved float: "+outDicFloat[listTotalKeys[i]]);
 				}
-				else if (targetType==typeof(int))
+				else if (targetType==typeof(int) && outDicInt.ContainsKey(listTotalKeys[i]))
 				{
 					Debug.Log("saved int: "+outDicInt[listTotalKeys[i]]);
 				}
-				else if (targetType==typeof(bool))
+				else if (targetType==typeof(bool) && outDicBool.ContainsKey(listTotalKeys[i]))
 				{
 					Debug.Log("saved bool: "+outDicBool[listTotalKeys[i]]);
 				}

@@ -783,6 +783,9 @@ public class DetailedItemDisplay : StatGridMaker {
 			
 			DestroyStatsGrid(_setPerkStatsGrid);
 			NGUITools.SetActive(_setPerkSpellIcon.gameObject, false);
+			if (_setPerkFloatingTextButton != null) {
+				Destroy(_setPerkFloatingTextButton);
+			}
 			
 			//null out our sets
 			_itemSetWeapon = null;

@@ -19,6 +19,8 @@ public class E_Control_AddExplosiveForce : MonoBehaviour {
 		if(!explosionPoint)
 		{
 			Debug.LogWarning("No point of explosions from "+gameObject.name+". Fix me");	
+			Destroy(this.gameObject, destroyTime);
+			return;
 		}
 		
 	    Vector3 explosionPos = new Vector3(explosionPoint.position.x + UnityEngine.Random.Range(randomPosOffset.x, -randomPosOffset.x),

@@ -14,6 +14,7 @@ public class EffectMoveTo : MonoBehaviour {
 
 	}
 	void Update () {
+		_scaleDecrement = Time.deltaTime * _shrinkSpeed * Vector3.one;
 		_scale = this.transform.localScale - _scaleDecrement;		
 		this.transform.localScale = _scale;
 		

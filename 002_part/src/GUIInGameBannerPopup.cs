@@ -92,6 +92,7 @@ public class GUIInGameBannerPopup : MonoBehaviour {
         _background.transform.localPosition = Vector3.zero;
 
         _onScreenLocalPosition = _onScreenPositionTrans.localPosition;
+        StopAllCoroutines(); // a banner still on its way gives way to the new one
         StartCoroutine(LerpOnScreenWaitLerpOffCR());
     }
 

@@ -76,8 +76,8 @@ public class InGameItemButtonGridMaker : MonoBehaviour
 				_itemNumDic[item]++;
 				_itemButtonNumLabelDic[item].text = _itemNumDic[item].ToString("0");
 			}
-			//if the dictionary doesn't contain the item then we need to instantiate the whole shebacle of stuff
-			else
+			//if the dictionary doesn't contain the item (and the icons are not all shown) then we need to instantiate the whole shebacle of stuff
+			else if(_itemButtonNumLabelDic.Count < _maxIconsToShow)
 			{
 				levelItemParentGO = new GameObject(item.OrderForShopHero + "LevelItemParent");
 				levelItemParentGO.layer = 10;
@@ -152,9 +152,6 @@ public class InGameItemButtonGridMaker : MonoBehaviour
 		
 				_itemButtonNumLabelDic[item] = quantityLabel;
 				_itemNumDic[item] = 1;
-				
-				if(i >= _maxIconsToShow)
-				{break;}
 			}
 		}		
 		

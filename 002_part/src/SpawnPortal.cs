@@ -950,7 +950,7 @@ IPowerLevelUpdatable
 
         Vector3 availableLocation = _spawnPointLocation;
 
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < 9; i++)
         {
             switch (i)
             {

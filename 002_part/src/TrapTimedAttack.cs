@@ -107,7 +107,7 @@ public class TrapTimedAttack : Actor, ICanCastSpells, ICanDropItemsAndGold, ICre
             }
             else
             {
-                _rotationArcArr[index] = transform.forward;
+                _rotationArcArr[index] = transform.position + transform.forward;
             }
             _rotationArcArr[index].y = GetEyePosition().y;
         }
@@ -384,6 +384,10 @@ public class TrapTimedAttack : Actor, ICanCastSpells, ICanDropItemsAndGold, ICre
         if(!_invincibleUntargettable)
         {
             damage -= _armor;
+            if(damage <= 0f)
+            {
+                return;
+            }
             _currentHealth -= damage;
             if(iCanGetAScore != null)
             {

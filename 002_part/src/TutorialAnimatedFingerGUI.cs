@@ -33,6 +33,12 @@ public class TutorialAnimatedFingerGUI : MonoBehaviour
         }
     }
 
+    // deactivated, its coroutines stop: it initializes again once active
+    void OnDisable()
+    {
+        _initialized = false;
+    }
+
     protected virtual void Initialize()
     {
         StartCoroutine(HandleFingerStateCR());
