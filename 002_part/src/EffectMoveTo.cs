@@ -8,11 +8,6 @@ public class EffectMoveTo : MonoBehaviour {
 	[SerializeField]
 	private float _shrinkSpeed = 1;
 	
-	void Start () {
-	
-		_scaleDecrement = Time.deltaTime * _shrinkSpeed * Vector3.one;
-
-	}
 	void Update () {
 		_scaleDecrement = Time.deltaTime * _shrinkSpeed * Vector3.one;
 		_scale = this.transform.localScale - _scaleDecrement;		
