@@ -8,6 +8,8 @@ public class BreakableNoReplace : BreakableBase {
 	[SerializeField]
 	private bool _startUsingGravity;
 
+	private bool _breakBegun; //set at once; _broken waits for the body to wake
+
 	protected override void Awake () {
 		base.Awake();
 
@@ -60,9 +62,10 @@ public class BreakableNoReplace : BreakableBase {
 	}
 
 	public override void Break (float breakForce, float breakYForce) {
-		if (_broken) {
+		if (_breakBegun) {
 			return;
 		}
+		_breakBegun = true;
 
 		ResetTags();
 		StartCoroutine(DelayAssignBrokenBool());

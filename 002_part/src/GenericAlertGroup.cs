@@ -27,6 +27,7 @@ public class GenericAlertGroup : MonoBehaviour {
 		
 		private Color _originalGreyOutBoxColor;
 		private ItemHandler _itemHandler;
+		private bool _holdsPause; //fading in a paused game, at the time scale of 0.01
 
 		[SerializeField]
 		private float _delayBeforeFade = 1.0f;
@@ -106,7 +107,8 @@ public class GenericAlertGroup : MonoBehaviour {
 		private IEnumerator DelayThenFadeOutCR(){
 				float cumulativeFraction = 0.0f;
 				
-				if(Time.timeScale == 0.0f){
+				if(Time.timeScale == 0.0f || Time.timeScale == 0.01f){ //paused, or another alert fades in a paused game
+					_holdsPause = true;
 					Time.timeScale = 0.01f;
 					yield return new WaitForSeconds(_delayBeforeFade/100);
 					if(this == null){ //NGUITools.Destroy may be called before delay finishes
@@ -154,7 +156,8 @@ public class GenericAlertGroup : MonoBehaviour {
 						}//if
 				}//while
 				
-				if(Time.timeScale == 0.01f){
+				_holdsPause = false;
+				if(Time.timeScale == 0.01f && NoAlertHoldsPause()){
 					Time.timeScale = 0.0f;
 				}//if
 				
@@ -163,10 +166,20 @@ public class GenericAlertGroup : MonoBehaviour {
 		}//DelayThenFadeOutCR
 		
 		public void OKClicked(){
-				if(Time.timeScale == 0.01f){ //closed before its fade ended: the paused game stays paused
+				_holdsPause = false;
+				if(Time.timeScale == 0.01f && NoAlertHoldsPause()){ //closed before its fade ended: the paused game stays paused
 					Time.timeScale = 0.0f;
 				}//if
 				Destroy(gameObject);
 		}//OKClicked
+		
+		private bool NoAlertHoldsPause(){
+				foreach(GenericAlertGroup alert in FindObjectsOfType(typeof(GenericAlertGroup))){
+						if(alert._holdsPause){
+							return false;
+						}//if
+				}//foreach
+				return true;
+		}//NoAlertHoldsPause
 	
 }//class GenericAlertGroup

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 [RequireComponent(typeof(Collider))]
 public class KnockBackMeleeAttackWeapon : MonoBehaviour {
 	SoundsController _soundsController;
-	List<ITakeDamage> _victimList = new List<ITakeDamage>();
+	List<object> _victimList = new List<object>();
 	bool _active;
 	DataPackKnockBackMeleeAttack _dataPackKnockBackMeleeAttack;
 	bool _soundAlreadyMade;
@@ -44,7 +44,8 @@ public class KnockBackMeleeAttackWeapon : MonoBehaviour {
 				return;
 			}
 
-			if (!_victimList.Contains(colliderInfo.ITakeDamage))
+			object victim = (object)colliderInfo.ITakeDamage ?? colliderInfo.IKnockBackable;
+			if (!_victimList.Contains(victim))
 			{
 				if (colliderInfo.IKnockBackable != null)
 				{
@@ -63,7 +64,7 @@ public class KnockBackMeleeAttackWeapon : MonoBehaviour {
 					soundWorthyConnection = true;
 				}
 
-				_victimList.Add(colliderInfo.ITakeDamage);
+				_victimList.Add(victim);
 			}
 
 			if (soundWorthyConnection && !_soundAlreadyMade)
