@@ -1,5 +1,7 @@
-[global::System.Serializable]
-public partial class MipMapBiasSet : global::UnityEngine.MonoBehaviour {
+using UnityEngine;
+
+[System.Serializable]
+public partial class MipMapBiasSet : MonoBehaviour {
     public float bias;
     public MipMapBiasSet() {
         bias = 0.5f;
@@ -9,7 +11,5 @@ public partial class MipMapBiasSet : global::UnityEngine.MonoBehaviour {
         this.renderer.material.GetTexture("_BumpMap").mipMapBias = bias;
     }
     public virtual void Update() {
-    }
-    public virtual void Main() {
     }
 }
