@@ -28,7 +28,7 @@ public class E_Control_RandomTextureTile : MonoBehaviour
 
         // Split into horizontal and vertical index
         var uIndex = index % columns;
-        var vIndex = (int)(index / columns);
+        var vIndex = index / columns;
         
         // Build offset
         Vector2 offset = new Vector2 (uIndex * (1.0f / columns), vIndex * (1.0f / rows));
