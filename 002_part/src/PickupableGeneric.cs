@@ -97,8 +97,8 @@ public class PickupableGeneric : MonoBehaviour
 			{
 			case global::PickupableType.Gold:	// GOLD
 				/*	ATTEMPT GETTING ACTOR.iCANPICKUPGOLD	*/
-				ICanPickupGold IcanPickupGold=colliderInfo.Actor as ICanPickupGold;
-				if (IcanPickupGold==null)
+				ICanPickupGold iCanPickupGold=colliderInfo.Actor as ICanPickupGold;
+				if (iCanPickupGold==null)
 				{
 					return;
 				}
@@ -112,7 +112,7 @@ public class PickupableGeneric : MonoBehaviour
 				}
 				_pickedUp=true;
 				_itemHandler.RemovePickupableFromCollection(this);	
-				_iCanPickupGold=IcanPickupGold;
+				_iCanPickupGold=iCanPickupGold;
 				
 				_itemMoneyPickupController.PickupGold(base.gameObject);	// to raise events
 				GameObject effectPickedup=Instantiate(_zoomToHudEffect, _effectPickupable.transform.position,Quaternion.identity) as GameObject; // effect to zoom to gold hud
@@ -123,8 +123,8 @@ public class PickupableGeneric : MonoBehaviour
 				_soundsController.CreateSoundGoldPickUp(transform.position);
 				break;
 			case global::PickupableType.Item:	// ITEM
-				ICanPickupItems IcanPickupItems=colliderInfo.Actor as ICanPickupItems;
-				if (IcanPickupItems==null||IcanPickupItems.PowerLevel<_levelToKeep)
+				ICanPickupItems iCanPickupItems=colliderInfo.Actor as ICanPickupItems;
+				if (iCanPickupItems==null||iCanPickupItems.PowerLevel<_levelToKeep)
 				{
 					return;
 				}
@@ -134,7 +134,7 @@ public class PickupableGeneric : MonoBehaviour
 				}	
 				_pickedUp=true;
 				_itemHandler.RemovePickupableFromCollection(this);
-				_iCanPickupItems=IcanPickupItems;
+				_iCanPickupItems=iCanPickupItems;
 
 				_itemMoneyPickupController.PickupItem(base.gameObject);	// to raise events
 				GameObject effectPickedupItem=Instantiate(_zoomToHudEffect, _effectPickupable.transform.position,Quaternion.identity) as GameObject; // effect to zoom to item hud
