@@ -184,10 +184,10 @@ public class TutorialAnimatedFingerGUI : MonoBehaviour
     {
         if(_worldSpaceRef == null)
         {
-            GameObject _tutorialAnimatedFingerRefGO = GameObject.Find(_animatedWorldSpaceReferenceGOName);
-            if(_tutorialAnimatedFingerRefGO != null)
+            GameObject worldSpaceRefGO = GameObject.Find(_animatedWorldSpaceReferenceGOName);
+            if(worldSpaceRefGO != null)
             {
-                _worldSpaceRef = _tutorialAnimatedFingerRefGO.transform;
+                _worldSpaceRef = worldSpaceRefGO.transform;
             }
             else
             {
