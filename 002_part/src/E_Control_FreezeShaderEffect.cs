@@ -10,15 +10,15 @@ public class E_Control_FreezeShaderEffect : MonoBehaviour {
 
 	public void Freeze(float duration)
 	{
-		StartCoroutine(go(duration));
+		StartCoroutine(FreezeCR(duration));
 	}
 
-	IEnumerator go(float d)
+	IEnumerator FreezeCR(float duration)
 	{
 		string oldShader = gameObject.renderer.material.shader.name;
 		gameObject.renderer.material.shader = Shader.Find("Custom/FreezeShader");
 		Debug.Log("going....");
-		yield return new WaitForSeconds(d);
+		yield return new WaitForSeconds(duration);
 		gameObject.renderer.material.shader = Shader.Find(oldShader);
 		Destroy(this);
 	}
