@@ -9,7 +9,7 @@ public class E_Control_ModifyScale : MonoBehaviour {
 	public float targetMinEmission;
 	public float targetMaxEmission;
 	
-	private float[] vars;
+	private float[] initialValues;
 
     private float currentAmount = 0;
 	
@@ -21,11 +21,11 @@ public class E_Control_ModifyScale : MonoBehaviour {
 	{
 		pe = this.gameObject.GetComponent<ParticleEmitter>();
 		
-		vars = new float[4];
-		vars[0] = pe.minSize;
-		vars[1] = pe.maxSize;
-		vars[2] = pe.minEmission;
-		vars[3] = pe.maxEmission;
+		initialValues = new float[4];
+		initialValues[0] = pe.minSize;
+		initialValues[1] = pe.maxSize;
+		initialValues[2] = pe.minEmission;
+		initialValues[3] = pe.maxEmission;
 
 		if(currentAmount != 0)
 		{
@@ -35,10 +35,10 @@ public class E_Control_ModifyScale : MonoBehaviour {
 	
 	public void SetParticle(float amount)
 	{
-		pe.minSize = Mathf.Lerp(vars[0], targetMinSize, amount);
-		pe.maxSize = Mathf.Lerp(vars[1], targetMaxSize, amount);
-		pe.minEmission = Mathf.Lerp(vars[2], targetMinEmission, amount);
-		pe.maxEmission = Mathf.Lerp(vars[3], targetMaxEmission, amount);
+		pe.minSize = Mathf.Lerp(initialValues[0], targetMinSize, amount);
+		pe.maxSize = Mathf.Lerp(initialValues[1], targetMaxSize, amount);
+		pe.minEmission = Mathf.Lerp(initialValues[2], targetMinEmission, amount);
+		pe.maxEmission = Mathf.Lerp(initialValues[3], targetMaxEmission, amount);
 
         currentAmount = amount;
 	}
