@@ -11,8 +11,7 @@ public class GUIDuplicatesSold : MonoBehaviour {
     private float _moveSpeed = 1f, _onScreenTime = 2.5f;
 
     public void Initialize(int duplicatesGold, Vector3 onScreenPosition) {
-        var loc = Localization.instance;
-        var captionText = loc.Get(preGoldText);
+        var captionText = Localization.instance.Get(preGoldText);
 
         _textLabel.font = Localization.instance.currentFont;
         _textLabel.text = captionText;
