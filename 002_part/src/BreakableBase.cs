@@ -94,7 +94,7 @@ public class BreakableBase : MonoBehaviour, IBreakable, ICanFallDie, IDie, IKnoc
 		switch (_initialImpactOnGraph) {
 		case ImpactOnGraph.BreakThroughTag:
 			GUO.modifyTag = true;
-			GUO.setTag = 1;
+			GUO.setTag = AstarTags.BREAK_THROUGH_DESTRUCTABLES;
 			break;
 		case ImpactOnGraph.Obstacle:
 			GUO.modifyWalkability = true;
@@ -119,7 +119,7 @@ public class BreakableBase : MonoBehaviour, IBreakable, ICanFallDie, IDie, IKnoc
 			switch (_initialImpactOnGraph) {
 			case ImpactOnGraph.BreakThroughTag:
 				GUO.modifyTag = true;
-				GUO.setTag = 1;
+				GUO.setTag = AstarTags.BREAK_THROUGH_DESTRUCTABLES;
 				break;
 			case ImpactOnGraph.Obstacle:
 				GUO.modifyWalkability = true;
@@ -144,7 +144,7 @@ public class BreakableBase : MonoBehaviour, IBreakable, ICanFallDie, IDie, IKnoc
 		switch (_initialImpactOnGraph) {
 		case ImpactOnGraph.BreakThroughTag:
 			GUO.modifyTag = true;
-			GUO.setTag = 0;
+			GUO.setTag = AstarTags.BASIC_GROUND;
 			break;
 		case ImpactOnGraph.Obstacle:
 			GUO.modifyWalkability = true;
@@ -161,7 +161,7 @@ public class BreakableBase : MonoBehaviour, IBreakable, ICanFallDie, IDie, IKnoc
 			switch (_initialImpactOnGraph) {
 			case ImpactOnGraph.BreakThroughTag:
 				GUO.modifyTag = true;
-				GUO.setTag = 0;
+				GUO.setTag = AstarTags.BASIC_GROUND;
 				break;
 			case ImpactOnGraph.Obstacle:
 				GUO.modifyWalkability = true;
