@@ -94,7 +94,7 @@ public class BreakablePre : MonoBehaviour, IBreakable, ICanFallDie, IDie, IKnock
 			
 			case(ImpactOnGraph.BreakThroughTag):
 				guo.modifyTag = true;
-				guo.setTag = 1;
+				guo.setTag = AstarTags.BREAK_THROUGH_DESTRUCTABLES;
 			break;
 			
 			case(ImpactOnGraph.Obstacle):
@@ -120,7 +120,7 @@ public class BreakablePre : MonoBehaviour, IBreakable, ICanFallDie, IDie, IKnock
 			switch(_initialImpactOnGraph){
 			case(ImpactOnGraph.BreakThroughTag):
 				guo.modifyTag = true;
-				guo.setTag = 1;
+				guo.setTag = AstarTags.BREAK_THROUGH_DESTRUCTABLES;
 				break;
 			
 			case(ImpactOnGraph.Obstacle):
@@ -219,7 +219,7 @@ public class BreakablePre : MonoBehaviour, IBreakable, ICanFallDie, IDie, IKnock
 			
 			case(ImpactOnGraph.BreakThroughTag):
 			guo.modifyTag = true;
-			guo.setTag = 0;
+			guo.setTag = AstarTags.BASIC_GROUND;
 			break;
 			
 			case(ImpactOnGraph.Obstacle):
@@ -238,7 +238,7 @@ public class BreakablePre : MonoBehaviour, IBreakable, ICanFallDie, IDie, IKnock
 			
 			case(ImpactOnGraph.BreakThroughTag):
 				guo.modifyTag = true;
-				guo.setTag = 0;
+				guo.setTag = AstarTags.BASIC_GROUND;
 				break;
 			
 			case(ImpactOnGraph.Obstacle):
