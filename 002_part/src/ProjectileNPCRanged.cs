@@ -80,7 +80,7 @@ public class ProjectileNPCRanged : MonoBehaviour {
         RaycastHit rcSideRayProjectile;
 
         int mask =
-        (1 << 17) |
+        (1 << (int)GameLayer.AbandonedProp) |
         (1 << 11);
 
         if (Physics.Raycast(ray, out rcSideRayProjectile, maxDistance, mask)) {
