@@ -122,12 +122,12 @@ public class ProjectileNPCRanged : MonoBehaviour {
 
     private void Explode(ITakeDamage iTakeDamage) {
         float knockBackMagnitude = 6f;
-        float knockBackDuration = 2f;
+        float knockBackYPower = 2f;
 
         if (_dataPackProjectileNPCRanged.HasKnockBack) {
-            IKnockBackable knockui = iTakeDamage as IKnockBackable;
-            if (knockui != null) {
-                knockui.GetKnockedBack(transform.position, knockBackMagnitude, knockBackDuration, this as ICanKnockBack);
+            IKnockBackable knockBackable = iTakeDamage as IKnockBackable;
+            if (knockBackable != null) {
+                knockBackable.GetKnockedBack(transform.position, knockBackMagnitude, knockBackYPower, this as ICanKnockBack);
             }
         }
 
