@@ -165,7 +165,7 @@ IPowerLevelUpdatable
     private float _dropRateGold;
     private bool _onSpawnCooldown;
     private int _length;
-    private int _ranInt; 
+    private int _randomPrefabIndex; 
     private GameObject _instantiatedGO;
     private Actor _actor;
     private IPowerLevelSettable iPowerLevelSettable; // necessary because Tier2Boss and Tier3Boss don't inherit from NPCDestroyable
@@ -679,12 +679,12 @@ IPowerLevelUpdatable
         {
             _defendSpawnDelayTracker += Time.deltaTime;
             float[] delayArr = GetDelayArrFromWaveNum(_currentDefendWave);
-            List<int> intList = new List<int>();
+            List<int> toSpawnIndexList = new List<int>();
             for (int i = 0; i < delayArr.Length; i++)
             {
                 if (_defendSpawnDelayTracker > delayArr[i])
                 {
-                    intList.Add(i);
+                    toSpawnIndexList.Add(i);
                 }
             }
 
@@ -709,7 +709,7 @@ IPowerLevelUpdatable
             }
             else
             {
-                SpawnDefendMinions(intList);
+                SpawnDefendMinions(toSpawnIndexList);
             }
         }
         else
@@ -747,14 +747,14 @@ IPowerLevelUpdatable
             return false;
         }
         _length = _npcsToSpawnPrefabs.Length;
-        _ranInt = Random.Range(0, _length);
-        Vector3 spawnLocation = GetOpenSpawnLocation(_npcsToSpawnPrefabs[_ranInt]);
+        _randomPrefabIndex = Random.Range(0, _length);
+        Vector3 spawnLocation = GetOpenSpawnLocation(_npcsToSpawnPrefabs[_randomPrefabIndex]);
         if (spawnLocation == Vector3.zero)
         {
             return false;
         }
         Quaternion rot = Quaternion.LookRotation(heroPosition - spawnLocation);
-        SpawnActor(_npcsToSpawnPrefabs[_ranInt], spawnLocation, rot);
+        SpawnActor(_npcsToSpawnPrefabs[_randomPrefabIndex], spawnLocation, rot);
         return true;
     }
 
