@@ -66,7 +66,7 @@ public class ScreenColorEffect : MonoBehaviour
 
 	private IEnumerator FadeAwayScreenColor (float fadeTime, bool breakOnCutSceneSkip)
 	{
-		float _cumulativeFraction = 0f;
+		float cumulativeFraction = 0f;
 		while (true)
 		{
 			if (breakOnCutSceneSkip && _levelControlInGame.CutSceneSkipped)
@@ -75,9 +75,9 @@ public class ScreenColorEffect : MonoBehaviour
 				NGUITools.SetActive (_whiteScreenSprite.gameObject, false);
 				yield break;
 			}
-			_cumulativeFraction += Time.deltaTime / fadeTime / Time.timeScale;
+			cumulativeFraction += Time.deltaTime / fadeTime / Time.timeScale;
 			
-			_whiteScreenSprite.alpha = Mathf.Lerp (1f, 0f, _cumulativeFraction);
+			_whiteScreenSprite.alpha = Mathf.Lerp (1f, 0f, cumulativeFraction);
 			if (_whiteScreenSprite.alpha == 0f)
 			{
 				NGUITools.SetActive (_whiteScreenSprite.gameObject, false);
@@ -90,7 +90,7 @@ public class ScreenColorEffect : MonoBehaviour
 	
 	private IEnumerator FadeInScreenColor (float fadeTime, bool breakOnCutSceneSkip)
 	{
-		float _cumulativeFraction = 0f;
+		float cumulativeFraction = 0f;
 		while (true)
 		{
 			if (breakOnCutSceneSkip && _levelControlInGame.CutSceneSkipped)
@@ -99,9 +99,9 @@ public class ScreenColorEffect : MonoBehaviour
 				NGUITools.SetActive (_whiteScreenSprite.gameObject, false);
 				yield break;
 			}
-			_cumulativeFraction += Time.deltaTime / fadeTime / Time.timeScale;
+			cumulativeFraction += Time.deltaTime / fadeTime / Time.timeScale;
 			
-			_whiteScreenSprite.alpha = Mathf.Lerp (0f, 1f, _cumulativeFraction);
+			_whiteScreenSprite.alpha = Mathf.Lerp (0f, 1f, cumulativeFraction);
 			if (_whiteScreenSprite.alpha == 1f) yield break;
 			yield return null;
 			if (this == null) yield break;
