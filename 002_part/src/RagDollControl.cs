@@ -160,16 +160,16 @@ public class RagDollControl : MonoBehaviour
 
 	public static void AttachConfigurableJoint(GameObject go, Rigidbody rb)
 	{
-		var fj = go.AddComponent<ConfigurableJoint>();
-		fj.connectedBody = rb;
-		fj.xMotion = ConfigurableJointMotion.Locked;
-		fj.yMotion = ConfigurableJointMotion.Locked;
-		fj.zMotion = ConfigurableJointMotion.Locked;
-		fj.angularXMotion = ConfigurableJointMotion.Locked;
-		fj.angularYMotion = ConfigurableJointMotion.Locked;
-		fj.angularZMotion = ConfigurableJointMotion.Locked;
+		var cj = go.AddComponent<ConfigurableJoint>();
+		cj.connectedBody = rb;
+		cj.xMotion = ConfigurableJointMotion.Locked;
+		cj.yMotion = ConfigurableJointMotion.Locked;
+		cj.zMotion = ConfigurableJointMotion.Locked;
+		cj.angularXMotion = ConfigurableJointMotion.Locked;
+		cj.angularYMotion = ConfigurableJointMotion.Locked;
+		cj.angularZMotion = ConfigurableJointMotion.Locked;
 
-		fj.targetRotation = go.transform.rotation;
+		cj.targetRotation = go.transform.rotation;
 	}
 
 	public void StripSpringJointsFromAllRagDollRBs()
