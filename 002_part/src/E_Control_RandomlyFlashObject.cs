@@ -22,8 +22,8 @@ public class E_Control_RandomlyFlashObject : MonoBehaviour {
     {
         while (true)
         {
-            GameObject obj = Instantiate(targetPrefab, transform.position, Quaternion.identity) as GameObject;
-            obj.transform.parent = transform;
+            GameObject flash = Instantiate(targetPrefab, transform.position, Quaternion.identity) as GameObject;
+            flash.transform.parent = transform;
             yield return new WaitForSeconds(UnityEngine.Random.Range(minTime, maxTime));
         }
     }
