@@ -65,7 +65,7 @@ public class PowerUpGeneric : MonoBehaviour {
             DestroySelf();
         }
         // Terrain
-        else if (col.gameObject.layer == 17) { 
+        else if (col.gameObject.layer == (int)GameLayer.AbandonedProp) { 
             transform.parent = col.gameObject.transform;
         }
     }
