@@ -360,9 +360,7 @@ public class EnergyBeam : SpellGeneric
 			}
 		}
 		
-		Vector3 hitPos = hitPoint;
-		
-		float distance = Vector3.Distance( _parentGO.transform.position, hitPos );
+		float distance = Vector3.Distance( _parentGO.transform.position, hitPoint );
 		if( distance >= _length )
 		{
 			distance = _length;
