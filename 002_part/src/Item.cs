@@ -537,8 +537,7 @@ public class Item : MonoBehaviour, IEquippable
 		if(_newness == ItemNewness.New)
 		{SetNewItemEffect();}
 		
-		string prettyName = _orderForShopHero;
-		buttonGO.name = prettyName + "ButtonPossibleItem";
+		buttonGO.name = _orderForShopHero + "ButtonPossibleItem";
 	}
 	
 	public bool ChangeNumPossessed(int changeNum)
