@@ -289,17 +289,17 @@ public class GlobalSettings : MonoBehaviour {
 		}//CheckResizeArrayToFitArchetypeEnum
 		
 		public CutSceneInfo[] CheckResizeArrayToFitCutSceneEnum(CutSceneInfo[] arr){
-				int curSceneOptionsNum = System.Enum.GetValues(typeof(CutScene)).Length;
+				int cutSceneOptionsNum = System.Enum.GetValues(typeof(CutScene)).Length;
 				
 				CutSceneInfo[] returnArr;
-				if(arr.Length > curSceneOptionsNum){
+				if(arr.Length > cutSceneOptionsNum){
 						//remove extras
-						returnArr = new CutSceneInfo[curSceneOptionsNum];
-						for(int j = 0; j < curSceneOptionsNum; j++){
+						returnArr = new CutSceneInfo[cutSceneOptionsNum];
+						for(int j = 0; j < cutSceneOptionsNum; j++){
 								returnArr[j] = new CutSceneInfo();
 						}//for
 				
-						for(int i = 0; i < curSceneOptionsNum; i++){
+						for(int i = 0; i < cutSceneOptionsNum; i++){
 								returnArr[i].FadeInTimeBegin = arr[i].FadeInTimeBegin;
 								returnArr[i].FadeOutTimeBegin = arr[i].FadeOutTimeBegin;
 								returnArr[i].ColorBegin = arr[i].ColorBegin;
@@ -313,10 +313,10 @@ public class GlobalSettings : MonoBehaviour {
 						
 						return returnArr;
 				}//if
-				else if(arr.Length < curSceneOptionsNum){
+				else if(arr.Length < cutSceneOptionsNum){
 						//add to make correct length
-						returnArr = new CutSceneInfo[curSceneOptionsNum];
-						for(int j = 0; j < curSceneOptionsNum; j++){
+						returnArr = new CutSceneInfo[cutSceneOptionsNum];
+						for(int j = 0; j < cutSceneOptionsNum; j++){
 								returnArr[j] = new CutSceneInfo();
 						}//for
 						
