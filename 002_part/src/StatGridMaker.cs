@@ -504,36 +504,36 @@ public class StatGridMaker : MonoBehaviour
 
         
 
-        itemStat = (float)item.DamageFlat;
+        itemStat = item.DamageFlat;
         if (itemToCompareTo == null)
         {
             comparedToItemStat = 0f;
         } else {
-            comparedToItemStat = (float)itemToCompareTo.DamageFlat;
+            comparedToItemStat = itemToCompareTo.DamageFlat;
         }
         statDiff = itemStat - comparedToItemStat;
         if ( itemStat != 0f || statDiff != 0f  )
         {
             MakeItemStatGrid (parentGrid.transform, "010DamageGrid", "SpriteDamage", "020LabelDamage", item.DamageFlat.ToString("0"), _iconController.IconDamage, statDiff, "030LabelDamageCompared", depth);
         }
-        itemStat = (float)item.Armor;
+        itemStat = item.Armor;
         if (itemToCompareTo == null)
         {
             comparedToItemStat = 0f;
         } else {
-            comparedToItemStat = (float)itemToCompareTo.Armor;
+            comparedToItemStat = itemToCompareTo.Armor;
         }
         statDiff = itemStat - comparedToItemStat;
         if ( itemStat != 0f || statDiff != 0f  )
         {
             MakeItemStatGrid (parentGrid.transform, "020ArmorGrid", "SpriteArmor", "020LabelArmor", item.Armor.ToString("0"), _iconController.IconArmor, statDiff, "030LabelArmorCompared", depth);
         }
-        itemStat = (float)item.DamageReduction;
+        itemStat = item.DamageReduction;
         if (itemToCompareTo == null)
         {
             comparedToItemStat = 0f;
         } else {
-            comparedToItemStat = (float)itemToCompareTo.DamageReduction;
+            comparedToItemStat = itemToCompareTo.DamageReduction;
         }
         statDiff = itemStat - comparedToItemStat;
         if ( itemStat != 0f || statDiff != 0f  )
