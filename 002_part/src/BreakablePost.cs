@@ -31,7 +31,7 @@ public class BreakablePost: MonoBehaviour, ICanFallDie, IDie, IKnockBackable, IT
 
 	[SerializeField] protected SecondaryColliderMassive _secondaryColliderMassive;
 
-	int _breakThroughDestructableTag = 1;
+	int _breakThroughDestructableTag = AstarTags.BREAK_THROUGH_DESTRUCTABLES;
 	bool _waitBeforeDestroySelf;
 	float _knockBackPower;
 	BreakablePostDamageReaction _damageReaction;
