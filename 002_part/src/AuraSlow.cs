@@ -6,10 +6,10 @@ public class AuraSlow : AuraGeneric {
 	protected override IEnumerator ExecuteAuraCR (ColliderInfo colliderInfo) {
 		//slow is applied regardless of the distance between the actors
 		Actor actor = colliderInfo.Actor;
-		IColdSlowable iCS = actor as IColdSlowable;
-		if (iCS != null) {
+		IColdSlowable iColdSlowable = actor as IColdSlowable;
+		if (iColdSlowable != null) {
 			if (_friendlyFire || (actor.Team & _enemyTeams) == actor.Team) {
-				_buffsController.ApplyColdSlowBuff(_actor.PowerLevel, iCS, _auraDuration, _enemyTeams);
+				_buffsController.ApplyColdSlowBuff(_actor.PowerLevel, iColdSlowable, _auraDuration, _enemyTeams);
 			}
 		}
 		yield return new WaitForFixedUpdate();
