@@ -38,7 +38,7 @@ public class InGameItemButtonGridMaker : MonoBehaviour
 	protected void SetupItemsPickedUpButtons(Item[] levelItemsArr, bool includeButtons)
 	{
 		UISprite uiSprite;
-		GameObject levelItemParentGO, uiSpriteParentGO, ItemButtonGO;
+		GameObject levelItemParentGO, uiSpriteParentGO, itemButtonGO;
 		BoxCollider itemBoxCollider;
 		ButtonLevelCompleteItemIcon itemButton = null;
 		
@@ -105,18 +105,18 @@ public class InGameItemButtonGridMaker : MonoBehaviour
 				
 				if(includeButtons)
 				{
-					ItemButtonGO = new GameObject("LevelItemButtonGO");
-					ItemButtonGO.layer = 10;
-					ItemButtonGO.transform.parent = levelItemParentGO.transform;
-					ItemButtonGO.transform.localPosition = Vector3.zero;
-					ItemButtonGO.transform.localScale = Vector3.one;
+					itemButtonGO = new GameObject("LevelItemButtonGO");
+					itemButtonGO.layer = 10;
+					itemButtonGO.transform.parent = levelItemParentGO.transform;
+					itemButtonGO.transform.localPosition = Vector3.zero;
+					itemButtonGO.transform.localScale = Vector3.one;
 					
-					itemBoxCollider = ItemButtonGO.AddComponent<BoxCollider>();
+					itemBoxCollider = itemButtonGO.AddComponent<BoxCollider>();
 					itemBoxCollider.isTrigger = true;
 					itemBoxCollider.size = _iconButtonBoxColSize;
 					itemBoxCollider.center = new Vector3(0f, 0f, -30f);
 					
-					itemButton = ItemButtonGO.AddComponent<ButtonLevelCompleteItemIcon>();
+					itemButton = itemButtonGO.AddComponent<ButtonLevelCompleteItemIcon>();
 					itemButton.Item = item;
 				}
 				
