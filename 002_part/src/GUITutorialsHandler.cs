@@ -156,11 +156,11 @@ public class GUITutorialsHandler : MonoBehaviour {
 		}
 	}
 
-	void DestroyHelpButton( UISprite _uiSprite)
+	void DestroyHelpButton( UISprite uiSprite)
 	{
-		if (_uiSprite != null) {
-			_uiSprite.transform.parent.transform.parent = null;
-			Destroy(_uiSprite.transform.parent.gameObject);
+		if (uiSprite != null) {
+			uiSprite.transform.parent.transform.parent = null;
+			Destroy(uiSprite.transform.parent.gameObject);
 		}
 	}
 
