@@ -9,8 +9,8 @@ public class CameraObscuringObject : MonoBehaviour
 	{
 		this._templateMat = templateMat;
 		this._renderers = base.gameObject.GetComponentsInChildren<Renderer>();
-		List<Renderer> list = new List<Renderer>();
-		List<int> list2 = new List<int>();
+		List<Renderer> fadeableRenderers = new List<Renderer>();
+		List<int> fadeableRendererIndices = new List<int>();
 		for (int i = 0; i < this._renderers.Length; i++)
 		{
 			if (!(this._renderers[i].gameObject.GetComponent<ParticleAnimator>() != null))
@@ -19,24 +19,24 @@ public class CameraObscuringObject : MonoBehaviour
 				{
 					if (this._renderers[i].sharedMaterial.shader.name == "Custom/DiffuseCubeLitBump" || this._renderers[i].sharedMaterial.shader.name == "Mobile/Unlit (Supports Lightmap)")
 					{
-						if (!list.Contains(this._renderers[i]))
+						if (!fadeableRenderers.Contains(this._renderers[i]))
 						{
-							list.Add(this._renderers[i]);
-							list2.Add(i);
+							fadeableRenderers.Add(this._renderers[i]);
+							fadeableRendererIndices.Add(i);
 						}
 					}
 				}
 			}
 		}
-		this._refInts = new int[list2.Count];
-		this._fadeDirection = new int[list2.Count];
-		this._existingMats = new Material[list2.Count];
+		this._refInts = new int[fadeableRendererIndices.Count];
+		this._fadeDirection = new int[fadeableRendererIndices.Count];
+		this._existingMats = new Material[fadeableRendererIndices.Count];
 		this._targetFadeColor = new Color(this._templateMat.color.r, this._templateMat.color.g, this._templateMat.color.b, this._templateMat.color.a);
-		for (int j = 0; j < list2.Count; j++)
+		for (int j = 0; j < fadeableRendererIndices.Count; j++)
 		{
 			this._fadeDirection[j] = 0;
-			this._refInts[j] = list2[j];
-			this._existingMats[j] = this._renderers[list2[j]].sharedMaterial;
+			this._refInts[j] = fadeableRendererIndices[j];
+			this._existingMats[j] = this._renderers[fadeableRendererIndices[j]].sharedMaterial;
 		}
 		this.initialized = true;
 	}
