@@ -51,9 +51,9 @@ public class ItemsMoneyGUIController : InGameItemButtonGridMaker {
 		_userVisibleItemsList.Add(item);
 		if (_itemGridVisible)
 		{
-			Item[] temp = new Item[_userVisibleItemsList.Count];
-			_userVisibleItemsList.CopyTo(temp);
-			SetupItemsPickedUpButtons(temp, false);
+			Item[] visibleItemsArr = new Item[_userVisibleItemsList.Count];
+			_userVisibleItemsList.CopyTo(visibleItemsArr);
+			SetupItemsPickedUpButtons(visibleItemsArr, false);
 		}
 	}
 }
