@@ -294,13 +294,13 @@ public class TrapTimedAttack : Actor, ICanCastSpells, ICanDropItemsAndGold, ICre
             {
                 if(_blade == null)
                 {
-                    Vector3 temp = targetLocation;
-                    temp.y = GetFeetPosition().y;
-                    temp = (temp-GetFeetPosition()).normalized;
+                    Vector3 bladeDirection = targetLocation;
+                    bladeDirection.y = GetFeetPosition().y;
+                    bladeDirection = (bladeDirection-GetFeetPosition()).normalized;
                     DataPackCollossalMagicBlade dataPackBlade = new DataPackCollossalMagicBlade(this, this as ICanGainLosePower, this as ICanGetAScore, DetermineTeamToHit(_friendlyFire),
                                                                                                 _damagePerPowerLevelArr[0], _creepDamageMult, _damageType, _chopperLength, _chopperWidth,
                                                                                                 _chopperKnockBackVelocity, _chopperSwingTime, _chopperHasKnockBack,
-                                                                                                GetFeetPosition() + transform.forward, temp);
+                                                                                                GetFeetPosition() + transform.forward, bladeDirection);
                     _blade = _spellController.CastCollossalMagicBlade(dataPackBlade);
                 }
                 else
@@ -424,11 +424,11 @@ public class TrapTimedAttack : Actor, ICanCastSpells, ICanDropItemsAndGold, ICre
             _itemHandler.RollForGoldDrop(this, false);
         }
 
-        HandleGraphAndRushKnockBack _handleGraphAndRushKnockBack = null;
-        _handleGraphAndRushKnockBack = GetComponent<HandleGraphAndRushKnockBack>();
-        if(_handleGraphAndRushKnockBack != null)
+        HandleGraphAndRushKnockBack handleGraphAndRushKnockBack = null;
+        handleGraphAndRushKnockBack = GetComponent<HandleGraphAndRushKnockBack>();
+        if(handleGraphAndRushKnockBack != null)
         {
-            _handleGraphAndRushKnockBack.ClearPreviousGraphImpactDestroyScript();
+            handleGraphAndRushKnockBack.ClearPreviousGraphImpactDestroyScript();
         }
         DestroySelf();
     }
