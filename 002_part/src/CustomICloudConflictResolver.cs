@@ -227,10 +227,10 @@ public class CustomICloudConflictResolver : MonoBehaviour {
 		}
 	}
 	
-	protected void TryParseBoolToDic(string intString, string key, ref Dictionary<string, bool> outDic)
+	protected void TryParseBoolToDic(string boolString, string key, ref Dictionary<string, bool> outDic)
 	{
 		bool tmp;
-		if (bool.TryParse(intString, out tmp))
+		if (bool.TryParse(boolString, out tmp))
 		{
 			outDic[key]=tmp;
 		}
