@@ -40,15 +40,15 @@ public class AssetBundleChecklistReader
                                                 out Dictionary<string, BundleInfo> levelsToDownloadDic, 
                                                 out Dictionary<string, BundleInfo> itemsReadyToPlayDic )
 	{
-		string[] tempArr;
+		string[] checklistLines;
 		
 		string[] delimitersInString = {"\r\n"};
 		
-		tempArr = serverLine.Split(delimitersInString, StringSplitOptions.None);				
+		checklistLines = serverLine.Split(delimitersInString, StringSplitOptions.None);				
 		
-		for(int iter = 0; iter < tempArr.Length; iter++)
+		for(int iter = 0; iter < checklistLines.Length; iter++)
 		{		
-			string[] infoStringArr = tempArr[iter].Split(',');
+			string[] infoStringArr = checklistLines[iter].Split(',');
 			string[] valueArr = new string[infoStringArr.Length - 1];
 			
 			Array.Copy(infoStringArr, 1, valueArr, 0, infoStringArr.Length - 1);
