@@ -1,8 +1,8 @@
 using UnityEngine;
 
 public static class SpellControlFireball{
-	public static void Create(GameObject _fireballPrefab, DataPackFireball dataPackFireball){
-		GameObject fireballGO = GameObject.Instantiate(_fireballPrefab, dataPackFireball.Origin, _fireballPrefab.transform.rotation) as GameObject;
+	public static void Create(GameObject fireballPrefab, DataPackFireball dataPackFireball){
+		GameObject fireballGO = GameObject.Instantiate(fireballPrefab, dataPackFireball.Origin, fireballPrefab.transform.rotation) as GameObject;
 		Fireball fireball = fireballGO.GetComponent<Fireball>();
 		if(fireball == null){
 			return;
