@@ -27,7 +27,7 @@ class AnimateTiledTexture : MonoBehaviour
 		
 			// Split into horizontal and vertical index
 			var uIndex = index % columns;
-			var vIndex = (int)(index / columns);
+			var vIndex = index / columns;
 	
 	        // Build offset
 	        Vector2 offset = new Vector2 (uIndex * (1.0f / columns), vIndex * (1.0f / rows));
