@@ -154,7 +154,7 @@ public class FireWallCreator : MonoBehaviour
 			_wallSection.transform.position = _hit.point;
 
 			GameObject hitGO = _hit.collider.gameObject;
-			if(hitGO.layer == 17)
+			if(hitGO.layer == (int)GameLayer.AbandonedProp)
 			{
 				_wallSection.transform.parent = hitGO.transform;
 			}
