@@ -74,9 +74,7 @@ public static class AccountManager
 
 	public static string GetKeyString( string key, string defaultString )
 	{
-		string value = defaultString;
-		value = PlayerPrefs.GetString( key, defaultString );
-		return (value); 
+		return PlayerPrefs.GetString( key, defaultString );
 	}
 
 	public static void SetKeyString( string key, string valueString )
@@ -86,9 +84,7 @@ public static class AccountManager
 
 	public static int GetKeyInt( string key, int defaultInt )
 	{
-		int value = defaultInt;
-		value = PlayerPrefs.GetInt( key, defaultInt );
-		return (value); 
+		return PlayerPrefs.GetInt( key, defaultInt );
 	}
 
 	public static void SetKeyInt( string key, int valueInt )
@@ -104,16 +100,12 @@ public static class AccountManager
 
 	public static float GetKeyFloat( string key, float defaultFloat, bool localOnly)
 	{
-		float value = defaultFloat;
-        value = PlayerPrefs.GetFloat(key, defaultFloat);
-		return value; 
+		return PlayerPrefs.GetFloat(key, defaultFloat);
 	}
 
     private static float GetKeyFloatNoBuffer( string key, float defaultFloat )
     {
-        float value = defaultFloat;
-        value = PlayerPrefs.GetFloat( key, defaultFloat );
-        return value; 
+        return PlayerPrefs.GetFloat( key, defaultFloat );
     }
 
     // overloaded, no localOnly flag implies synchronizable (default false)
@@ -139,8 +131,7 @@ public static class AccountManager
 
 	public static CloudChoice GetCloudChoice()
 	{
-        int intChoice = PlayerPrefs.GetInt("CloudChoice", 0);
-        return (CloudChoice)intChoice;
+        return (CloudChoice)PlayerPrefs.GetInt("CloudChoice", 0);
     }
 
 	public static void SetCloudChoice(CloudChoice cloudChoice)
