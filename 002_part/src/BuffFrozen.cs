@@ -27,7 +27,7 @@ public class BuffFrozen : BuffGenericInGame {
 			return;
 		}
 
-		e_Control_FrozenUnit = EffectsController.CreateEffectFozen(_iFreezable, Direction, _duration);
+		e_Control_FrozenUnit = EffectsController.CreateEffectFrozen(_iFreezable, Direction, _duration);
 	}
 	
 	void Update(){

@@ -238,7 +238,7 @@ public class EffectsController : MonoBehaviour
     }
 
     // BuffFrozen reverts and destroys it.
-    public E_Control_FrozenUnit CreateEffectFozen ( IFreezable iFreezable, Vector3 direction, float duration )
+    public E_Control_FrozenUnit CreateEffectFrozen ( IFreezable iFreezable, Vector3 direction, float duration )
     {
         Transform target = iFreezable != null ? iFreezable.Transform : null;
         Vector3 position = target != null ? target.position : Vector3.zero;
