@@ -334,7 +334,7 @@ public class LevelControlInGame : MonoBehaviour
 		{
 			portal.SetArchetypeCreepHealthPerPowerLevelArr(CreepArchetypeHealthPerPowerLevelArr);
 			portal.SetArchetypeCreepDamagePerPowerLevelArr(CreepArchetypeDamagePerPowerLevelArr);
-			portal.SetArchetypeCreepSpeedPerPowerLevelhArr(CreepArchetypeSpeedPerPowerLevelArr);
+			portal.SetArchetypeCreepSpeedPerPowerLevelArr(CreepArchetypeSpeedPerPowerLevelArr);
 			portal.MinionTossYMult = TossYMult;
 			portal.MinionTossVelocityPerPowerLevelArr = TossVelocityPerPowerLevelArr;
 			portal.MinionHookSpeedPerPowerLevelArr = HookSpeedPerPowerLevelArr;

@@ -570,7 +570,7 @@ IPowerLevelUpdatable
         _creepArchetypeDamagePerPowerLevelArr = creepArchetypeDamagePerPowerLevelArr;
     }
 
-    public void SetArchetypeCreepSpeedPerPowerLevelhArr(PerPowerLevel[] creepArchetypeSpeedPerPowerLevelArr)
+    public void SetArchetypeCreepSpeedPerPowerLevelArr(PerPowerLevel[] creepArchetypeSpeedPerPowerLevelArr)
     {
         _creepArchetypeSpeedPerPowerLevelArr = creepArchetypeSpeedPerPowerLevelArr;
     }
