@@ -208,7 +208,7 @@ public class GlobalSettings : MonoBehaviour {
 				_levelControlInGame.ActorsRagDollOnKnockBack = _actorsRagDollOnKnockBack;
 				_levelControlInGame.ActorsRagDollOnDeath = _actorsRagDollOnDeath;
 				_levelControlInGame.ActorsRagDollOnToss = _actorsRagDollOnToss;
-				_levelControlInGame.NPCsSurviveDestpiteHeroLifeLost = _npcsSurviveDespiteHeroLifeLost;
+				_levelControlInGame.NPCsSurviveDespiteHeroLifeLost = _npcsSurviveDespiteHeroLifeLost;
 				_levelControlInGame.CreepArchetypeHealthPerPowerLevelArr = _creepArchetypeHealthPerPowerLevelArr;
 				_levelControlInGame.CreepArchetypeDamagePerPowerLevelArr = _creepArchetypeDamagePerPowerLevelArr;
 				_levelControlInGame.CreepArchetypeSpeedPerPowerLevelArr = _creepArchetypeSpeedPerPowerLevelArr;

@@ -125,7 +125,7 @@ public class LevelControlInGame : MonoBehaviour
 	public bool ActorsRagDollOnKnockBack { get; set; }
 	public bool ActorsRagDollOnDeath { get; set; }
 	public bool ActorsRagDollOnToss { get; set; }
-	public bool NPCsSurviveDestpiteHeroLifeLost { get; set; }
+	public bool NPCsSurviveDespiteHeroLifeLost { get; set; }
 	public PerPowerLevel[] CreepArchetypeHealthPerPowerLevelArr { get; set; }
 	public PerPowerLevel[] CreepArchetypeDamagePerPowerLevelArr { get; set; }
 	public PerPowerLevel[] CreepArchetypeSpeedPerPowerLevelArr { get; set; }
@@ -302,7 +302,7 @@ public class LevelControlInGame : MonoBehaviour
 		ILiveDespiteLifeLostSettable iLiveDespiteLifeLostSettable = actor as ILiveDespiteLifeLostSettable;
 		if (iLiveDespiteLifeLostSettable != null)
 		{
-			iLiveDespiteLifeLostSettable.SetLiveDespiteLifeLost(NPCsSurviveDestpiteHeroLifeLost);
+			iLiveDespiteLifeLostSettable.SetLiveDespiteLifeLost(NPCsSurviveDespiteHeroLifeLost);
 		}
 		ITossable iTossable = actor as ITossable;
 		if (iTossable != null)
