@@ -52,7 +52,7 @@ public class BreakablePost: MonoBehaviour, ICanFallDie, IDie, IKnockBackable, IT
 	}
 
 
-	public float PreBreakDamagetoBreak{
+	public float PreBreakDamageToBreak{
 		set{ _preBreakDamageToBreak = value; }
 	}
 	

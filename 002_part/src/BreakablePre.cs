@@ -190,7 +190,7 @@ public class BreakablePre : MonoBehaviour, IBreakable, ICanFallDie, IDie, IKnock
 				breakablePost.FadeOutAfterBreak = _fadeOutAfterBreak;
 				breakablePost.BreakablePostDamageReaction = _breakablePostDamageReaction;
 				breakablePost.PreBreakOnDamage = _breakOnDamage;
-				breakablePost.PreBreakDamagetoBreak = _damageToBreak;
+				breakablePost.PreBreakDamageToBreak = _damageToBreak;
 				breakablePost.ICanKnockBack = _iCanKnockBack;
 				
 				ChildBreakablePosts.Add(breakablePost);
