@@ -93,7 +93,7 @@ public class RollingBoulder : MonoBehaviour, ICanFallDie, ICanKnockBack, IDie, I
 		_rollDirection.y = 0;
 	}
 
-	public void SetInitateConditionToTimer()
+	public void SetInitiateConditionToImmediate()
 	{
 		_initiateCondition = InitiateCondition.Immediate;
 	}

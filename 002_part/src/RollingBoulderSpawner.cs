@@ -38,7 +38,7 @@ public class RollingBoulderSpawner : MonoBehaviour {
 			RollingBoulder rollingBoulder = go.GetComponent<RollingBoulder>();
 			if (rollingBoulder != null)
 			{
-				rollingBoulder.SetInitateConditionToTimer();
+				rollingBoulder.SetInitiateConditionToImmediate();
 				rollingBoulder.SetRollDirection(_rollDirection);
 			}
 			yield return new WaitForSeconds(_spawnInterval);
