@@ -334,14 +334,14 @@ private void CreateNewPopupDamageHeal(float totalDamageHeal)
 ///   the popups list which is the same frame fter CurrentPopupsNoPositionBinding should really methods should really be called
 /// </summary>
 public void CurrentPopupsNoPositionBinding(){
-	StartCoroutine(CurrentPopupsNoPositinoBindingCR());
+	StartCoroutine(CurrentPopupsNoPositionBindingCR());
 }
 
 /// <summary>
-/// Currents the popups no positino binding CR.
+/// Currents the popups no position binding CR.
 /// </summary>
-/// <returns>The current popups no positino binding CR.</returns>
-IEnumerator CurrentPopupsNoPositinoBindingCR(){
+/// <returns>The current popups no position binding CR.</returns>
+IEnumerator CurrentPopupsNoPositionBindingCR(){
 	yield return null;
 	if (this == null){
 		yield break;
