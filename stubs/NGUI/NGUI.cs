@@ -1,4 +1,4 @@
-// Stand-in for NGUI 2.x, written for this project from the game's calls (002_part/src): widgets, labels,
+// Stand-in for NGUI 2.x, written for this project from the game's calls (src/): widgets, labels,
 // sprites, grid and table layout, slider and scroll bar values, panels, localization and NGUITools.
 // Nothing is drawn; the members the game uses keep their values and the layout moves real transforms.
 using System;
